@@ -121,7 +121,7 @@ public class BossExplosionScript : MonoBehaviour {
         this.finishExplosions = true;
         for (int i = 0; i < explosions.Length; i++)
         {
-            if (explosions != null)
+            if (explosions[i] != null)
             {
                 explosions[i].GetComponent<MegaExplosion>().shouldLoop = false;
             }

@@ -35,7 +35,7 @@ public class CaveStageScript : StageScript
 	{
 		// A fresh start fades darkness in after 4 seconds and enables static shadows after 30;
 		// checkpoint starts set the shadow factor at once and skip the intro light caster.
-		if (startType == StageStartType.FROM_BEGIN) {
+		if (startType == StageStartType.BEGINNING) {
 			StartCoroutine (setDarknessCoroutine (maxDarknessFactor, darknessSpeedPropagation, 4));
 
 			// Viewport 0.1 gives a point 10% in from the left edge; only x is taken so the tile

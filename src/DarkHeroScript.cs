@@ -236,7 +236,7 @@ public class DarkHeroScript : EnemyScript {
                             canhao.ativarProjetil(typeof(SimpleShotScript));
                             break;
                         case 1:
-                            canhao.ativarProjetil("DarkDoubleBumerangueShot");
+                            canhao.ativarProjetil("DarkDoubleBoomerangShot");
                             break;
                         case 2:
                             canhao.ativarProjetil("DarkTripleHeroShurikenPrefab");

@@ -99,7 +99,7 @@ public class DarkTsuruScript : EnemyScript {
     {
         
         // Levels 0 and 1 float and check hp only near the spawn point, level 2 rides
-        // lineTransporter, level 3 does neither.
+        // lineTransporter and checks hp, level 3 does neither.
         switch(challengeLevel)
         {
             case 0:
@@ -114,6 +114,7 @@ public class DarkTsuruScript : EnemyScript {
                 break;
             case 2:
                 lineTransporter.updatePositionOnLine();
+                checkChallenge();
                 break;
             case 3:
                 break;

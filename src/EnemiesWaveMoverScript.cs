@@ -72,7 +72,7 @@ public class EnemiesWaveMoverScript : MonoBehaviour {
 		//*naive implementation*
 
 		//become childs at same x
-		TileSpriteScript child;
+		SpriteRenderer child;
 		// Only the nearest tile is used here; the second minimum is tracked but unused.
 		float minimumXValue = float.MaxValue; float minimumXValue2 = float.MaxValue;
 		int nearestNeighborIndex = -1;
@@ -110,7 +110,7 @@ public class EnemiesWaveMoverScript : MonoBehaviour {
 	public float getHeightInWaveInterpolated(Vector3 pos, bool print) {
 
 		//become childs at same x
-		TileSpriteScript child;
+		SpriteRenderer child;
 		float minimumXValue = float.MaxValue; float minimumXValue2 = float.MaxValue;
 		int nearestNeighborIndex = -1;
 		int nearestNeighborIndex2 = -1;
@@ -133,8 +133,8 @@ public class EnemiesWaveMoverScript : MonoBehaviour {
 		}
 
 		if (nearestNeighborIndex >= 0) {
-			TileSpriteScript childAhead = this.spriteMove.tilesSprites [nearestNeighborIndex];
-			TileSpriteScript childBehind = this.spriteMove.tilesSprites [nearestNeighborIndex2];
+			SpriteRenderer childAhead = this.spriteMove.tilesSprites [nearestNeighborIndex];
+			SpriteRenderer childBehind = this.spriteMove.tilesSprites [nearestNeighborIndex2];
 			Vector3 childAheadPos = childAhead.transform.position;
 			Vector3 childBehindPos = childBehind.transform.position;
 

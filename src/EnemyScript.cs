@@ -21,7 +21,9 @@ public class EnemyScript : EntityScript
         BELLOW_CAMERA,
         AFTER_CAMERA,
         BEFORE_CAMERA,
-        OUT_CAMERA
+        OUT_CAMERA,
+        OUT_X_LEFT,
+        OUT_X_RIGHT
     }
     public DeadCondition deadCondition;
 
@@ -265,6 +267,7 @@ public class EnemyScript : EntityScript
 			break;
 
 		case DeadCondition.AFTER_CAMERA:
+		case DeadCondition.OUT_X_RIGHT:
 			if(this.isOnTheLeftOfTheScreen())
             {
                 ActiveEnemiesScript.instance.removeActiveEnemy(this);
@@ -274,6 +277,7 @@ public class EnemyScript : EntityScript
 			break;
 
 		case DeadCondition.BEFORE_CAMERA:
+		case DeadCondition.OUT_X_LEFT:
 			if(this.isOnTheRightOfScreen())
             {
                 ActiveEnemiesScript.instance.removeActiveEnemy(this);

@@ -85,8 +85,7 @@ public class EvilBarrierPartScript : EnemyScript {
 
 				HeroScript hero = HeroScript.player;
 				if (shotTest != null) {
-					// This case reads BaseShotScript from this object, not from shotTest.
-					hp -= (int)this.gameObject.GetComponent<BaseShotScript> ().dano;
+					hp -= (int)shotTest.dano;
 				} else if (hero != null) {
 					hp -= 1;
 				}

@@ -26,7 +26,7 @@ public class ForestStageScript: StageScript
 	#region Overrides
 	protected override void onStageInited ()
 	{
-		if (startType == StageStartType.FROM_BEGIN) {
+		if (startType == StageStartType.BEGINNING) {
 			// A fresh start places the background low and the branches high, and goDown later
 			// brings both to zero.
 			background.transform.position = new Vector3 (background.transform.position.x, -550, background.transform.position.z);

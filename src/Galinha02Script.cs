@@ -182,6 +182,7 @@ public class Galinha02Script : EnemyScript
 				break;
 			case evStates.SHOOT:
 				if (timer < delayPintinhos) {
+					currentPintinho = pintinhos.Length - 1;
 					shootRoutine(currentPintinho);
 				}
 				break;

@@ -316,9 +316,8 @@ public class IntroTutorialStageScript : StageScript
         hasRun = true;
         int i = 0;
         player.trail.transform.parent.gameObject.SetActive(false);
-        // i caps the loop at 1000 frames in case the player never reaches the left edge; only this
-        // coroutine increments it, so the loops in runToTripleBarrier and runToFoxAttack have no
-        // such cap.
+        // i caps the loop at 1000 frames in case the player never reaches the left edge; the loops
+        // in runToTripleBarrier and runToFoxAttack have the same cap.
         while (!player.isOnTheLeftOfTheScreen() && i < 1000)
         {
             player.transform.Translate(Vector3.right * cameraRunSpeed * -1 * Time.deltaTime);
@@ -349,6 +348,7 @@ public class IntroTutorialStageScript : StageScript
             evilBarrier.transform.position += Vector3.right * cameraRunSpeed * -1 * Time.deltaTime;
             player.transform.Translate(Vector3.right * cameraRunSpeed * -1 * Time.deltaTime);
 
+            i++;
             yield return null;
         }
 
@@ -377,6 +377,7 @@ public class IntroTutorialStageScript : StageScript
                 Vector3.right * cameraRunSpeed * -1 * Time.deltaTime;
             player.transform.Translate(Vector3.right * cameraRunSpeed * -1 * Time.deltaTime);
 
+            i++;
             yield return null;
         }
 

@@ -92,7 +92,7 @@ public class MorcegoScript : EnemyScript
                 changeState(evStates.EXIT);
                 break;
             case evStates.EXIT:
-                if (transform.rotation.eulerAngles.z != 0 || transform.rotation.eulerAngles.z != 360)
+                if (transform.rotation.eulerAngles.z != 0 && transform.rotation.eulerAngles.z != 360)
                 {
                     transform.Rotate(transform.forward, speedRotation * deltaTime);
 

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine (headless, no drawing, no sound): an axis-aligned box by center and size.
+namespace UnityEngine
+{
+	public struct Bounds
+	{
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; }
+		public Vector3 min { get { return center - size * 0.5f; } }
+		public Vector3 max { get { return center + size * 0.5f; } }
+	}
+}

@@ -1,0 +1,27 @@
+// Stand-in for the Unity engine (headless, no drawing, no sound): scene loading. Scenes are not in the source,
+// so a loaded scene starts empty; the switch happens at the end of the frame (EngineHost.RunFrame).
+namespace UnityEngine.SceneManagement
+{
+	public enum LoadSceneMode { Single }
+
+	public struct Scene
+	{
+		public string name { get; internal set; }
+	}
+
+	public static class SceneManager
+	{
+		public static Scene GetActiveScene() { return new Scene { name = EngineHost.sceneName }; }
+
+		public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
+
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+		{
+			AsyncOperation load = new AsyncOperation(sceneName);
+			EngineHost.pendingLoads.Add(load);
+			return load;
+		}
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 1: the splash screen that the start builds.</summary>
+public class SplashTests : EngineTest
+{
+	static LogoScreen Hold()
+	{
+		LogoScreen logo = Program.BuildSplash();
+		for (int i = 0; i < 600 && logo.state != LogoScreen.LogoScreenState.ON_SCREEN; i++) EngineHost.RunFrame();
+		Assert.Equal(LogoScreen.LogoScreenState.ON_SCREEN, logo.state);
+		return logo;
+	}
+
+	static void RunUntilLoaded()
+	{
+		for (int i = 0; i < 600 && EngineHost.LoadedScenes.Count == 0; i++) EngineHost.RunFrame();
+		Assert.Equal(new[] { "MainScreen" }, EngineHost.LoadedScenes);
+	}
+
+	[Fact]
+	public void HoldsThreeSecondsThenFadesAndLoadsMainScreen()
+	{
+		LogoScreen logo = Hold();
+		EngineHost.RunSeconds(2.9f);
+		Assert.Equal(LogoScreen.LogoScreenState.ON_SCREEN, logo.state);
+		EngineHost.RunSeconds(0.2f);
+		Assert.Equal(LogoScreen.LogoScreenState.OUT_SCREEN, logo.state);
+		Assert.Empty(EngineHost.LoadedScenes);
+		RunUntilLoaded();
+	}
+
+	[Fact]
+	public void AKeyEndsTheHold()
+	{
+		LogoScreen logo = Hold();
+		EngineHost.RunSeconds(1);
+		Press(KeyCode.Space);
+		Assert.Equal(LogoScreen.LogoScreenState.OUT_SCREEN, logo.state);
+		RunUntilLoaded();
+	}
+}
