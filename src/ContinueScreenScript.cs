@@ -149,7 +149,7 @@ public class ContinueScreenScript : ClickDelegateScript {
 
         else
         {
-            stagePartString = string.Empty;
+            stagePartString = beginText;
         }
 
 

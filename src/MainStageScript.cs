@@ -79,7 +79,9 @@ public class MainStageScript : MonoBehaviour
 		music = GetComponent<AudioSource>();
 		musicVolume = music.volume;
 
-		HeroScript.player.hp = persistence.extraHearts;
+		// The cheat's extra lives, which HeroScript.Start gave the hero, win over the saved hearts.
+		if (HeroScript.extraLife <= 0)
+			HeroScript.player.hp = persistence.extraHearts;
 
 		switch (stage.startType)
 		{

@@ -415,9 +415,9 @@ public class OrigamiBookManagerScript : MonoBehaviour
             this.upSelect.SetActive(true);
         }
 
-        // With 20 origamis and 5 per page, pages 0 to 3 show the down arrow, and page 4 (empty)
-        // would also pass this test.
-        if (this.pageIndex < (this.numOrigamis / this.entriesPerPage))
+        // With 20 origamis and 5 per page, pages 0 to 2 show the down arrow; the last page, 3,
+        // does not.
+        if (this.pageIndex < ((this.numOrigamis - 1) / this.entriesPerPage))
         {
             this.downSelect.SetActive(true);
         }

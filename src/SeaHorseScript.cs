@@ -488,8 +488,8 @@ public class SeaHorseScript : EnemyScript
 
     public bool isOnPresentation()
     {
-        // True once the boss has moved past the entry states.
-        return !(currentState.Equals(EStates.evNone) || currentState.Equals(EStates.evEnter));
+        // True until the boss has moved past the entry states.
+        return currentState.Equals(EStates.evNone) || currentState.Equals(EStates.evEnter);
     }
 
     public void StartPresentation()

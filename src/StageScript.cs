@@ -83,11 +83,11 @@ public class StageScript : EnemyDelegateScript
                 onStageFixedUpdate(Time.deltaTime);
                 break;
             case StageState.ON_BEFORE_BOSS:
-                // Boss creation waits until onBeforeBoss returns true; onBossCreate may itself set
-                // ON_ENDING, yet setOnBossPresentation overwrites it whenever it returns true.
+                // Boss creation waits until onBeforeBoss returns true; an ON_ENDING set by
+                // onBossCreate (no boss prefab) is kept.
                 if (onBeforeBoss(Time.deltaTime))
                 {
-                    if (onBossCreate())
+                    if (onBossCreate() && state != StageState.ON_ENDING)
                     {
                         setOnBossPresentation();
                     }

@@ -164,6 +164,7 @@ public class WishScreenScript : ClickDelegateScript
 
 	public override void clicked (ClicklableObjectScript sender)
 	{
+		if (finished) return;
 		if(sender.gameObject == this.heartLabel)
 		{
 			this.chooseHeart();

@@ -62,6 +62,8 @@ namespace UnityEngine
 
 		public Rect rect { get { return _rect; } }
 
+		public Texture2D texture { get; private set; }
+
 		// Local box in world units: rect size / pixelsPerUnit, placed so the pivot (0..1 of the rect) is at the origin.
 		public Bounds bounds { get { return _bounds; } }
 
@@ -69,6 +71,7 @@ namespace UnityEngine
 		{
 			Sprite sprite = new Sprite();
 			sprite._rect = rect;
+			sprite.texture = texture;
 			Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
 			sprite._bounds = new Bounds(new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f), size);
 			return sprite;

@@ -393,6 +393,8 @@ namespace UnityEngine
 				sceneName = load.sceneName;
 				load.isDone = true;
 				LoadedScenes.Add(sceneName);
+				// Background loads the old scene still held back go with it.
+				pendingLoads.RemoveAll(l => !l.allowSceneActivation);
 				if (SceneLoaded != null) SceneLoaded(sceneName);
 			}
 		}

@@ -13,7 +13,12 @@ namespace UnityEngine.SceneManagement
 	{
 		public static Scene GetActiveScene() { return new Scene { name = EngineHost.sceneName }; }
 
-		public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
+		// A direct load goes ahead of the background loads held back by allowSceneActivation, as the game relies on.
+		public static void LoadScene(string sceneName)
+		{
+			int held = EngineHost.pendingLoads.FindIndex(l => !l.allowSceneActivation);
+			EngineHost.pendingLoads.Insert(held < 0 ? EngineHost.pendingLoads.Count : held, new AsyncOperation(sceneName));
+		}
 
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 

@@ -1,0 +1,495 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 28 and 30 to 33: enemies and the first four bosses in a stage scene (see StageScene).</summary>
+public class EnemyBossTests : EngineTest
+{
+	static void RunUntil(Func<bool> done, float seconds = 10)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.RunFrame();
+		Assert.True(done(), "not reached in " + seconds + " s");
+	}
+
+	static GameObject Child(string name, Transform parent, Vector3 localPosition)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = localPosition;
+		return go;
+	}
+
+	/// <summary>A woken group on the track at x.</summary>
+	static Transform Group(StageScene s, float x)
+	{
+		GameObject group = new GameObject("Group");
+		group.tag = "EnemyTrigger";
+		group.transform.parent = s.track.transform;
+		group.transform.position = new Vector3(x, 0, 0);
+		return group.transform;
+	}
+
+	/// <summary>An enemy cannon shooting the given shot to the left.</summary>
+	static CannonScript EnemyCannon(Transform owner, GameObject shot)
+	{
+		CannonScript cannon = Child("Cannon", owner, Vector3.zero).AddComponent<CannonScript>();
+		cannon.transform.Rotate(Vector3.up, 180);
+		cannon.projeteis = new[] { shot };
+		cannon.projetilAtivo = shot;
+		cannon.color = Color.red;
+		return cannon;
+	}
+
+	static int ActiveShots(StageScene s, EntityScript.TeamType team)
+	{
+		return Array.FindAll(UnityEngine.Object.FindObjectsOfType<BaseShotScript>(), b => b.gameObject.activeInHierarchy && b.team == team).Length;
+	}
+
+	/// <summary>
+	/// Job 28: a ship that shoots through its cannon dies to the hero's shots, a meteor that only
+	/// moves leaves the screen and is removed, and a grave spawns enemies from its spawn point.
+	/// </summary>
+	[Fact]
+	public void EnemiesEnterActAndDieToTheHeroOrLeaveTheScreen()
+	{
+		GameObject enemyShot = StageScene.Shot<AguiaSimpleShotScript>("EnemyShotPrefab", new Vector3(400, 0, 0), 1, 0.1f);
+		StageScene s = StageScene.Build<StageScript>(null, enemyShot);
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+		Transform group = Group(s, 900);
+
+		NaveBurterScript ship = StageScene.Entity<NaveBurterScript>("Ship", 64, group);
+		ship.hp = 2;
+		ship.team = EntityScript.TeamType.ENEMIES;
+		ship.delayShot = 0.3f;
+		ship.speedShot = 400;
+		ship.cannon = new[] { EnemyCannon(ship.transform, enemyShot).gameObject };
+
+		MeteorScript meteor = StageScene.Entity<MeteorScript>("Meteor", 48, group);
+		meteor.transform.localPosition = new Vector3(0, 250, 0);
+		meteor.direction = Child("Direction", meteor.transform, new Vector3(-100, 0, 0));
+		meteor.spriteObject = Child("Sprite", meteor.transform, Vector3.zero);
+		meteor.subMeteorsObjects = new GameObject[0];
+		meteor.speedMultiplier = 2;
+		meteor.rotationMultiplier = 0.01f;
+
+		GraveScript grave = StageScene.Entity<GraveScript>("Grave", 48, group);
+		grave.transform.localPosition = new Vector3(0, -250, 0);
+		grave.hp = 100;
+		grave.delay = 0.5f;
+		grave.enemyToSpawn = "WaveEnemyScript";
+		GameObject wave = StageScene.EnginePrefab<WaveEnemyScript>("Wave", 32);
+		wave.GetComponent<WaveEnemyScript>().speed = 600;
+		wave.GetComponent<WaveEnemyScript>().upperHeight = 250;
+		wave.GetComponent<WaveEnemyScript>().deadCondition = EnemyScript.DeadCondition.AFTER_CAMERA;
+		grave.enemySpawnPointScript = Child("SpawnPoint", grave.transform, Vector3.zero).AddComponent<EnemySpawnPointScript>();
+		grave.enemySpawnPointScript.availableGameObjects = new[] { wave };
+		grave.enemySpawnPointScript.count = new[] { 1 };
+
+		RunUntil(() => ship.isActive);
+		Assert.Equal(EnemyScript.DeadCondition.OUT_X_RIGHT, meteor.deadCondition);
+		Assert.Contains(meteor, s.activeEnemies.arrayActEnemies);
+		Assert.DoesNotContain(grave, s.activeEnemies.arrayActEnemies);
+
+		// the ship fires from the pool, the grave spawns a flyer
+		RunUntil(() => ActiveShots(s, EntityScript.TeamType.ENEMIES) > 0, 1);
+		WaveEnemyScript flyer = null;
+		RunUntil(() => (flyer = UnityEngine.Object.FindObjectOfType<WaveEnemyScript>()) != null, 1);
+		Assert.True(flyer.isActive);
+		Assert.Null(flyer.transform.parent);
+		Assert.Contains(flyer, s.activeEnemies.arrayActEnemies);
+
+		// two of the hero's shots kill the ship
+		s.Fire();
+		EngineHost.RunSeconds(0.3f);
+		s.Fire();
+		RunUntil(() => ship.entityState == EntityScript.EntityState.DEAD, 2);
+		Assert.DoesNotContain(ship, s.activeEnemies.arrayActEnemies);
+		RunUntil(() => ship == null, 5);
+
+		// the flyer and the meteor leave on the left and are removed
+		RunUntil(() => flyer == null, 5);
+		RunUntil(() => meteor == null, 5);
+		Assert.DoesNotContain(meteor, s.activeEnemies.arrayActEnemies);
+		Assert.Equal(1, s.main.getTotalScore());
+	}
+
+	static AlertManagerScript Alerts(int count)
+	{
+		GameObject alert = EngineHost.NewPrefab("Alert");
+		alert.AddComponent<SpriteRenderer>().sprite = StageScene.Square(64);
+		AlertScript script = alert.AddComponent<AlertScript>();
+		script.alertSound = StageScene.Clip(1);
+		script.lifeTime = 1;
+		script.speedGrowth = 3;
+		AlertManagerScript manager = new GameObject("AlertManager").AddComponent<AlertManagerScript>();
+		manager.alertPrefab = alert;
+		manager.maxAlerts = count;
+		return manager;
+	}
+
+	/// <summary>
+	/// Job 28, alerts: a trigger on the track hands out the pooled alerts when it comes on screen,
+	/// logs when the pool runs dry, and the alerts go back to the pool after their lifetime.
+	/// </summary>
+	[Fact]
+	public void AnAlertTriggerShowsPooledAlertsThatReturnAfterTheirLifetime()
+	{
+		StageScene s = StageScene.Build();
+		AlertManagerScript manager = Alerts(2);
+		TriggerAlertaScript trigger = new GameObject("AlertTrigger").AddComponent<TriggerAlertaScript>();
+		trigger.transform.parent = s.track.transform;
+		trigger.transform.position = new Vector3(700, 0, 0);
+		trigger.pos_alertas = new[] { new Vector3(-100, 100, 0), new Vector3(-100, -100, 0), new Vector3(-100, 0, 0) };
+
+		RunUntil(() => trigger == null, 2);
+		ExpectError("No alerts!");
+		AlertScript[] shown = Array.FindAll(manager.GetComponentsInChildren<AlertScript>(true), a => a.gameObject.activeSelf);
+		Assert.Equal(2, shown.Length);
+		Assert.True(s.audio.GetComponents<AudioSource>().Length > 0);
+		EngineHost.RunSeconds(0.3f);
+		Assert.True(shown[0].transform.localScale.x > 0.5f);
+
+		EngineHost.RunSeconds(1);
+		Assert.DoesNotContain(shown, a => a.gameObject.activeSelf);
+		AlertScript again = manager.provideAlert();
+		Assert.Contains(again, shown);
+		Assert.Equal(new Vector3(0, 0, 1), again.transform.localScale);
+	}
+
+	static BezierMultiCurveScript Curve(Transform parent, Vector3 from, Vector3 to)
+	{
+		GameObject curve = Child("Curve", parent, Vector3.zero);
+		curve.SetActive(false);
+		BezierMultiCurveScript bezier = curve.AddComponent<BezierMultiCurveScript>();
+		bezier.points = new[] { Child("P0", curve.transform, from), Child("P1", curve.transform, to) };
+		bezier.handles = new[] { Child("H0", curve.transform, from), Child("H1", curve.transform, to) };
+		curve.SetActive(true);
+		return bezier;
+	}
+
+	/// <summary>
+	/// Job 28, path movers: a crab steps along the points of its transporter's text asset, one a
+	/// fixed step, starting again before the last one, and shoots from the pool on the way.
+	/// </summary>
+	[Fact]
+	public void ACrabWalksThePointsOfItsTextAssetAndShoots()
+	{
+		GameObject enemyShot = StageScene.Shot<AguiaSimpleShotScript>("EnemyShotPrefab", new Vector3(400, 0, 0), 1, 0.1f);
+		StageScene s = StageScene.Build<StageScript>(null, enemyShot);
+		s.track.speed = 0;
+		Transform group = Group(s, 200);
+		BezierMultiCurveScript curve = Curve(group, new Vector3(0, 0, 0), new Vector3(0, 200, 0));
+		CrabScript crab = StageScene.Entity<CrabScript>("Crab", 32, curve.transform);
+		crab.team = EntityScript.TeamType.ENEMIES;
+		crab.hp = 5;
+		crab.delay = 0.05f;
+		crab.cannonsObjects = new[] { EnemyCannon(crab.transform, enemyShot).gameObject };
+		crab.lineTransp = crab.gameObject.AddComponent<BezierTransporterScript>();
+		crab.lineTransp.lineObject = curve.gameObject;
+		crab.lineTransp.discretePointsSource = new TextAsset("10 0 0\n20 5 0\n30 10 0\n40 15 0\n");
+		crab.lineTransp.mode = BezierTransporterScript.EModes.evRepeat;
+
+		RunUntil(() => crab.isActive, 1);
+		EngineHost.RunFrame();
+		Assert.Equal(4, crab.lineTransp.discretePoints.Count);
+		float[] xs = new float[8];
+		for (int i = 0; i < xs.Length; i++)
+		{
+			float fixedTime = Time.fixedTime;
+			while (Time.fixedTime == fixedTime) EngineHost.RunFrame();
+			xs[i] = crab.transform.localPosition.x;
+		}
+		Assert.Contains(20f, xs);
+		Assert.Contains(30f, xs);
+		Assert.DoesNotContain(40f, xs);
+		Assert.True(ActiveShots(s, EntityScript.TeamType.ENEMIES) > 0);
+	}
+
+	/// <summary>A child of a prefab, made before its components as the stand-in asks.</summary>
+	static GameObject PrefabChild(GameObject prefab, string name, Vector3 localPosition)
+	{
+		return Child(name, prefab.transform, localPosition);
+	}
+
+	static GameObject LifeBarPrefab()
+	{
+		GameObject bar = EngineHost.NewPrefab("LifeBar");
+		GameObject hp = PrefabChild(bar, "HpBar", Vector3.zero);
+		hp.AddComponent<SpriteRenderer>().sprite = StageScene.Square(100);
+		LifeBarScript script = bar.AddComponent<LifeBarScript>();
+		script.hpBar = hp;
+		script.clipper = hp.AddComponent<SpriteClipperScript>();
+		script.fillRate = 1;
+		return bar;
+	}
+
+	static GameObject ExplosionPrefab()
+	{
+		GameObject mega = EngineHost.NewPrefab("MegaExplosion");
+		mega.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
+		MegaExplosion burst = mega.AddComponent<MegaExplosion>();
+		burst.shouldLoop = true;
+		burst.speed = 80;
+		burst.duration = 0.5f;
+		burst.gravity = 200;
+		GameObject boom = EngineHost.NewPrefab("BossExplosion");
+		BossExplosionScript script = boom.AddComponent<BossExplosionScript>();
+		script.explosionPrefab = mega;
+		script.numberOfExplosion = 3;
+		script.frequency = 0.2f;
+		return boom;
+	}
+
+	static GameObject WideScreenPrefab()
+	{
+		GameObject wide = EngineHost.NewPrefab("WideScreen");
+		GameObject up = PrefabChild(wide, "Up", Vector3.zero);
+		GameObject down = PrefabChild(wide, "Down", Vector3.zero);
+		WidescreenBordersScript borders = wide.AddComponent<WidescreenBordersScript>();
+		borders.upperBorder = up;
+		borders.bottomBorder = down;
+		return wide;
+	}
+
+	/// <summary>The scene's Steam achievements (the Steam stand-in keeps them for the run: the tests clear what they unlock).</summary>
+	static void Steam()
+	{
+		new GameObject("Steam").AddComponent<SteamAchievementsScript>();
+	}
+
+	static GameObject SpriteObject(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<SpriteRenderer>().sprite = StageScene.Square(64);
+		return go;
+	}
+
+	/// <summary>
+	/// Checks the defeat: the explosion goes off over the dying boss and the stage loads its next
+	/// scene; a hero never hit has won the master medal.
+	/// </summary>
+	static void AssertDefeatExplodesAndEndsTheStage(StageScene s, EnemyScript boss, string masterMedalAchievement, float seconds = 20)
+	{
+		Assert.Equal(StageScript.StageState.ON_ENDING, s.stage.state);
+		bool unlocked;
+		Steamworks.SteamUserStats.GetAchievement(masterMedalAchievement, out unlocked);
+		Steamworks.SteamUserStats.ClearAchievement(masterMedalAchievement);
+		Assert.Equal(s.hero.hp == 3, unlocked);
+		BossExplosionScript boom = UnityEngine.Object.FindObjectOfType<BossExplosionScript>();
+		Assert.Same(boss.gameObject, boom.entity);
+		EngineHost.RunSeconds(0.5f);
+		Assert.Same(boss.transform, boom.transform.parent);
+		Assert.Contains(boom.GetComponentsInChildren<MegaExplosion>(), m => m.gameObject.activeSelf && m.transform.position != boom.transform.position);
+		Assert.NotEqual(Color.white, boss.getSpriteColor());
+		Assert.Empty(EngineHost.LoadedScenes);
+		RunUntil(() => EngineHost.LoadedScenes.Count > 0, seconds);
+		Assert.Equal("StageSelection", EngineHost.LoadedScenes[0]);
+		Assert.Equal(1, new GamePersistenceScript().getLastStageIndex());
+	}
+
+	static GameObject EaglePrefab(GameObject shot, GameObject triple)
+	{
+		GameObject eagle = StageScene.EnginePrefab<AguiaBossScript>("Aguia", 96);
+		GameObject cannon = PrefabChild(eagle, "Cannon", Vector3.zero);
+		cannon.transform.Rotate(Vector3.up, 180);
+		CannonScript cannonScript = cannon.AddComponent<CannonScript>();
+		cannonScript.projeteis = new[] { shot, triple };
+		cannonScript.projetilAtivo = shot;
+		cannonScript.color = Color.red;
+		GameObject trail = PrefabChild(eagle, "Trail", Vector3.zero);
+		trail.SetActive(false);
+		AguiaBossScript script = eagle.GetComponent<AguiaBossScript>();
+		script.isActive = true;
+		script.team = EntityScript.TeamType.ENEMIES;
+		script.hp = 2;
+		script.deadType = EnemyScript.DeadType.CUSTOM;
+		script.strategy = new[] { AguiaBossScript.evAttacks.FALLSHOT };
+		script.speedEnterScene = new Vector3(800, 0, 0);
+		script.speedEnterBattle = new Vector3(-400, 0, 0);
+		script.speedFallShotUp = new Vector3(0, 300, 0);
+		script.speedFallShotDown = new Vector3(0, -5, 0);
+		script.fatorFallShot = 1;
+		script.timeOfDirectShotinFallShot = 5;
+		script.cannon = cannonScript;
+		script.trail = trail;
+		script.aguiaGritoSound = eagle.AddComponent<AudioSource>();
+		script.aguiaAsasSound = eagle.AddComponent<AudioSource>();
+		script.aguiaTackleSound = eagle.AddComponent<AudioSource>();
+		script.lifeBar = LifeBarPrefab();
+		script.explosionPrefab = ExplosionPrefab();
+		return eagle;
+	}
+
+	static GameObject BossOneBackground()
+	{
+		GameObject bg = EngineHost.NewPrefab("BossOneBg");
+		GameObject[] parts = new GameObject[5];
+		string[] names = { "TopNear", "TopFar", "BottomNear", "BottomFar", "Lightning" };
+		for (int i = 0; i < 5; i++) parts[i] = PrefabChild(bg, names[i], Vector3.zero);
+		BossOneBgScript script = bg.AddComponent<BossOneBgScript>();
+		script.topNearCloud = parts[0];
+		script.topFarCloud = parts[1];
+		script.bottomNearCloud = parts[2];
+		script.bottomFarCloud = parts[3];
+		script.lightning = parts[4];
+		script.speed = 200;
+		return bg;
+	}
+
+	/// <summary>
+	/// Job 30: at the end of the mountains track the eagle comes in, fills its life bar, dives
+	/// shooting from the pool, falls to the hero's shots and explodes, and the stage ends.
+	/// </summary>
+	[Fact]
+	public void TheEagleAttacksFromThePoolAndItsDefeatExplodesAndEndsTheStage()
+	{
+		GameObject eagleShot = StageScene.Shot<AguiaSimpleShotScript>("SimpleShotAguiaPrefab", new Vector3(550, 0, 0), 1, 0.1f);
+		GameObject triple = StageScene.Shot<AguiaSimpleShotScript>("TripleAguiaShurikenPrefab", new Vector3(550, 0, 0), 1, 0.1f);
+		StageScene s = StageScene.Build<MountainsStageScript>((m, sc) =>
+		{
+			m.sun = SpriteObject("Sun");
+			m.farCloud = SpriteObject("FarCloud");
+			m.bottomCloud = SpriteObject("BottomCloud");
+			m.floatingClouds = SpriteObject("FloatingClouds");
+			m.background = new GameObject("Background");
+			m.bossBackground = BossOneBackground();
+			m.wideScreenPrefab = WideScreenPrefab();
+			m.bossGameObject = EaglePrefab(eagleShot, triple);
+		}, eagleShot);
+		MountainsStageScript stage = (MountainsStageScript)s.stage;
+		Steam();
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+
+		RunUntil(() => s.stage.state == StageScript.StageState.ON_BOSS_PRESENTATION, 8);
+		AguiaBossScript eagle = (AguiaBossScript)s.stage.bossEnemy;
+		RunUntil(() => s.stage.state == StageScript.StageState.ON_BOSS, 15);
+		Assert.True(eagle.aguiaLifeBar.isFilled());
+		Assert.Equal(-250, s.hero.transform.position.x, 1);
+		Assert.True(UnityEngine.Object.FindObjectOfType<BossOneBgScript>().lightning.activeSelf);
+
+		RunUntil(() => eagle.currentState == AguiaBossScript.evStates.FALLSHOT_DOWN, 5);
+		Assert.True(stage.background == null);
+		RunUntil(() => ActiveShots(s, EntityScript.TeamType.ENEMIES) > 0, 1);
+
+		s.hero.transform.position = new Vector3(-250, eagle.transform.position.y, 0);
+		s.Fire();
+		EngineHost.RunSeconds(0.3f);
+		s.Fire();
+		RunUntil(() => eagle.entityState == EntityScript.EntityState.DEAD, 2);
+		AssertDefeatExplodesAndEndsTheStage(s, eagle, "achievement_02");
+	}
+
+	/// <summary>Keeps the hero 200 units left of the boss, firing, until the boss is dead.</summary>
+	static void ShootUntilDead(StageScene s, EnemyScript boss, float seconds)
+	{
+		for (int i = 0; i < seconds * 60 && boss.entityState != EntityScript.EntityState.DEAD; i++)
+		{
+			s.hero.transform.position = new Vector3(boss.transform.position.x - 200, boss.transform.position.y, s.hero.transform.position.z);
+			EngineHost.SetButton("Atirar", i % 2 == 0);
+			EngineHost.RunFrame();
+		}
+		EngineHost.SetButton("Atirar", false);
+		Assert.Equal(EntityScript.EntityState.DEAD, boss.entityState);
+	}
+
+	static GameObject CurvePrefab(string name, Vector3 from, Vector3 to)
+	{
+		GameObject curve = EngineHost.NewPrefab(name);
+		GameObject[] parts = { PrefabChild(curve, "P0", from), PrefabChild(curve, "P1", to), PrefabChild(curve, "H0", from), PrefabChild(curve, "H1", to) };
+		BezierMultiCurveScript bezier = curve.AddComponent<BezierMultiCurveScript>();
+		bezier.points = new[] { parts[0], parts[1] };
+		bezier.handles = new[] { parts[2], parts[3] };
+		return curve;
+	}
+
+	static GameObject SeaHorsePrefab()
+	{
+		GameObject horse = StageScene.EnginePrefab<SeaHorseScript>("SeaHorse", 96);
+		SeaHorseScript script = horse.GetComponent<SeaHorseScript>();
+		GameObject bubble = EngineHost.NewPrefab("Bubble");
+		bubble.AddComponent<SpriteRenderer>().sprite = StageScene.Square(8);
+		script.bubbleSpawners = new GameObject[9];
+		for (int i = 0; i < 9; i++)
+		{
+			script.bubbleSpawners[i] = PrefabChild(horse, "Bubbles" + i, Vector3.zero);
+			BubbleSpawnerScript spawner = script.bubbleSpawners[i].AddComponent<BubbleSpawnerScript>();
+			spawner.bubblePrefab = bubble;
+			spawner.spawnRate = 0.1f;
+		}
+		GameObject fish = StageScene.EnginePrefab<PeixeNervosoScript>("Peixe", 32);
+		fish.GetComponent<PeixeNervosoScript>().team = EntityScript.TeamType.ENEMIES;
+		fish.GetComponent<PeixeNervosoScript>().lineTransp = fish.AddComponent<BezierLineTransporter>();
+		script.spawnedEnemy = fish;
+		script.spawner = PrefabChild(horse, "FishSpawner", Vector3.zero).AddComponent<EnemySpawnPointScript>();
+		script.spawner.availableGameObjects = new[] { fish };
+		script.spawner.count = new[] { 3 };
+		script.bezierLinePrefab = CurvePrefab("FishLine", Vector3.zero, new Vector3(-300, 0, 0));
+		script.enemiesPerWave = 1;
+		script.timeBetweenSpawn = 0.1f;
+		script.timeBetweenWaves = 0.1f;
+		script.peixeSpeed = 0.5f;
+		script.hp = 3;
+		script.team = EntityScript.TeamType.ENEMIES;
+		script.deadType = EnemyScript.DeadType.CUSTOM;
+		script.gridOffset = 20;
+		script.enterSpeed = 600;
+		script.enterDelayTimer = 0.2f;
+		script.numberMovements = 1;
+		script.delayBetweenMovements = 0.2f;
+		script.pathDuration = 0.3f;
+		script.lifebarPrefab = LifeBarPrefab();
+		script.explosionPrefab = ExplosionPrefab();
+		return horse;
+	}
+
+	/// <summary>
+	/// Job 32: at the end of the ocean track the sea horse comes in through its bubbles and an
+	/// alert, hops the grid opening bubble spawners, sends fish from its spawner along the lines,
+	/// falls to the hero's shots and explodes, and the stage ends.
+	/// </summary>
+	[Fact]
+	public void TheSeaHorseHopsSendsItsFishAndItsDefeatExplodesAndEndsTheStage()
+	{
+		StageScene s = StageScene.Build<OceanStageScript>((ocean, sc) =>
+		{
+			ocean.ground = new GameObject("Ground");
+			ocean.surface = new GameObject("Surface");
+			ocean.bg = new GameObject("Bg");
+			ocean.seaweeds = new GameObject("Seaweeds");
+			ocean.lights = new GameObject("Lights");
+			ocean.chalkWaves = new GameObject("ChalkWaves");
+			ocean.bossBg = new GameObject("BossBg");
+			ocean.bossBg.SetActive(false);
+			ocean.backgroundAnimator = new GameObject("Background").AddComponent<Animator>();
+			ocean.wideScreen = WideScreenPrefab();
+			ocean.bossGameObject = SeaHorsePrefab();
+		});
+		Steam();
+		AlertManagerScript alerts = Alerts(3);
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+
+		RunUntil(() => s.stage.state == StageScript.StageState.ON_BOSS_PRESENTATION, 8);
+		SeaHorseScript horse = (SeaHorseScript)s.stage.bossEnemy;
+		Assert.True(((OceanStageScript)s.stage).bossBg.activeSelf);
+		RunUntil(() => Array.Exists(alerts.GetComponentsInChildren<AlertScript>(), a => a.gameObject.activeSelf), 5);
+		Assert.False(horse.GetComponent<BoxCollider>().enabled);
+		RunUntil(() => s.stage.state == StageScript.StageState.ON_BOSS, 10);
+		Assert.True(horse.GetComponent<BoxCollider>().enabled);
+		Assert.Equal(5, horse.currentIndex);
+		Assert.True(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Length > 0);
+		int bubbles = Array.FindAll(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>(), r => r.name.StartsWith("Bubble")).Length;
+		Assert.True(bubbles > 0);
+
+		RunUntil(() => horse.currentState == SeaHorseScript.EStates.evPath, 3);
+		RunUntil(() => horse.currentIndex != 5, 3);
+		Assert.True(Array.FindAll(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>(), r => r.name.StartsWith("Bubble")).Length > bubbles);
+		RunUntil(() => horse.currentState == SeaHorseScript.EStates.evSing, 5);
+		PeixeNervosoScript fish = null;
+		RunUntil(() => (fish = UnityEngine.Object.FindObjectOfType<PeixeNervosoScript>()) != null, 1);
+		Assert.True(fish.isActive);
+		Assert.Contains(fish, s.activeEnemies.arrayActEnemies);
+
+		ShootUntilDead(s, horse, 10);
+		AssertDefeatExplodesAndEndsTheStage(s, horse, "achievement_08");
+	}
+}

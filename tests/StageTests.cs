@@ -1,0 +1,649 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 19 to 29: a stage scene as the game joins it (see StageScene).</summary>
+public class StageTests : EngineTest
+{
+	static void RunUntil(Func<bool> done, float seconds = 10)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.RunFrame();
+		Assert.True(done(), "not reached in " + seconds + " s");
+	}
+
+	/// <summary>Job 19: the track scrolls, wakes the group, its end brings the boss, the boss's defeat saves the stage and loads the next scene.</summary>
+	[Fact]
+	public void TheTrackEndBringsTheBossWhoseDefeatSavesAndLoadsTheNextScene()
+	{
+		StageScene s = StageScene.Build();
+		RunUntil(() => s.enemy.isActive);
+		Assert.Equal(StageScript.StageState.ON_STAGE, s.stage.state);
+		Assert.Equal(1280f / 720f, MainStageScript.OLD_ASPECT, 3);
+		s.Fire();
+
+		RunUntil(() => s.stage.state == StageScript.StageState.ON_BOSS);
+		Assert.True(s.track.transform.position.x <= -s.track.limit);
+		Assert.False(s.hero.isPausedControls);
+		EngineHost.RunSeconds(0.6f);
+		Assert.True(s.stage.bossEnemy.gameObject.activeSelf);
+
+		s.Fire();
+		RunUntil(() => EngineHost.LoadedScenes.Count > 0);
+		Assert.Equal(new[] { "StageSelection" }, EngineHost.LoadedScenes);
+		Assert.Equal(StageSelectionScript.Stage.FOREST_STAGE, StageSelectionScript.nextStage);
+		GamePersistenceScript save = new GamePersistenceScript();
+		Assert.True(save.isOnStage());
+		Assert.Equal(1, save.getLastStageIndex());
+		Assert.Equal(2, save.restoreGameSession().enemyCounts);
+	}
+
+	/// <summary>Job 19, the title card: the stage title waits, fades in, holds and fades out, then removes itself.</summary>
+	[Fact]
+	public void TheStageTitleCardFadesInHoldsAndFadesOut()
+	{
+		StageTitleSpriteScript card = new GameObject("Title").AddComponent<StageTitleSpriteScript>();
+		exSpriteFont font = card.gameObject.AddComponent<exSpriteFont>();
+		card.title = "Montanhas";
+		card.timeToStart = 1;
+		card.timeShowing = 1;
+		EngineHost.RunSeconds(1);
+		Assert.Equal("Montanhas", font.text);
+		Assert.Equal(0, font.topColor.a, 2);
+		EngineHost.RunSeconds(2.1f);
+		Assert.True(font.topColor.a >= 1);
+		EngineHost.RunSeconds(0.8f);
+		Assert.True(font.topColor.a >= 1);
+		EngineHost.RunSeconds(0.5f);
+		Assert.True(font.topColor.a < 1);
+		RunUntil(() => card == null, 2.5f);
+	}
+
+	/// <summary>Job 24: the hero's shot reaches the enemy through the trigger overlap, the kill counts and the HUD shows it.</summary>
+	[Fact]
+	public void AShotKillsTheEnemyAndTheScoreReachesTheHud()
+	{
+		StageScene s = StageScene.Build();
+		RunUntil(() => s.enemy.isActive);
+		s.Fire();
+		RunUntil(() => s.enemy.entityState == EntityScript.EntityState.DEAD, 2);
+		EngineHost.RunSeconds(0.2f);
+		Assert.Equal(1, s.main.getTotalScore());
+		Assert.Equal("001", s.hud.score.GetComponent<exSpriteFont>().text);
+		Assert.Equal(3, Array.FindAll(s.hud.hearts, h => h.activeSelf).Length);
+		Assert.Equal(0, s.main.pacifism);
+		RunUntil(() => s.enemy == null, 3);
+	}
+
+	/// <summary>Job 24, the combo: a solid shot through four enemies shows the bonus, raises the combo shield, and its bonus counts as one combo.</summary>
+	[Fact]
+	public void ASolidShotThroughFourEnemiesShowsTheBonusRaisesTheShieldAndCountsTheCombo()
+	{
+		StageScene s = StageScene.Build();
+		for (int i = 1; i < 4; i++)
+		{
+			EnemyScript more = StageScene.Entity<EnemyScript>("Enemy" + i, 48, s.group.transform);
+			more.transform.localPosition = new Vector3(60 * i, 0, 0);
+			more.hp = 1;
+		}
+		GameObject bonus = EngineHost.NewPrefab("Bonus");
+		bonus.AddComponent<GUIText>();
+		GameObject shadow = new GameObject("BonusShadow");
+		shadow.transform.parent = bonus.transform;
+		shadow.AddComponent<GUIText>();
+		BonusScript bonusScript = bonus.AddComponent<BonusScript>();
+		bonusScript.shadowGuiText = shadow;
+		bonusScript.speed = 2;
+		SimpleShotScript shot = s.simpleShot.GetComponent<SimpleShotScript>();
+		shot.isSolid = true;
+		shot.shouldCombo = true;
+		shot.bonusEffect = bonus;
+
+		RunUntil(() => s.enemy.isActive);
+		s.Fire();
+		RunUntil(() => s.hero.gotComboShield.gameObject.activeSelf, 2);
+		Assert.Equal(EntityScript.EntityState.INVULNERABLE, s.hero.entityState);
+		Assert.Equal("+3", UnityEngine.Object.FindObjectOfType<BonusScript>().text);
+		RunUntil(() => !ProjectileManagerScript.instance.isAnyProjectileOfTypeActive("SimpleShotScript"), 2);
+		Assert.Equal(4 + 3, s.main.getTotalScore());
+		s.main.setCheckPoint();
+		Assert.Equal(3, new GamePersistenceScript().restoreGameSession().maxCombo);
+	}
+
+	static OceanStageScript OceanParts(OceanStageScript ocean)
+	{
+		ocean.ground = new GameObject("Ground");
+		ocean.surface = new GameObject("Surface");
+		ocean.bg = new GameObject("Bg");
+		ocean.seaweeds = new GameObject("Seaweeds");
+		ocean.lights = new GameObject("Lights");
+		ocean.chalkWaves = new GameObject("ChalkWaves");
+		ocean.bossBg = new GameObject("BossBg");
+		ocean.bossBg.SetActive(false);
+		ocean.backgroundAnimator = new GameObject("Background").AddComponent<Animator>();
+		return ocean;
+	}
+
+	/// <summary>Job 20: CheckPointScript saves the checkpoint with the session; the stage started again resumes there.</summary>
+	[Fact]
+	public void TheCheckpointIsSavedAndTheStageStartedAgainResumesThere()
+	{
+		StageScene s = StageScene.Build<OceanStageScript>((ocean, sc) => OceanParts(ocean), Shurikens());
+		RunUntil(() => s.enemy.isActive);
+		s.Fire();
+		EngineHost.RunFrame();
+		s.hero.setShurikenShot();
+		RunUntil(() => s.checkpoint.isTrigged);
+		GamePersistenceScript save = new GamePersistenceScript();
+		Assert.True(save.isOnCheckpoint());
+		Assert.Equal(1, save.getCheckPointStage());
+		Assert.Equal(1, save.restoreGameSession().enemyCounts);
+
+		EngineHost.Reset();
+		s = StageScene.Build<OceanStageScript>((ocean, sc) => OceanParts(ocean), Shurikens());
+		EngineHost.RunFrame();
+		Assert.Equal(StageScript.StageStartType.CHECKPOINT, s.stage.startType);
+		Assert.Equal(StageScript.StageState.ON_STAGE, s.stage.state);
+		Assert.True(s.enemy == null);
+		Assert.InRange(s.track.transform.position.x, 640 - 1200 - 5, 640 - 1200);
+		Assert.False(((OceanStageScript)s.stage).backgroundAnimator.enabled);
+		Assert.Equal(1, s.main.getTotalScore());
+		EngineHost.RunFrame();
+		Assert.Equal(PowerUpScript.PowerUpType.SHURIKEN, s.hero.lastPowerUp);
+		Assert.Equal("TripleHeroShurikenPrefab", s.hero.cannonObj.projetilAtivo.name);
+	}
+
+	/// <summary>A save at the boss checkpoint starts the stage at the boss: the track is gone and the boss song plays.</summary>
+	[Fact]
+	public void ABossCheckpointStartsAtTheBoss()
+	{
+		new GamePersistenceScript().saveBossCheckpoint(1, 2);
+		StageScene s = StageScene.Build();
+		EngineHost.RunFrame();
+		Assert.Equal(StageScript.StageState.ON_BOSS, s.stage.state);
+		Assert.True(s.track == null);
+		Assert.Equal(new Vector3(300, 0, 0), s.stage.bossEnemy.transform.position);
+		Assert.Equal(2, s.main.getHeroCredits());
+		Assert.Same(s.bossTheme, s.main.GetComponent<AudioSource>().clip);
+	}
+
+	/// <summary>Job 25: the last heart lost takes a credit; with credits left the stage restarts at the checkpoint, with none the game ends.</summary>
+	[Fact]
+	public void ALastHeartLostRestartsWhileCreditsRemainAndEndsTheGameWhenNoneRemain()
+	{
+		EngineHost.Reset("Stage_01");
+		GamePersistenceScript save = new GamePersistenceScript();
+		save.extraHearts = 1;
+		save.currentCreditsCount = 2;
+		save.saveAll();
+		StageScene s = StageScene.Build();
+		RunUntil(() => s.checkpoint.isTrigged);
+		// the enemy flies on into the hero
+		RunUntil(() => s.hero.entityState == EntityScript.EntityState.DEAD);
+		Assert.Equal(0, s.hero.hp);
+		Assert.Equal(1, s.main.getHeroCredits());
+		DefeatTransitionScript transition = UnityEngine.Object.FindObjectOfType<DefeatTransitionScript>();
+		Assert.Equal("02", transition.spriteFont.text);
+		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 4);
+		Assert.Equal("01", transition.spriteFont.text);
+		Assert.Equal(new[] { "Stage_01" }, EngineHost.LoadedScenes);
+		Assert.True(GamePersistenceScript.hasLostCredit());
+
+		s = StageScene.Build();
+		EngineHost.RunFrame();
+		Assert.Equal(StageScript.StageStartType.CHECKPOINT, s.stage.startType);
+		Assert.Equal(1, s.main.getHeroCredits());
+		RunUntil(() => s.hero.entityState == EntityScript.EntityState.DEAD);
+		RunUntil(() => EngineHost.LoadedScenes.Count > 1, 4);
+		Assert.Equal("GameOver", EngineHost.LoadedScenes[1]);
+		Assert.False(new GamePersistenceScript().hasSavedGame());
+	}
+
+	/// <summary>Job 21: the hero moves within the screen, a tap fires the cannon, a held button charges the burst cannon that the release fires; the shot HUD follows.</summary>
+	[Fact]
+	public void TheHeroMovesWithinTheScreenTapsToFireAndHoldsToCharge()
+	{
+		StageScene s = StageScene.Build();
+		EngineHost.SetAxis("Horizontal", -1);
+		EngineHost.RunSeconds(1);
+		EngineHost.SetAxis("Horizontal", 0);
+		Assert.Equal(-640 + 32, s.hero.transform.position.x, 3);
+
+		s.Fire();
+		Assert.True(ProjectileManagerScript.instance.isAnyProjectileOfTypeActive("SimpleShotScript"));
+
+		EngineHost.SetButton("Atirar", true);
+		EngineHost.RunSeconds(1.2f);
+		Assert.True(s.shotHud.isCharged);
+		Assert.True(s.hero.chargedEffect.isPlaying);
+		EngineHost.SetButton("Atirar", false);
+		EngineHost.RunFrame();
+		Assert.True(ProjectileManagerScript.instance.isAnyProjectileOfTypeActive("BolotaShotScript"));
+		Assert.False(s.shotHud.isCharged);
+		Assert.Equal(0, s.hero.timeConcentrado);
+	}
+
+	static GameObject[] Shurikens()
+	{
+		GameObject triple = StageScene.TripleShot<TripleHeroShuriken, HeroShurikenScript>("TripleHeroShurikenPrefab", new Vector3(900, 0, 0), 1, 0.2f);
+		foreach (HeroShurikenScript shuriken in triple.GetComponentsInChildren<HeroShurikenScript>())
+		{
+			shuriken.child = shuriken.transform.GetChild(0).gameObject;
+			shuriken.rotationSpeed = 10;
+		}
+		GameObject master = StageScene.TripleShot<TripleMasterShurikenScript, MasterShurikenScript>("TripleMasterShurikenPrefab", new Vector3(600, 0, 0), 1, 2f);
+		foreach (MasterShurikenScript shuriken in master.GetComponentsInChildren<MasterShurikenScript>())
+		{
+			shuriken.speed = shuriken.transform.rotation * shuriken.speed;
+			shuriken.isSolid = true;
+			shuriken.rotationSpeed = 10;
+			shuriken.ultraRotationSpeed = 40;
+			shuriken.timeSpin = 0.5f;
+			shuriken.ftRotateDesacel = 1;
+			shuriken.ftFallAcel = 0.2f;
+			shuriken.maxFallSpeed = 20;
+		}
+		return new GameObject[] { triple, master };
+	}
+
+	/// <summary>Job 22: the triple shuriken fires its three shurikens apart, the middle one kills the enemy, and the shot goes back to the pool once the last one ends.</summary>
+	[Fact]
+	public void TheTripleShurikenFiresThreeShurikensThatHitAndThenReturnToThePool()
+	{
+		StageScene s = StageScene.Build<StageScript>(null, Shurikens());
+		EngineHost.RunFrame();
+		s.hero.setShurikenShot();
+		RunUntil(() => s.enemy.isActive);
+		s.Fire();
+		TripleHeroShuriken triple = UnityEngine.Object.FindObjectOfType<TripleHeroShuriken>();
+		EngineHost.RunSeconds(0.2f);
+		Assert.True(triple.filhos[0].transform.position.y > 10 && triple.filhos[2].transform.position.y < -10);
+		RunUntil(() => s.enemy.entityState == EntityScript.EntityState.DEAD, 2);
+		RunUntil(() => !triple.gameObject.activeSelf, 2);
+		Assert.True(ProjectileManagerScript.instance.isProjectilAvailable[triple.gameObject]);
+		Assert.Equal(1, s.main.getTotalScore());
+	}
+
+	/// <summary>The charged triple master shuriken stops and spins on the enemy it hits, falls away, and the hero's burst cannon cools down meanwhile.</summary>
+	[Fact]
+	public void TheChargedMasterShurikenStopsOnItsHitAndFallsAway()
+	{
+		StageScene s = StageScene.Build<StageScript>(null, Shurikens());
+		EngineHost.RunFrame();
+		s.hero.setShurikenShot();
+		s.enemy.hp = 20;
+		RunUntil(() => s.enemy.isActive);
+		EngineHost.SetButton("Atirar", true);
+		EngineHost.RunSeconds(1.2f);
+		EngineHost.SetButton("Atirar", false);
+		EngineHost.RunFrame();
+		Assert.True(s.hero.isHeroCoolingDown());
+		MasterShurikenScript middle = UnityEngine.Object.FindObjectOfType<TripleMasterShurikenScript>().filhos[1];
+		RunUntil(() => middle.currentState == MasterShurikenScript.ShurikenState.STOP, 2);
+		Assert.True(s.enemy.hp < 20);
+		RunUntil(() => middle.currentState == MasterShurikenScript.ShurikenState.DIE, 1);
+	}
+
+	/// <summary>Job 23: power-ups the hero flies into give a weapon set and a life.</summary>
+	[Fact]
+	public void PowerUpsGiveTheHeroAWeaponAndALife()
+	{
+		StageScene s = StageScene.Build<StageScript>(null, Shurikens());
+		PowerUpScript weapon = StageScene.Entity<PowerUpScript>("PowerUp", 32);
+		weapon.transform.position = new Vector3(-250, 0, 0);
+		weapon.GetComponent<BoxCollider>().isTrigger = true;
+		weapon.powerUpFrame = new GameObject("Frame");
+		weapon.powerUpType = PowerUpScript.PowerUpType.SHURIKEN;
+		PowerUpScript life = UnityEngine.Object.Instantiate(weapon.gameObject).GetComponent<PowerUpScript>();
+		life.transform.position = new Vector3(-150, 0, 0);
+		life.powerUpType = PowerUpScript.PowerUpType.LIFE;
+
+		EngineHost.SetAxis("Horizontal", 1);
+		RunUntil(() => weapon == null, 1);
+		Assert.Equal(PowerUpScript.PowerUpType.SHURIKEN, s.hero.lastPowerUp);
+		Assert.Equal("TripleHeroShurikenPrefab", s.hero.cannonObj.projetilAtivo.name);
+		Assert.Equal(PowerUpScript.PowerUpType.SHURIKEN, s.shotHud.currentShot);
+		Assert.True(s.hero.gotPowerUpObj.activeSelf);
+		RunUntil(() => life == null, 1);
+		EngineHost.RunSeconds(0.1f);
+		Assert.Equal(4, s.hero.hp);
+		Assert.Equal(4, Array.FindAll(s.hud.hearts, h => h.activeSelf).Length);
+	}
+
+	static ClicklableSpriteScript Button(string name, GameObject menu)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = new Vector3(5000, 5000, 0);
+		go.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
+		go.AddComponent<Animator>();
+		go.AddComponent<exSpriteFont>();
+		ClicklableSpriteScript button = go.AddComponent<ClicklableSpriteScript>();
+		button.clicklableDelegate = menu;
+		return button;
+	}
+
+	static PauseScript Pause()
+	{
+		GameObject go = new GameObject("Pause");
+		go.AddComponent<AudioSource>();
+		PauseScript pause = go.AddComponent<PauseScript>();
+		pause.pauseButton = Button("Pause", go);
+		pause.resumeButton = Button("Resume", go);
+		pause.restartButton = Button("Restart", go);
+		pause.configButton = Button("Config", go);
+		pause.quitButton = Button("Quit", go);
+		pause.okRestartButton = Button("OkRestart", go);
+		pause.cancelRestartButton = Button("CancelRestart", go);
+		pause.okQuitButton = Button("OkQuit", go);
+		pause.cancelQuitButton = Button("CancelQuit", go);
+		pause.resumeLabel = pause.resumeButton.GetComponent<exSpriteFont>();
+		pause.restartLabel = pause.restartButton.GetComponent<exSpriteFont>();
+		pause.configLabel = pause.configButton.GetComponent<exSpriteFont>();
+		pause.quitLabel = pause.quitButton.GetComponent<exSpriteFont>();
+		pause.restartDialog = new GameObject("RestartDialog");
+		pause.configDialog = new GameObject("ConfigDialog");
+		pause.quitDialog = new GameObject("QuitDialog");
+		pause.creditsNumber = new GameObject("Credits").AddComponent<exSpriteFont>();
+		pause.minorBar = new GameObject("MinorBar");
+		pause.minorBar.AddComponent<Animator>();
+		pause.majorBar = new GameObject("MajorBar");
+		pause.majorBar.AddComponent<Animator>();
+		pause.pauseGui = new GameObject("PauseGui");
+		pause.seletorViewport = new GameObject("Selector").AddComponent<exViewportPosition>();
+		pause.cursorAudio = StageScene.Clip(0.2f);
+		pause.confirmAudio = StageScene.Clip(0.2f);
+		return pause;
+	}
+
+	static void Tap(KeyCode key)
+	{
+		Press(key);
+		EngineHost.RunFrame();
+	}
+
+	/// <summary>Job 26: Start pauses the stage (time and sounds stop), Start again resumes it, and the menu's restart reloads the stage.</summary>
+	[Fact]
+	public void StartPausesAndResumesTheStageAndTheMenuRestartsIt()
+	{
+		EngineHost.Reset("Stage_01");
+		new GamePersistenceScript().saveCheckpoint(1, 4);
+		StageScene s = StageScene.Build();
+		PauseScript pause = Pause();
+		EngineHost.RunSeconds(0.5f);
+		Assert.Equal("04", pause.creditsNumber.text);
+		AudioSource music = s.main.GetComponent<AudioSource>();
+
+		EngineHost.SetButton("Start", true);
+		EngineHost.RunFrame();
+		EngineHost.SetButton("Start", false);
+		EngineHost.RunFrame();
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(s.hero.isGamePause);
+		Assert.False(music.isPlaying);
+		float x = s.track.transform.position.x;
+		EngineHost.RunSeconds(1);
+		Assert.Equal(x, s.track.transform.position.x);
+
+		EngineHost.SetButton("Start", true);
+		EngineHost.RunFrame();
+		EngineHost.SetButton("Start", false);
+		EngineHost.RunFrame();
+		Assert.Equal(1, Time.timeScale);
+		Assert.True(music.isPlaying);
+		Assert.False(s.hero.isGamePause);
+
+		pause.showPause();
+		Tap(KeyCode.DownArrow);
+		Tap(KeyCode.Z);
+		Assert.Equal(PauseScript.PauseState.CANCEL_RESTART_SELECTED, pause.state);
+		Tap(KeyCode.LeftArrow);
+		Tap(KeyCode.Z);
+		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 1);
+		Assert.Equal(new[] { "Stage_01" }, EngineHost.LoadedScenes);
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	/// <summary>Job 27: the stage music plays its intro and then loops the theme; the boss song fades the theme out first. Effects play on their own sources.</summary>
+	[Fact]
+	public void TheMusicPlaysIntroThenThemeAndTheEffectsPlayRepeatAndStop()
+	{
+		StageScene s = StageScene.Build();
+		AudioSource music = s.main.GetComponent<AudioSource>();
+		EngineHost.RunFrame();
+		Assert.Same(s.intro, music.clip);
+		Assert.False(music.loop);
+		EngineHost.RunSeconds(2.1f);
+		Assert.Same(s.theme, music.clip);
+		Assert.True(music.loop && music.isPlaying);
+
+		s.main.fadeCurrentAndPlayNewSong(s.bossIntro, s.bossTheme);
+		EngineHost.RunSeconds(0.5f);
+		Assert.Same(s.theme, music.clip);
+		Assert.InRange(music.volume, 0.4f, 0.6f);
+		EngineHost.RunSeconds(0.6f);
+		Assert.Same(s.bossIntro, music.clip);
+		Assert.Equal(1, music.volume);
+
+		AudioClip buzz = StageScene.Clip(1);
+		s.audio.playAudio(buzz, true);
+		s.audio.playAudioReplicate1(buzz);
+		AudioSource[] sources = s.audio.GetComponents<AudioSource>();
+		Assert.Equal(2, Array.FindAll(sources, a => a.clip == buzz && a.isPlaying).Length);
+		Assert.True(Array.Exists(sources, a => a.clip == buzz && a.loop));
+		s.audio.unregisterSound(buzz);
+		EngineHost.RunFrame();
+		Assert.Empty(Array.FindAll(s.audio.GetComponents<AudioSource>(), a => a.clip == buzz));
+	}
+
+	/// <summary>Job 28 (the generic path): MainTriggerScript wakes the group's enemy into the active list; a hit flashes it, the next kills it and it leaves the list and the scene.</summary>
+	[Fact]
+	public void AnEnemyWokenByTheTriggerIsHitThenKilledAndLeaves()
+	{
+		StageScene s = StageScene.Build();
+		s.enemy.hp = 2;
+		EngineHost.RunFrame();
+		Assert.False(s.group.activeSelf);
+		RunUntil(() => s.enemy.isActive);
+		Assert.Contains(s.enemy, s.activeEnemies.arrayActEnemies);
+		EngineHost.RunFrame();
+		Assert.True(s.enemy.GetComponent<Collider>().isTrigger);
+
+		s.Fire();
+		RunUntil(() => s.enemy.hp == 1, 1);
+		Assert.Equal(EntityScript.EntityState.NONE, s.enemy.entityState);
+		EngineHost.RunSeconds(0.3f);
+		s.Fire();
+		RunUntil(() => s.enemy.entityState == EntityScript.EntityState.DEAD, 1);
+		Assert.DoesNotContain(s.enemy, s.activeEnemies.arrayActEnemies);
+		RunUntil(() => s.enemy == null, 3);
+	}
+
+	/// <summary>Job 29: the wave tiles scroll left and wrap round, and an enemy group riding them keeps to the wave's height.</summary>
+	[Fact]
+	public void TheWaveTilesScrollAndWrapAndTheEnemiesRideTheWave()
+	{
+		StageScene s = StageScene.Build();
+		GameObject wave = new GameObject("Waves");
+		SpriteRenderer[] tiles = new SpriteRenderer[4];
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject tile = new GameObject("Tile" + i);
+			tile.transform.parent = wave.transform;
+			tile.transform.localPosition = new Vector3(-600 + 400 * i, -200, 0);
+			tiles[i] = tile.AddComponent<SpriteRenderer>();
+			tiles[i].sprite = StageScene.Square(400);
+		}
+		WaveSpritesMover mover = wave.AddComponent<WaveSpritesMover>();
+		mover.isLoop = true;
+		mover.speed = 300;
+		mover.maxAmplitude = 40;
+		mover.waveLength = 100;
+		EnemiesWaveMoverScript riders = s.track.gameObject.AddComponent<EnemiesWaveMoverScript>();
+		riders.spriteMove = mover;
+
+		s.track.isPaused = true;
+		EngineHost.RunSeconds(1);
+		Assert.Equal(1600, mover.totalWidth);
+		Assert.Equal(-500, tiles[1].transform.position.x, 2);
+		Assert.Equal(700, tiles[0].transform.position.x, 2);
+		float height = riders.getHeightInWaveInterpolated(s.enemy.transform.position, false);
+		// the riders read the tiles before the tiles' own move in the frame
+		Assert.InRange(s.enemy.transform.position.y, height - 3, height + 3);
+		EngineHost.RunSeconds(0.5f);
+		Assert.NotEqual(height, s.enemy.transform.position.y);
+	}
+
+	/// <summary>A heart lost while others remain costs no credit: the hero re-enters, and the session keeps the death (no master medal).</summary>
+	[Fact]
+	public void AHeartLostWithHeartsLeftCostsNoCreditAndTheHeroReenters()
+	{
+		new GamePersistenceScript().saveStageProgress(1, 2);
+		StageScene s = StageScene.Build();
+		RunUntil(() => s.hero.entityState == EntityScript.EntityState.DEAD);
+		Assert.Equal(2, s.hero.hp);
+		Assert.Equal(2, s.main.getHeroCredits());
+		RunUntil(() => s.hero.entityState == EntityScript.EntityState.RESPAWN, 3);
+		RunUntil(() => s.hero.entityState == EntityScript.EntityState.NONE, 3);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<DefeatTransitionScript>());
+		Assert.Empty(EngineHost.LoadedScenes);
+		s.main.setCheckPoint();
+		Assert.False(new GamePersistenceScript().restoreGameSession().hasMasterMedal);
+	}
+
+	/// <summary>A checkpoint reached once the enemies are over is saved as the boss checkpoint.</summary>
+	[Fact]
+	public void ACheckpointReachedAfterTheEnemiesAreOverIsTheBossCheckpoint()
+	{
+		StageScene s = StageScene.Build<StageScript>((stage, sc) => sc.track.limit = 300);
+		s.Fire();
+		RunUntil(() => s.checkpoint.isTrigged);
+		Assert.NotEqual(StageScript.StageState.ON_STAGE, s.stage.state);
+		GamePersistenceScript save = new GamePersistenceScript();
+		Assert.True(save.isOnBossCheckpoint());
+		Assert.False(save.isOnCheckpoint());
+		Assert.Equal(1, save.getLastStageIndex());
+	}
+
+	/// <summary>The boss's defeat unlocks the achievements of the medals earned: here master and pacifist, not score or combo.</summary>
+	[Fact]
+	public void TheBossDefeatUnlocksTheAchievementsOfTheMedalsEarned()
+	{
+		StageScene s = StageScene.Build<MountainsStageScript>();
+		new GameObject("Steam").AddComponent<SteamAchievementsScript>();
+		EngineHost.RunFrame();
+		s.stage.onEnemyDefeated(null);
+		bool master, pacifist, score, combo;
+		Steamworks.SteamUserStats.GetAchievement("achievement_02", out master);
+		Steamworks.SteamUserStats.GetAchievement("achievement_21", out pacifist);
+		Steamworks.SteamUserStats.GetAchievement("achievement_00", out score);
+		Steamworks.SteamUserStats.GetAchievement("achievement_01", out combo);
+		Steamworks.SteamUserStats.ClearAchievement("achievement_02");
+		Steamworks.SteamUserStats.ClearAchievement("achievement_21");
+		Assert.True(master && pacifist);
+		Assert.False(score || combo);
+		Assert.Equal(StageScript.StageState.ON_ENDING, s.stage.state);
+	}
+
+	/// <summary>A stage with no boss prefab goes straight to its ending when its enemies are over.</summary>
+	[Fact]
+	public void AStageWithNoBossEndsWhenItsEnemiesAreOver()
+	{
+		StageSelectionScript.nextStage = StageSelectionScript.Stage.MOUNTAINS_STAGE;
+		StageScene s = StageScene.Build<StageScript>((stage, sc) =>
+		{
+			stage.bossGameObject = null;
+			sc.track.limit = 100;
+		});
+		EngineHost.RunSeconds(1);
+		Assert.Equal(StageScript.StageState.ON_ENDING, s.stage.state);
+		Assert.Equal(StageSelectionScript.Stage.FOREST_STAGE, StageSelectionScript.nextStage);
+		Assert.False(s.hero.isPausedControls);
+	}
+
+	/// <summary>A paused track holds its enemies back and never ends.</summary>
+	[Fact]
+	public void APausedTrackHoldsItsEnemiesBack()
+	{
+		StageScene s = StageScene.Build<StageScript>((stage, sc) => sc.track.limit = 0);
+		s.track.isPaused = true;
+		EngineHost.RunSeconds(1);
+		Assert.Equal(0, s.track.transform.position.x);
+		Assert.False(s.enemy.isActive);
+		Assert.Equal(StageScript.StageState.ON_STAGE, s.stage.state);
+		s.track.isPaused = false;
+		EngineHost.RunFrame();
+		Assert.Equal(StageScript.StageState.ON_BEFORE_BOSS, s.stage.state);
+	}
+
+	/// <summary>A shot that dies on an invulnerable enemy shows its explosion, which removes itself, and goes back to the pool.</summary>
+	[Fact]
+	public void AShotThatDiesOnAnInvulnerableEnemyShowsItsExplosion()
+	{
+		StageScene s = StageScene.Build();
+		GameObject explosion = EngineHost.NewPrefab("Explosion");
+		explosion.AddComponent<ParticleSystem>();
+		explosion.AddComponent<ShotExplosionScript>().duration = 0.5f;
+		s.simpleShot.GetComponent<SimpleShotScript>().deathExplosion = true;
+		s.simpleShot.GetComponent<SimpleShotScript>().explosionPrefab = explosion;
+		RunUntil(() => s.enemy.isActive);
+		s.enemy.entityState = EntityScript.EntityState.INVULNERABLE;
+		s.Fire();
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<ShotExplosionScript>() != null, 1);
+		ShotExplosionScript shown = UnityEngine.Object.FindObjectOfType<ShotExplosionScript>();
+		Assert.True(shown.GetComponent<ParticleSystem>().isPlaying);
+		Assert.False(ProjectileManagerScript.instance.isAnyProjectileOfTypeActive("SimpleShotScript"));
+		Assert.Equal(1, s.enemy.hp);
+		EngineHost.RunSeconds(0.55f);
+		Assert.True(shown == null);
+	}
+
+	/// <summary>The light manager gathers the shadow casting lights first, so an entity's dynamic shadow is made for them.</summary>
+	[Fact]
+	public void TheLightManagerPutsTheShadowCastingLightsFirst()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>().orthographicSize = 360;
+		LightCasterScript dim = new GameObject("Dim").AddComponent<LightCasterScript>();
+		LightCasterScript caster = new GameObject("Caster").AddComponent<LightCasterScript>();
+		foreach (LightCasterScript light in new[] { dim, caster })
+		{
+			light.flareSprites = new SpriteRenderer[0];
+			light.lightRadius = 100;
+			light.lightIntensity = 1;
+			light.shadeIntesity = 0.5f;
+			light.transform.position = new Vector3(0, 0, -50);
+		}
+		caster.castShadows = true;
+		LightManagerScript lights = new GameObject("Lights").AddComponent<LightManagerScript>();
+		EntityScript thing = StageScene.Entity<EntityScript>("Thing", 32);
+		thing.transform.position = new Vector3(200, 0, 0);
+		thing.willInitDynamicShadow = true;
+		EngineHost.RunFrames(2);
+		Assert.Equal(new[] { caster, dim }, lights.lightCasters);
+		EntityShadowScript shadow = thing.GetComponent<EntityShadowScript>();
+		Assert.Single(shadow.shadowSprites);
+		Assert.NotNull(shadow.shadowSprites[0]);
+		Assert.Equal(0.5f, shadow.shadowSprites[0].color.a, 3);
+	}
+
+	/// <summary>The tutorial stage counts no kills and, once its tsuru is gone, goes on to its next scene.</summary>
+	[Fact]
+	public void TheTutorialStageCountsNoKillsAndEndsWhenItsTsuruIsGone()
+	{
+		GameObject tsuru = new GameObject("Tsuru");
+		StageScene s = StageScene.Build<TutorialStageScript>((tutorial, sc) =>
+		{
+			tutorial.tsuru = tsuru;
+			tutorial.notAnActualStage = true;
+			tutorial.nextScene = "Stage_01";
+		});
+		RunUntil(() => s.enemy.isActive);
+		s.hero.isPausedCannon = false;
+		s.Fire();
+		RunUntil(() => s.enemy.entityState == EntityScript.EntityState.DEAD, 2);
+		Assert.Equal(0, s.main.getTotalScore());
+		UnityEngine.Object.Destroy(tsuru);
+		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 1);
+		Assert.Equal(new[] { "Stage_01" }, EngineHost.LoadedScenes);
+	}
+}
