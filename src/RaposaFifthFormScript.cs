@@ -64,6 +64,8 @@ public class RaposaFifthFormScript : RaposaFormScript {
 		// first or again later.
 		laserScript.resetShot();
 		numAttacks = 0;
+		// Forcing evNone first restarts the blinking of a form deactivated while it blinked.
+		changeState (EStates.evNone);
 		changeState (EStates.evBlinking);
 		trail.enabled = true;
 	}

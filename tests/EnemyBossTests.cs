@@ -268,13 +268,13 @@ public class EnemyBossTests : EngineTest
 	/// Checks the defeat: the explosion goes off over the dying boss and the stage loads its next
 	/// scene; a hero never hit has won the master medal.
 	/// </summary>
-	static void AssertDefeatExplodesAndEndsTheStage(StageScene s, EnemyScript boss, string masterMedalAchievement, float seconds = 20)
+	static void AssertDefeatExplodesAndEndsTheStage(StageScene s, EnemyScript boss, string masterMedalAchievement, int fullHp = 3)
 	{
 		Assert.Equal(StageScript.StageState.ON_ENDING, s.stage.state);
 		bool unlocked;
 		Steamworks.SteamUserStats.GetAchievement(masterMedalAchievement, out unlocked);
 		Steamworks.SteamUserStats.ClearAchievement(masterMedalAchievement);
-		Assert.Equal(s.hero.hp == 3, unlocked);
+		Assert.Equal(s.hero.hp == fullHp, unlocked);
 		BossExplosionScript boom = UnityEngine.Object.FindObjectOfType<BossExplosionScript>();
 		Assert.Same(boss.gameObject, boom.entity);
 		EngineHost.RunSeconds(0.5f);
@@ -282,7 +282,7 @@ public class EnemyBossTests : EngineTest
 		Assert.Contains(boom.GetComponentsInChildren<MegaExplosion>(), m => m.gameObject.activeSelf && m.transform.position != boom.transform.position);
 		Assert.NotEqual(Color.white, boss.getSpriteColor());
 		Assert.Empty(EngineHost.LoadedScenes);
-		RunUntil(() => EngineHost.LoadedScenes.Count > 0, seconds);
+		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 20);
 		Assert.Equal("StageSelection", EngineHost.LoadedScenes[0]);
 		Assert.Equal(1, new GamePersistenceScript().getLastStageIndex());
 	}
@@ -379,17 +379,26 @@ public class EnemyBossTests : EngineTest
 		AssertDefeatExplodesAndEndsTheStage(s, eagle, "achievement_02");
 	}
 
-	/// <summary>Keeps the hero 200 units left of the boss, firing, until the boss is dead.</summary>
-	static void ShootUntilDead(StageScene s, EnemyScript boss, float seconds)
+	/// <summary>
+	/// Keeps the hero at the boss's height and heroX (200 units left of the boss when NaN),
+	/// firing, until done.
+	/// </summary>
+	static void ShootUntil(StageScene s, EnemyScript boss, Func<bool> done, float seconds, float heroX = float.NaN)
 	{
-		for (int i = 0; i < seconds * 60 && boss.entityState != EntityScript.EntityState.DEAD; i++)
+		for (int i = 0; i < seconds * 60 && !done(); i++)
 		{
-			s.hero.transform.position = new Vector3(boss.transform.position.x - 200, boss.transform.position.y, s.hero.transform.position.z);
+			float x = float.IsNaN(heroX) ? boss.transform.position.x - 200 : heroX;
+			s.hero.transform.position = new Vector3(x, boss.transform.position.y, s.hero.transform.position.z);
 			EngineHost.SetButton("Atirar", i % 2 == 0);
 			EngineHost.RunFrame();
 		}
 		EngineHost.SetButton("Atirar", false);
-		Assert.Equal(EntityScript.EntityState.DEAD, boss.entityState);
+		Assert.True(done(), "not reached in " + seconds + " s");
+	}
+
+	static void ShootUntilDead(StageScene s, EnemyScript boss, float seconds, float heroX = float.NaN)
+	{
+		ShootUntil(s, boss, () => boss.entityState == EntityScript.EntityState.DEAD, seconds, heroX);
 	}
 
 	static GameObject CurvePrefab(string name, Vector3 from, Vector3 to)
@@ -422,7 +431,7 @@ public class EnemyBossTests : EngineTest
 		script.spawnedEnemy = fish;
 		script.spawner = PrefabChild(horse, "FishSpawner", Vector3.zero).AddComponent<EnemySpawnPointScript>();
 		script.spawner.availableGameObjects = new[] { fish };
-		script.spawner.count = new[] { 3 };
+		script.spawner.count = new[] { 9 };
 		script.bezierLinePrefab = CurvePrefab("FishLine", Vector3.zero, new Vector3(-300, 0, 0));
 		script.enemiesPerWave = 1;
 		script.timeBetweenSpawn = 0.1f;
@@ -491,5 +500,109 @@ public class EnemyBossTests : EngineTest
 
 		ShootUntilDead(s, horse, 10);
 		AssertDefeatExplodesAndEndsTheStage(s, horse, "achievement_08");
+	}
+
+	static TileMoverBaseScript Layer(string name)
+	{
+		TileMoverBaseScript layer = new GameObject(name).AddComponent<TileMoverBaseScript>();
+		layer.speed = 20;
+		return layer;
+	}
+
+	static void ForestParts(ForestStageScript forest)
+	{
+		forest.background = new GameObject("Background");
+		forest.mist = SpriteObject("Mist");
+		forest.sky = new GameObject("Sky");
+		forest.backgroundBranches = Layer("Branches");
+		forest.backgroundStalk = Layer("Stalk");
+		forest.frontTrees = Layer("FrontTrees");
+		forest.smallTrees = Layer("SmallTrees");
+		forest.wideScreen = WideScreenPrefab();
+		GameObject line = EngineHost.NewPrefab("WebLine");
+		line.AddComponent<SpriteRenderer>().sprite = StageScene.Square(16);
+		line.AddComponent<SpriteClipperScript>().rectBounds = new Rect(0, 0, 16, 720);
+		forest.webLine = line;
+		GameObject web = EngineHost.NewPrefab("Web");
+		GameObject[] parts = { PrefabChild(web, "Clip1", Vector3.zero), PrefabChild(web, "Clip2", Vector3.zero), PrefabChild(web, "Final", Vector3.zero) };
+		parts[0].AddComponent<SpriteRenderer>().sprite = StageScene.Square(16);
+		parts[1].AddComponent<SpriteRenderer>().sprite = StageScene.Square(16);
+		parts[2].SetActive(false);
+		WebClipperScript clipper = web.AddComponent<WebClipperScript>();
+		clipper.spriteClipper1 = parts[0].AddComponent<SpriteClipperScript>();
+		clipper.spriteClipper2 = parts[1].AddComponent<SpriteClipperScript>();
+		clipper.finalSprite = parts[2];
+		clipper.speed = 2000;
+		forest.web = web;
+	}
+
+	static GameObject SpiderPrefab()
+	{
+		GameObject spider = StageScene.EnginePrefab<SpiderBossScript>("Spider", 96);
+		spider.AddComponent<AudioSource>();
+		SpiderBossScript script = spider.GetComponent<SpiderBossScript>();
+		script.isActive = true;
+		script.team = EntityScript.TeamType.ENEMIES;
+		script.hp = 4;
+		script.deadType = EnemyScript.DeadType.CUSTOM;
+		script.speed = 300;
+		script.RINGS = 3;
+		script.POLYGON_SIZE = 6;
+		script.WEB_OFFSET = 60;
+		script.spiderTroops = new GameObject[4];
+		script.spiderTroopsPrefab = StageScene.EnginePrefab<SpiderTroopScript>("SpiderTroop", 32);
+		script.spiderTroopsPrefab.GetComponent<SpiderTroopScript>().speed = 200;
+		script.spiderTroopsPrefab.GetComponent<SpiderTroopScript>().hp = 1;
+		script.spiderTroopsPrefab.GetComponent<SpiderTroopScript>().isActive = true;
+		script.lifebarPrefab = LifeBarPrefab();
+		script.bossExplosionPrefab = ExplosionPrefab();
+		// the web is laid out in the editor and kept in the prefab
+		script.initializeWebPath();
+		return spider;
+	}
+
+	/// <summary>
+	/// Job 31: at the end of the forest track the spider lets itself down on its thread, spins its
+	/// web, runs it after the hero on the al/ graph, sends its troops at the health thresholds,
+	/// falls to the hero's shots and explodes, and the stage ends.
+	/// </summary>
+	[Fact]
+	public void TheSpiderHuntsOnItsWebSendsTroopsAndItsDefeatExplodesAndEndsTheStage()
+	{
+		GamePersistenceScript save = new GamePersistenceScript();
+		save.extraHearts = 30;
+		save.saveAll();
+		StageScene s = StageScene.Build<ForestStageScript>((forest, sc) =>
+		{
+			ForestParts(forest);
+			forest.bossGameObject = SpiderPrefab();
+		});
+		Steam();
+		ForestStageScript stage = (ForestStageScript)s.stage;
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+
+		RunUntil(() => s.stage.state == StageScript.StageState.ON_BOSS_PRESENTATION, 8);
+		Assert.Equal(-550, stage.background.transform.position.y);
+		SpiderBossScript spider = (SpiderBossScript)s.stage.bossEnemy;
+		Assert.False(spider.webSprite.activeSelf);
+		RunUntil(() => spider.webSprite.activeSelf, 10);
+		Assert.Equal(Vector3.zero, new Vector3(spider.transform.position.x, spider.transform.position.y, 0));
+		RunUntil(() => s.stage.state == StageScript.StageState.ON_BOSS, 5);
+		Assert.Equal(0, stage.frontTrees.speed);
+		Assert.False(stage.frontTrees.enabled);
+		RunUntil(() => spider.state == SpiderBossScript.SpiderBossState.PURSUING_HERO, 5);
+		RunUntil(() => !spider.isOutOfScreen(), 5);
+
+		SpiderTroopScript troop = null;
+		ShootUntil(s, spider, () => spider.hasSentTroops && (troop = spider.spiderTroops[0].GetComponent<SpiderTroopScript>()).gameObject.activeSelf, 30, -560);
+		Assert.True(spider.level1);
+		Assert.Same(spider, troop.bossSpider);
+		Assert.Contains(troop, s.activeEnemies.arrayActEnemies);
+		Vector3 troopAt = troop.transform.position;
+		EngineHost.RunSeconds(0.2f);
+		Assert.NotEqual(troopAt, troop.transform.position);
+		ShootUntilDead(s, spider, 60, -560);
+		Assert.True(spider.level2);
+		AssertDefeatExplodesAndEndsTheStage(s, spider, "achievement_05", 30);
 	}
 }

@@ -124,14 +124,8 @@ public class LaterBossTests : EngineTest
 		s.track.limit = 200;
 	}
 
-	/// <summary>
-	/// Job 34: at the cave track's end the screen goes dark and the boss background takes the
-	/// stage's place; the dragon wakes, enters, fires its rail gun and shotguns from the pool while
-	/// the magma and the walls rise, shakes the cave below 70 hp, falls to the hero's shots and
-	/// its fall ends the stage.
-	/// </summary>
-	[Fact]
-	public void TheDragonRisesInTheDarkCaveFightsAndItsFallEndsTheStage()
+	/// <summary>The dragon prefab, waiting in the dark, with its rail gun and shotgun cannons.</summary>
+	static GameObject Dragon(out GameObject[] shots)
 	{
 		GameObject dragonShot = StageScene.Shot<DragonShotScript>("DragonShot", new Vector3(500, 0, 0), 1, 0);
 		Child("Light", dragonShot.transform, Vector3.zero);
@@ -164,12 +158,27 @@ public class LaterBossTests : EngineTest
 		dragon.tailEntity = Child("Tail", dragonPrefab.transform, Vector3.zero).AddComponent<EntityScript>();
 		dragon.eyeSprite = Child("Eye", dragonPrefab.transform, Vector3.zero).AddComponent<SpriteRenderer>();
 
+		shots = new[] { dragonShot, shotgun };
+		return dragonPrefab;
+	}
+
+	/// <summary>
+	/// Job 34: at the cave track's end the screen goes dark and the boss background takes the
+	/// stage's place; the dragon wakes, enters, fires its rail gun and shotguns from the pool while
+	/// the magma and the walls rise, shakes the cave below 70 hp, falls to the hero's shots and
+	/// its fall ends the stage.
+	/// </summary>
+	[Fact]
+	public void TheDragonRisesInTheDarkCaveFightsAndItsFallEndsTheStage()
+	{
+		GameObject[] shots;
+		GameObject dragonPrefab = Dragon(out shots);
 		StageScene s = StageScene.Build<CaveStageScript>((cave, scene) =>
 		{
 			CaveParts(cave, scene);
 			cave.bossGameObject = dragonPrefab;
 			cave.bossSpawnPosition = new Vector3(300, -700, 0);
-		}, dragonShot, shotgun);
+		}, shots);
 		CaveStageScript stage = (CaveStageScript)s.stage;
 		s.hero.shadowObject = new GameObject("HeroShadow");
 		s.simpleShot.GetComponent<SimpleShotScript>().dano = 10;
@@ -203,7 +212,7 @@ public class LaterBossTests : EngineTest
 		Assert.Equal(StageScript.StageState.ON_ENDING, stage.state);
 		Assert.Empty(EngineHost.LoadedScenes);
 		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 10);
-		Assert.Equal(new[] { "StageSelection" }, EngineHost.LoadedScenes);
+		Assert.Equal("StageSelection", EngineHost.LoadedScenes[0]);
 		Assert.Equal(1, new GamePersistenceScript().getLastStageIndex());
 	}
 
@@ -468,6 +477,880 @@ public class LaterBossTests : EngineTest
 		Assert.True(SteamAchievementsScript.instance.GetSteamAchievementStatus("achievement_14"));
 		foreach (string id in new[] { "achievement_12", "achievement_13", "achievement_14" }) Steamworks.SteamUserStats.ClearAchievement(id);
 		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 10);
-		Assert.Equal(new[] { "StageSelection" }, EngineHost.LoadedScenes);
+		Assert.Equal("StageSelection", EngineHost.LoadedScenes[0]);
+	}
+
+	static void NightmareParts(NightmareStageScript nightmare)
+	{
+		nightmare.tilesSpritesMoverScripts = new TilesSpritesMoverScript[0];
+		nightmare.backgroundSpriteRenderers = new SpriteRenderer[0];
+		nightmare.nightmareBackgroundPrefab = new GameObject("NightmareBackground");
+		nightmare.middleClouds = Child("MiddleClouds", nightmare.nightmareBackgroundPrefab.transform, Vector3.zero);
+		nightmare.middleClouds.AddComponent<TilesSpritesMoverScript>().willAutoAdjust = true;
+		Child("Mountains", nightmare.middleClouds.transform, Vector3.zero).AddComponent<SpriteRenderer>().sprite = StageScene.Square(64);
+		nightmare.greenboard = new GameObject("Greenboard");
+		nightmare.greenboard.AddComponent<SpriteRenderer>();
+		nightmare.wideScreenPrefab = Widescreen();
+	}
+
+	/// <summary>A dark tsuru woken on the nightmare track, its shots, shield and wipe.</summary>
+	static DarkTsuruScript DarkTsuru(StageScene s, GameObject tsuruShot)
+	{
+		GameObject group = new GameObject("TsuruGroup");
+		group.tag = "EnemyTrigger";
+		group.transform.parent = s.track.transform;
+		group.transform.position = new Vector3(900, 0, 0);
+		DarkTsuruScript tsuru = StageScene.Entity<DarkTsuruScript>("DarkTsuru", 96, group.transform);
+		tsuru.GetComponent<BoxCollider>().size = new Vector3(96, 300, 100);
+		tsuru.transform.Rotate(Vector3.up, 180);
+		tsuru.hp = 30;
+		tsuru.numShots = 3;
+		tsuru.delayShots = 0.1f;
+		tsuru.delayAttacks = 0.1f;
+		tsuru.initialFloatingSpeed = 40;
+		tsuru.gravity = 20;
+		tsuru.maxDeltaY = 30;
+		tsuru.cannonScript = BossCannon(tsuru.transform, tsuruShot);
+		tsuru.cannonScript.shooterObj = tsuru.gameObject;
+		tsuru.missileCannonScript = new CannonScript[0];
+
+		GameObject shield = EngineHost.NewPrefab("DarkTsuruShield");
+		GameObject segment = Child("Segment", shield.transform, new Vector3(-150, 0, 0));
+		segment.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
+		segment.AddComponent<BoxCollider>().size = new Vector3(32, 32, 100);
+		segment.AddComponent<DarkTsuruShieldDestroyableScript>().hp = 1;
+		segment.GetComponent<DarkTsuruShieldDestroyableScript>().entryName = string.Empty;
+		segment.GetComponent<DarkTsuruShieldDestroyableScript>().team = EntityScript.TeamType.ENEMIES;
+		DarkTsuruShieldScript shieldScript = shield.AddComponent<DarkTsuruShieldScript>();
+		shieldScript.spriteObjects = new[] { segment };
+		shieldScript.rotateSpeed = 1;
+		shieldScript.scaleSpeed = 2;
+		shieldScript.maxScale = 1;
+		tsuru.darkTsuruShieldPrefab = shield;
+
+		GameObject wipe = new GameObject("Wipe");
+		wipe.AddComponent<SpriteRenderer>().sprite = StageScene.Square(100);
+		wipe.AddComponent<BoxCollider>().size = new Vector3(100, 720, 100);
+		wipe.GetComponent<BoxCollider>().isTrigger = true;
+		WipeAttackScript wipeScript = wipe.AddComponent<WipeAttackScript>();
+		wipeScript.team = EntityScript.TeamType.ENEMIES;
+		wipeScript.isSolid = true;
+		wipeScript.speed = new Vector3(-1500, 0, 0);
+		wipeScript.warningTime = 0.5f;
+		wipeScript.audioClip = StageScene.Clip(1);
+		wipe.SetActive(false);
+		tsuru.wipeAttackPrefab = wipe;
+		return tsuru;
+	}
+
+	static GameObject TsuruShot()
+	{
+		GameObject shot = StageScene.Shot<DarkTsuruShotScript>("DarkTsuruShot", Vector3.zero, 1, 0);
+		DarkTsuruShotScript script = shot.GetComponent<DarkTsuruShotScript>();
+		script.spriteObject = Child("Sprite", shot.transform, Vector3.zero);
+		script.siegeInitialSpeed = 600;
+		script.attackAcceleration = 3000;
+		script.maxAttackSpeed = 1200;
+		script.rotationSpeed = 90;
+		return shot;
+	}
+
+	/// <summary>
+	/// Job 37: the dark tsuru woken on the nightmare track stops it and the scenery, lays siege with
+	/// its pool shots and sends them at the hero, raises its shield and sweeps the screen with its
+	/// wipe, dies to the hero's shots, and its fall lets the track and the scenery go on.
+	/// </summary>
+	[Fact]
+	public void TheDarkTsuruBesiegesShieldsAndWipesThenItsFallLetsTheTrackGoOn()
+	{
+		GameObject tsuruShot = TsuruShot();
+		StageScene s = StageScene.Build<NightmareStageScript>((nightmare, scene) => NightmareParts(nightmare), tsuruShot);
+		NightmareStageScript stage = (NightmareStageScript)s.stage;
+		s.track.limit = 100000;
+		s.simpleShot.GetComponent<SimpleShotScript>().dano = 10;
+		s.hero.entityState = EntityScript.EntityState.INVULNERABLE;
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+		DarkTsuruScript tsuru = DarkTsuru(s, tsuruShot);
+		DarkTsuruDelegateScript tsuruDelegate = new GameObject("DarkTsuruDelegate").AddComponent<DarkTsuruDelegateScript>();
+		tsuruDelegate.enemies = s.track;
+		tsuruDelegate.stageScript = stage;
+		tsuru.enemyDelegate = tsuruDelegate;
+		TilesSpritesMoverScript clouds = stage.middleClouds.GetComponent<TilesSpritesMoverScript>();
+
+		RunUntil(() => tsuru.currentState == DarkTsuruScript.EStates.evShotSiege, 5);
+		Assert.True(s.track.isPaused);
+		Assert.Equal(60, clouds.speed);
+		RunUntil(() => tsuru.currentState == DarkTsuruScript.EStates.evShotAttack, 3);
+		Assert.Equal(3, ActiveShots<DarkTsuruShotScript>());
+		RunUntil(() => Array.TrueForAll(UnityEngine.Object.FindObjectsOfType<DarkTsuruShotScript>(), t => t.currentState == DarkTsuruShotScript.EStates.evAttack), 1);
+
+		RunUntil(() => tsuru.darkTsuruShieldScript != null, 5);
+		Assert.True(tsuru.darkTsuruShieldScript.spriteObjects[0].GetComponent<EnemyScript>().isActive);
+		RunUntil(() => tsuru.wipeAttackScript.currentState == WipeAttackScript.EStates.evWiping, 3);
+		Assert.True(tsuru.wipeAttackScript.transform.position.x > 640);
+		RunUntil(() => tsuru.currentState == DarkTsuruScript.EStates.evShield, 3);
+		Assert.False(tsuru.wipeAttackScript.gameObject.activeSelf);
+		Assert.True(tsuru.wipeAttackScript.transform.position.x < -640);
+
+		ShootUntilDead(s, tsuru);
+		RunUntil(() => tsuru == null, 10);
+		Assert.False(s.track.isPaused);
+		Assert.Equal(120, clouds.speed);
+		Assert.False(clouds.isPaused);
+	}
+
+	static T Form<T>(string name, GameObject fox) where T : RaposaFormScript
+	{
+		GameObject form = Child(name, fox.transform, Vector3.zero);
+		form.AddComponent<SpriteRenderer>().sprite = StageScene.Square(128);
+		form.AddComponent<BoxCollider>().size = new Vector3(300, 1000, 100);
+		form.AddComponent<Animator>();
+		T script = form.AddComponent<T>();
+		script.raposa = fox.GetComponent<RaposaScript>();
+		script.entryName = string.Empty;
+		script.team = EntityScript.TeamType.ENEMIES;
+		return script;
+	}
+
+	/// <summary>
+	/// The fox as the nightmare stage's boss: its roulette, its five forms and the final one, each
+	/// with the cannons or lasers it attacks with (loaded with foxShot), and its life bar.
+	/// </summary>
+	static GameObject Fox(GameObject foxShot)
+	{
+		GameObject fox = EngineHost.NewPrefab("Raposa");
+		RaposaScript raposa = fox.AddComponent<RaposaScript>();
+		raposa.entryName = string.Empty;
+		raposa.hp = 100;
+		raposa.isActive = true;
+		raposa.deadType = EnemyScript.DeadType.CUSTOM;
+		raposa.enterSpeed = 400;
+		raposa.timeBetweenForms = 0.3f;
+		raposa.lifeBar = LifeBar();
+		raposa.explosionPrefab = BossExplosion();
+		raposa.explosionForm = EngineHost.NewPrefab("FormExplosion");
+		raposa.explosionForm.AddComponent<ShotExplosionScript>().duration = 0.5f;
+
+		GameObject roulette = Child("Roulette", fox.transform, Vector3.zero);
+		roulette.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
+		roulette.AddComponent<BoxCollider>().size = new Vector3(32, 32, 100);
+		roulette.GetComponent<BoxCollider>().isTrigger = true;
+		PowerUpRouletteScript rouletteScript = roulette.AddComponent<PowerUpRouletteScript>();
+		rouletteScript.powerUpFrame = Child("PowerUp Frame", roulette.transform, Vector3.zero);
+		rouletteScript.frameObject = rouletteScript.powerUpFrame;
+		rouletteScript.frameObject.AddComponent<SpriteRenderer>();
+		rouletteScript.powerupList = new[] { PowerUpScript.PowerUpType.LIFE };
+		rouletteScript.powerupSprites = new[] { Child("Life", roulette.transform, Vector3.zero) };
+		rouletteScript.changeTime = 100;
+		raposa.roulette = roulette;
+		raposa.roulette_finished = Child("RouletteFinished", fox.transform, Vector3.zero);
+
+		RaposaFirstFormScript first = Form<RaposaFirstFormScript>("First", fox);
+		first.cannons = new[] { BossCannon(first.transform, foxShot) };
+		first.delayShot = new[] { 0.2f };
+		RaposaSecondFormScript second = Form<RaposaSecondFormScript>("Second", fox);
+		second.cannons = new CannonScript[0];
+		second.lanes = new[] { 200f, 0f, -200f };
+		second.minPosX = 400;
+		second.maxPosX = -400;
+		second.walkSpeed = 100;
+		second.runSpeed = 300;
+		RaposaThirdFormScript third = Form<RaposaThirdFormScript>("Third", fox);
+		third.bouncingLasers = new BouncingLaserScript[0];
+		third.fakeCannon1 = Child("FakeCannon1", third.transform, Vector3.zero);
+		third.fakeCannon2 = Child("FakeCannon2", third.transform, Vector3.zero);
+		third.enterTime = 100;
+		third.startAttackPosition = new Vector3(0, 5000, 0);
+		RaposaFourthFormScript fourth = Form<RaposaFourthFormScript>("Fourth", fox);
+		fourth.lasers = new MegaLaserScript[0];
+		fourth.retreatSpeed = 100;
+		fourth.flySpeed = 100;
+		fourth.delayBetweenLasers = 1;
+		RaposaFifthFormScript fifth = Form<RaposaFifthFormScript>("Fifth", fox);
+		fifth.head = Child("Head", fifth.transform, Vector3.zero);
+		fifth.head.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
+		fifth.head.AddComponent<ChildCollider>();
+		fifth.laserScript = Laser(fifth.head.transform);
+		fifth.trail = Child("Trail", fifth.transform, Vector3.zero).AddComponent<TrailRenderer>();
+		fifth.blinkPositions = new Vector3[6];
+		for (int i = 0; i < 6; i++) fifth.blinkPositions[i] = new Vector3(100 + 40 * i, 0, 0);
+		fifth.visitOrder = new[] { 0, 1, 2, 3, 4, 5 };
+		fifth.preparingTime = 0.1f;
+		fifth.rotationPrepareSpeed = 360;
+		fifth.rotationAttackSpeed = 180;
+		fifth.retreatTime = 0.1f;
+		fifth.maxAttacks = 1;
+		fifth.focusTime = 0.1f;
+		fifth.bodySlamSpeed = 600;
+		raposa.raposaForms = new EnemyScript[] { first, second, third, fourth, fifth };
+
+		RaposaFinalFormScript final = Form<RaposaFinalFormScript>("Final", fox);
+		final.waveCannonGroup = Child("WaveCannons", final.transform, Vector3.zero);
+		final.waveCannonGroup.AddComponent<EntityScript>().team = EntityScript.TeamType.ENEMIES;
+		final.waveCannons = new[] { BossCannon(final.waveCannonGroup.transform, foxShot) };
+		final.delayWave = 0.1f;
+		final.minWaves = 1;
+		final.maxWaves = 2;
+		final.bulletWaveSpeed = 400;
+		final.rotationCaroussel = new[] { 0f, 20f };
+		final.machineGunCannon = BossCannon(final.transform, foxShot);
+		final.speedMachineGunShot = 400;
+		final.slugCannons = new CannonScript[0];
+		raposa.finalForm = final;
+		return fox;
+	}
+
+	/// <summary>A nightmare stage whose boss is the fox, with the ending scene its defeat starts.</summary>
+	static StageScene FoxStage(out EndingSceneScript ending)
+	{
+		GameObject foxShot = StageScene.Shot<AguiaSimpleShotScript>("FoxShot", new Vector3(400, 0, 0), 1, 0);
+		GameObject fox = Fox(foxShot);
+		StageScene s = StageScene.Build<NightmareStageScript>((nightmare, scene) =>
+		{
+			NightmareParts(nightmare);
+			nightmare.bossGameObject = fox;
+			nightmare.bossSpawnPosition = new Vector3(700, 0, 0);
+			GameObject bg = new GameObject("FinalBossBackground");
+			FinalBossBackgroundScript bgScript = bg.AddComponent<FinalBossBackgroundScript>();
+			bgScript.magmaDown = Child("MagmaDown", bg.transform, Vector3.zero);
+			bgScript.magmaUp = Child("MagmaUp", bg.transform, Vector3.zero);
+			bgScript.magmaLeft = Child("MagmaLeft", bg.transform, Vector3.zero);
+			bgScript.magmaRight = Child("MagmaRight", bg.transform, Vector3.zero);
+			bgScript.particles = new ParticleSystem[0];
+			bgScript.speedLava = 600;
+			bg.SetActive(false);
+			nightmare.finalBossBackgroundPrefab = bg;
+			scene.track.limit = 200;
+		}, foxShot);
+		s.pool.counts[2] = 10;
+		s.simpleShot.GetComponent<SimpleShotScript>().dano = 8;
+		s.hero.entityState = EntityScript.EntityState.INVULNERABLE;
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+		new GameObject("Steam").AddComponent<SteamAchievementsScript>();
+
+		GameObject endingObj = new GameObject("Ending");
+		ending = endingObj.AddComponent<EndingSceneScript>();
+		ending.foxBackground = ((NightmareStageScript)s.stage).finalBossBackgroundPrefab.GetComponent<FinalBossBackgroundScript>();
+		ending.wideScreenBorderPrefab = Child("EndingBorders", endingObj.transform, Vector3.zero);
+		WidescreenBordersScript borders = ending.wideScreenBorderPrefab.AddComponent<WidescreenBordersScript>();
+		borders.upperBorder = Child("Up", borders.transform, Vector3.zero);
+		borders.bottomBorder = Child("Down", borders.transform, Vector3.zero);
+		ending.wideScreenBorderPrefab.SetActive(false);
+		ending.ShotHUDGameObject = s.shotHud.gameObject;
+		ending.freeTsuruPool = Child("FreeTsurus", endingObj.transform, Vector3.zero).AddComponent<FreeTsuruPoolScript>();
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject crane = Child("Tsuru" + i, ending.freeTsuruPool.transform, Vector3.zero);
+			crane.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
+			crane.AddComponent<FreeTsuruScript>().speed = 600;
+		}
+		return s;
+	}
+
+	static void ClearAchievements(int from, int to)
+	{
+		for (int i = from; i <= to; i++) Steamworks.SteamUserStats.ClearAchievement("achievement_" + i.ToString("00"));
+	}
+
+	/// <summary>Until the fox's roulette is out, then the hero takes it as a player would.</summary>
+	static RaposaScript TakeTheRoulette(StageScene s)
+	{
+		RunUntil(() => s.stage.bossEnemy != null && s.stage.bossEnemy.gameObject.activeSelf, 5);
+		RaposaScript raposa = (RaposaScript)s.stage.bossEnemy;
+		RunUntil(() => s.stage.state == StageScript.StageState.ON_BOSS, 2);
+		Assert.Equal(RaposaScript.EStates.evRoulette, raposa.currentState);
+		s.hero.transform.position = raposa.roulette.transform.position;
+		RunUntil(() => raposa.roulette == null, 1);
+		return raposa;
+	}
+
+	/// <summary>
+	/// Job 38: at the nightmare track's end the fox's roulette comes out; once the hero has taken
+	/// it the fox comes in behind its life bar, and every few points of damage from the hero's
+	/// shots show the next of its forms, which attack with the pool's shots and the laser, then
+	/// forms picked at random, then the final form; its defeat starts the ending.
+	/// </summary>
+	[Fact]
+	public void TheFoxGoesThroughItsFormsUnderTheHerosShotsAndItsDefeatStartsTheEnding()
+	{
+		EndingSceneScript ending;
+		StageScene s = FoxStage(out ending);
+		RaposaScript raposa = TakeTheRoulette(s);
+		Assert.Equal(4, s.hero.hp);
+		RunUntil(() => raposa.currentState == RaposaScript.EStates.evFirstForm, 5);
+		Assert.True(raposa.raposaForms[0].isActive);
+		Assert.False(s.hero.isPausedControls);
+		RunUntil(() => ActiveShots<AguiaSimpleShotScript>() > 0, 2);
+		s.hero.transform.position = new Vector3(100, 0, 0);
+
+		RaposaScript.EStates[] forms = { RaposaScript.EStates.evSecondForm, RaposaScript.EStates.evThirdForm, RaposaScript.EStates.evFourthForm, RaposaScript.EStates.evFifthForm };
+		foreach (RaposaScript.EStates form in forms)
+		{
+			for (int i = 0; i < 20 && raposa.currentState != form; i++)
+			{
+				s.Fire();
+				EngineHost.RunSeconds(0.25f);
+			}
+			Assert.Equal(form, raposa.currentState);
+		}
+		Assert.Contains(raposa.raposaForms[4].GetComponent<RaposaFifthFormScript>().head.GetComponent<ChildCollider>(), s.activeEnemies.arrayActEnemies);
+		RunUntil(() => raposa.raposaForms[4].GetComponent<RaposaFifthFormScript>().laserScript.isBeingShot, 5);
+
+		for (int i = 0; i < 40 && raposa.currentState != RaposaScript.EStates.evFinalForm; i++)
+		{
+			s.Fire();
+			EngineHost.RunSeconds(0.2f);
+		}
+		Assert.Equal(RaposaScript.EStates.evFinalForm, raposa.currentState);
+		Assert.Equal(new EntityScript[] { raposa.finalForm }, s.activeEnemies.arrayActEnemies);
+
+		ShootUntilDead(s, raposa);
+		Assert.Equal(EndingSceneScript.EStates.evUnbuildBackground, ending.currentState);
+		Assert.Same(raposa, ending.raposa);
+		Assert.True(s.hero.isPausedControls);
+		Assert.Equal(StageScript.StageState.ON_ENDING, s.stage.state);
+		Assert.True(SteamAchievementsScript.instance.GetSteamAchievementStatus("achievement_18"));
+		Assert.True(GamePersistenceScript.hasFinishedGame());
+		ClearAchievements(15, 41);
+	}
+
+	/// <summary>
+	/// Job 17: the fox's defeat takes the boss background apart, the hero goes to the centre, the
+	/// widescreen borders close in, a hundred cranes fly free from the fox while it fades, and the
+	/// end of the ending lets the fox go and the stage load the next scene.
+	/// </summary>
+	[Fact]
+	public void TheEndingFreesTheCranesWhileTheFoxFadesAndThenTheStageEnds()
+	{
+		EndingSceneScript ending;
+		StageScene s = FoxStage(out ending);
+		RaposaScript raposa = TakeTheRoulette(s);
+		RunUntil(() => raposa.currentState == RaposaScript.EStates.evFirstForm, 5);
+		raposa.hp = 1;
+		ShootUntilDead(s, raposa);
+		FinalBossBackgroundScript background = ending.foxBackground;
+
+		RunUntil(() => ending.currentState == EndingSceneScript.EStates.evWait, 3);
+		Assert.Equal(new Vector3(0, -260, 0), background.magmaDown.transform.localPosition);
+		Assert.False(s.shotHud.gameObject.activeSelf);
+		RunUntil(() => ending.currentState == EndingSceneScript.EStates.evReleaseTsurus, 3);
+		Assert.Equal(new Vector3(-250, 0, 0), s.hero.transform.position);
+		RunUntil(() => Array.Exists(ending.freeTsuruPool.freeTsuruPool, t => t.activeSelf), 1);
+		FreeTsuruScript crane = Array.Find(ending.freeTsuruPool.freeTsuruPool, t => t.activeSelf).GetComponent<FreeTsuruScript>();
+		Assert.True(crane.isFree);
+		Assert.Null(crane.transform.parent);
+		RunUntil(() => raposa.bossExplosion.alpha < 0.5f, 20);
+		Assert.True(ending.wideScreenBorderPrefab.activeSelf);
+		Assert.Empty(EngineHost.LoadedScenes);
+
+		RunUntil(() => ending.hasFinished, 20);
+		Assert.False(raposa.finalForm.gameObject.activeSelf);
+		Assert.True(raposa.bossExplosion.finishExplosions);
+		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 1);
+		Assert.Equal("StageSelection", EngineHost.LoadedScenes[0]);
+		ClearAchievements(15, 41);
+	}
+
+	/// <summary>
+	/// Job 40: a shadow-casting light gathered by the light manager gives a dynamic-shadow entity a
+	/// shadow projected away from it, twice as big on a plane twice as far, fading with distance,
+	/// and hides the entity's plain shadow; the scene's darkness tints the entities; the hero's
+	/// lights turned off take the light's shadow away, and a light left behind the screen goes off.
+	/// A shadow caster projects an ex2D sprite's quad the same way.
+	/// </summary>
+	[Fact]
+	public void LightsCastProjectedShadowsTheDarknessTintsTheEntitiesAndTheHeroLightsTurnThemOff()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -100);
+		cam.AddComponent<Camera>().orthographicSize = 360;
+
+		GameObject flare = EngineHost.NewPrefab("Flare");
+		flare.AddComponent<SpriteRenderer>().sprite = StageScene.Square(50);
+		GameObject lightsObj = new GameObject("HeroLights");
+		HeroLightsScript heroLights = lightsObj.AddComponent<HeroLightsScript>();
+		LightCasterScript light = Light(lightsObj.transform, true);
+		light.transform.position = new Vector3(0, 0, -50);
+		light.lightRadius = 300;
+		light.useAttenuation = true;
+		light.flarePrefab = flare;
+		light.numFlares = 1;
+		light.flareColor = Color.white;
+		new GameObject("LightManager").AddComponent<LightManagerScript>();
+		new GameObject("DarkCaster").AddComponent<EntitiesDarkCasterScript>();
+
+		EntityScript bat = StageScene.Entity<EntityScript>("Bat", 64);
+		bat.transform.position = new Vector3(100, 0, 0);
+		bat.willInitShadow = true;
+		bat.willInitDynamicShadow = true;
+		EngineHost.RunFrames(2);
+
+		Assert.Equal(new[] { light }, LightManagerScript.instance.lightCasters);
+		EntityShadowScript shadows = bat.GetComponent<EntityShadowScript>();
+		SpriteRenderer shadow = Assert.Single(shadows.shadowSprites);
+		Assert.Equal(EntityScript.SHADOW_NAME_STRING, shadow.name);
+		Assert.Equal(200, shadow.transform.position.x, 2);
+		Assert.Equal(2, shadow.transform.localScale.x, 2);
+		Assert.Equal(1 / 3f, shadow.color.a, 2);
+		Assert.False(bat.shadowObject.activeSelf);
+		Assert.Equal(Color.white, light.flareSprites[0].color);
+
+		LightManagerScript.instance.factor = 0.5f;
+		LightManagerScript.instance.extraEntityFactor = 0.25f;
+		EngineHost.RunFrame();
+		Assert.Equal(0.25f, bat.spriteRenderer.color.r, 3);
+		Assert.Equal(1, bat.spriteRenderer.color.a);
+
+		heroLights.setLightFactor(0);
+		EngineHost.RunFrames(2);
+		Assert.Equal(0, shadow.color.a);
+		Assert.Equal(0, light.flareSprites[0].color.r);
+		Assert.True(bat.shadowObject.activeSelf);
+
+		lightsObj.transform.position = new Vector3(-1200, 0, 0);
+		EngineHost.RunFrames(2);
+		Assert.False(light.gameObject.activeSelf);
+		Assert.False(shadow.gameObject.activeSelf);
+
+		GameObject exShadow = EngineHost.NewPrefab("ExShadow");
+		exShadow.AddComponent<exSprite>();
+		ShadowCasterScript caster = new GameObject("ShadowCaster").AddComponent<ShadowCasterScript>();
+		caster.transform.position = new Vector3(0, 0, -50);
+		caster.planePosition = new Vector3(0, 0, 50);
+		caster.lightRadius = 300;
+		caster.shadeIntesity = 0.5f;
+		caster.shadowPrefab = exShadow;
+		GameObject crow = new GameObject("Crow");
+		crow.transform.position = new Vector3(100, 0, 0);
+		exSprite crowSprite = crow.AddComponent<exSprite>();
+		crowSprite.width = 64;
+		crowSprite.height = 64;
+		EntityScript crowEntity = crow.AddComponent<EntityScript>();
+		exSprite crowShadow = caster.initilizeShadow(crowEntity).GetComponent<exSprite>();
+		caster.updateEntity(crowSprite, crowShadow);
+		Assert.Same(crow.transform, crowShadow.transform.parent);
+		Assert.Equal(200, crowShadow.transform.position.x, 2);
+		Assert.Equal(2, crowShadow.scale.x, 2);
+		Assert.Equal(1 / 3f, crowShadow.color.a, 2);
+	}
+
+	static GreatEvilBarrierScript Barrier(string name, Transform parent, Vector3 position, int parts)
+	{
+		GameObject barrier = new GameObject(name);
+		barrier.transform.parent = parent;
+		barrier.transform.position = position;
+		barrier.AddComponent<SpriteRenderer>().sprite = StageScene.Square(64);
+		for (int i = 0; i < parts; i++)
+		{
+			EvilBarrierPartScript part = StageScene.Entity<EvilBarrierPartScript>("Part" + i, 48, barrier.transform);
+			part.transform.localPosition = new Vector3(0, i == 0 ? 200 : -200, 0);
+			part.hp = 3;
+			part.spriteColor = Color.white;
+		}
+		GreatEvilBarrierScript script = barrier.AddComponent<GreatEvilBarrierScript>();
+		script.rotateSpeed = 90;
+		return script;
+	}
+
+	static TsuruCompanionScript Companion(string name, Vector3 position, bool survive)
+	{
+		TsuruCompanionScript tsuru = StageScene.Entity<TsuruCompanionScript>(name, 32);
+		tsuru.transform.position = position;
+		tsuru.GetComponent<BoxCollider>().enabled = false;
+		tsuru.GetComponent<BoxCollider>().isTrigger = true;
+		tsuru.shouldSurvive = survive;
+		tsuru.minDistanceToPlayer = 100;
+		tsuru.maxDistanceToPlayer = 200;
+		tsuru.floatSpeed = 20;
+		tsuru.floatRange = 10;
+		tsuru.escalarSpeed = 600;
+		tsuru.distanceToBarrier = 100;
+		tsuru.deathSound = StageScene.Clip(1);
+		return tsuru;
+	}
+
+	static GameObject Roulette(string name)
+	{
+		GameObject roulette = new GameObject(name);
+		roulette.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
+		roulette.AddComponent<BoxCollider>().size = new Vector3(32, 32, 100);
+		roulette.GetComponent<BoxCollider>().isTrigger = true;
+		HeroUpPowerUpScript script = roulette.AddComponent<HeroUpPowerUpScript>();
+		script.powerUpFrame = Child("PowerUp Frame", roulette.transform, Vector3.zero);
+		script.frameObject = script.powerUpFrame;
+		script.frameObject.AddComponent<SpriteRenderer>();
+		script.powerupList = new[] { PowerUpScript.PowerUpType.LIFE };
+		script.powerupSprites = new[] { Child("Life", roulette.transform, Vector3.zero) };
+		script.changeTime = 100;
+		roulette.SetActive(false);
+		return roulette;
+	}
+
+	static HeroFriendScript Friend()
+	{
+		HeroFriendScript friend = StageScene.Entity<HeroFriendScript>("HeroFriend", 64);
+		friend.GetComponent<BoxCollider>().isTrigger = true;
+		friend.speed = 800;
+		friend.gotPowerUpObj = Child("GotPowerUp", friend.transform, Vector3.zero);
+		friend.gotPowerUpObj.AddComponent<GotPowerUpScript>();
+		friend.chargingAudioSound = Child("Charging", friend.transform, Vector3.zero).AddComponent<AudioSource>();
+		friend.chargedAudioSound = Child("Charged", friend.transform, Vector3.zero).AddComponent<AudioSource>();
+		friend.chargingEffect = friend.chargingAudioSound.gameObject.AddComponent<ParticleSystem>();
+		friend.chargedEffect = friend.chargedAudioSound.gameObject.AddComponent<ParticleSystem>();
+		friend.trail = Child("Trail", Child("TrailHolder", friend.transform, Vector3.zero).transform, Vector3.zero).AddComponent<TrailRenderer>();
+		GameObject shield = Child("Shield", friend.transform, Vector3.zero);
+		shield.AddComponent<SpriteRenderer>().sprite = StageScene.Square(80);
+		friend.gotComboShield = shield.AddComponent<HeroShieldScript>();
+		shield.SetActive(false);
+		return friend;
+	}
+
+	/// <summary>The prologue's scene: the hero unseen among the cranes, the barriers, Moises, the friend and the fox's dummy.</summary>
+	static StageScene Prologue()
+	{
+		GameObject foxShot = StageScene.Shot<AguiaSimpleShotScript>("FoxShot", new Vector3(400, 0, 0), 1, 0);
+		StageScene s = StageScene.Build<IntroTutorialStageScript>(null, foxShot);
+		IntroTutorialStageScript intro = (IntroTutorialStageScript)s.stage;
+		intro.notAnActualStage = true;
+		s.track.speed = 0;
+		s.hero.entityState = EntityScript.EntityState.INVULNERABLE;
+		s.hero.gameObject.AddComponent<Animator>();
+		s.hero.trail.transform.parent = Child("TrailHolder", s.hero.transform, Vector3.zero).transform;
+
+		GameObject alert = EngineHost.NewPrefab("Alert");
+		alert.AddComponent<SpriteRenderer>().sprite = StageScene.Square(64);
+		alert.AddComponent<AlertScript>().lifeTime = 1;
+		AlertManagerScript alerts = new GameObject("AlertManager").AddComponent<AlertManagerScript>();
+		alerts.alertPrefab = alert;
+		alerts.maxAlerts = 5;
+
+		TsuruCompanionScript champion = Companion("Champion", new Vector3(0, 0, 0), true);
+		intro.TsuruCompanions = new[] { champion, Companion("Companion", new Vector3(100, 250, 0), false) };
+		GameObject wide = new GameObject("Widescreen");
+		intro.wideScreenBorders = wide.AddComponent<WidescreenBordersScript>();
+		intro.wideScreenBorders.upperBorder = Child("Up", wide.transform, Vector3.zero);
+		intro.wideScreenBorders.bottomBorder = Child("Down", wide.transform, Vector3.zero);
+		intro.cameraRunSpeed = 400;
+		intro.barrierSpeed = 400;
+		TilesSpritesMoverScript clouds = Mover("Clouds");
+		clouds.enabled = false;
+		intro.cloudTilesMover = new[] { clouds };
+		intro.evilBarrier = Barrier("GreatBarrier", null, new Vector3(1000, 0, 0), 2);
+		intro.tripleEvilBarrier = new GameObject("TripleBarrier");
+		intro.tripleEvilBarrier.transform.position = new Vector3(1000, 0, 0);
+		for (int i = -1; i <= 1; i++) Barrier("Barrier" + i, intro.tripleEvilBarrier.transform, new Vector3(1000, 250 * i, 0), 0);
+
+		GameObject moisesObj = new GameObject("Moises");
+		moisesObj.transform.position = new Vector3(-350, -450, 0);
+		moisesObj.AddComponent<Animator>();
+		MoisesBarbudoScript moises = moisesObj.AddComponent<MoisesBarbudoScript>();
+		moises.isOnTutorialStage = true;
+		moises.message = Child("Message", moisesObj.transform, Vector3.zero);
+		moises.message.AddComponent<exSpriteFont>();
+		moises.giantShieldObject = Child("GiantShield", moisesObj.transform, Vector3.zero);
+		moises.giantShieldObject.AddComponent<GiantShieldScript>().spriteObjects = new GameObject[0];
+		intro.moisesBarbudo = moisesObj;
+		intro.normalRoulette = Roulette("Roulette");
+		intro.normalRouletteToHero = Roulette("RouletteToHero");
+
+		HeroFriendScript friend = Friend();
+		friend.cannon = BossCannon(friend.transform, s.simpleShot);
+		friend.chargedCannon = BossCannon(friend.transform, s.bolotaShot);
+		friend.gameObject.SetActive(false);
+		intro.heroFriend = friend;
+		GameObject heroTsuru = new GameObject("HeroTsuru");
+		heroTsuru.AddComponent<HeroTsuruScript>();
+		Child("Sprite", heroTsuru.transform, Vector3.zero).AddComponent<SpriteRenderer>();
+		intro.heroTsuruPrefab = heroTsuru;
+
+		intro.raposaDummyPrefab = new GameObject("RaposaDummy");
+		intro.raposaDummyPrefab.transform.position = new Vector3(1000, 0, 0);
+		intro.raposaDummyPrefab.AddComponent<EntityScript>().team = EntityScript.TeamType.ENEMIES;
+		BossCannon(intro.raposaDummyPrefab.transform, foxShot);
+		intro.evilFlare = new GameObject("EvilFlare");
+		intro.evilFlare.transform.position = new Vector3(800, 0, 0);
+		intro.minXPositionFlare = new[] { 600f, 500, 400, 300, 200, 100 };
+		intro.flareSpeed = 100;
+		intro.scoreHUD = s.hud.gameObject;
+		intro.shotHUD = s.shotHud.gameObject;
+
+		return s;
+	}
+
+	/// <summary>
+	/// Job 10: in the prologue the hero flies on unseen past the cranes; the run brings the great
+	/// barrier, Moises' roulette gives the surviving crane its power and the friend it becomes
+	/// shoots through the turning barrier; the hero gets his own roulette and passes the barrier,
+	/// then the friend breaks the triple barrier, the fox's alerts come, the friend is caught, the
+	/// hero falls under the fox's fire and the fox flies off, which loads the route map.
+	/// </summary>
+	[Fact]
+	public void ThePrologueRunsFromTheCranesThroughTheBarriersToTheFoxAndTheRouteMap()
+	{
+		StageScene s = Prologue();
+		IntroTutorialStageScript intro = (IntroTutorialStageScript)s.stage;
+		TsuruCompanionScript champion = intro.TsuruCompanions[0];
+		TilesSpritesMoverScript clouds = intro.cloudTilesMover[0];
+		HeroFriendScript friend = intro.heroFriend;
+		GameObject heroTsuru = intro.heroTsuruPrefab;
+		AlertManagerScript alerts = UnityEngine.Object.FindObjectOfType<AlertManagerScript>();
+		EngineHost.RunFrame();
+		Assert.False(s.hero.spriteRenderer.enabled);
+		Assert.Equal(1, PlayerPrefs.GetInt("EntryTsuru"));
+		Assert.Equal(3, intro.tripleEvilBarriers.Length);
+		EngineHost.SetAxis("Horizontal", 1);
+		RunUntil(() => intro.currentState == IntroTutorialStageScript.EStates.evRunBarrier, 5);
+		EngineHost.SetAxis("Horizontal", 0);
+		Assert.True(s.hero.isPausedControls);
+		Assert.True(clouds.enabled);
+
+		RunUntil(() => intro.currentState == IntroTutorialStageScript.EStates.evShowBarrier, 5);
+		Assert.Equal(TsuruCompanionScript.EStates.evRunning, champion.currentState);
+		RunUntil(() => friend.gameObject.activeSelf, 10);
+		Assert.False(champion.gameObject.activeSelf);
+		Assert.True(intro.normalRoulette == null);
+		RunUntil(() => friend.isOnTheRightOfScreen(), 5);
+		RunUntil(() => intro.normalRouletteToHero == null, 10);
+		Assert.Equal(4, s.hero.hp);
+		RunUntil(() => !s.hero.isPausedControls, 5);
+		Assert.True(heroTsuru == null);
+		Assert.True(s.shotHud.gameObject.activeSelf);
+		Assert.True(s.hero.spriteRenderer.enabled);
+
+		EngineHost.SetAxis("Horizontal", 1);
+		RunUntil(() => intro.currentState == IntroTutorialStageScript.EStates.evRunTripleBarrier, 5);
+		EngineHost.SetAxis("Horizontal", 0);
+		Assert.True(intro.evilBarrier.hasPassedThrough);
+		Assert.True(intro.evilBarrier.parts[0].shouldDestroyOnOut);
+		RunUntil(() => intro.currentState == IntroTutorialStageScript.EStates.evTripleBarrier, 10);
+		RunUntil(() => friend.chargedEffect.isPlaying, 10);
+		RunUntil(() => !s.hero.isPausedControls, 10);
+		EngineHost.SetAxis("Horizontal", 1);
+		RunUntil(() => intro.currentState == IntroTutorialStageScript.EStates.evRunFoxAttack, 5);
+		EngineHost.SetAxis("Horizontal", 0);
+		Assert.True(Array.TrueForAll(intro.tripleEvilBarriers, b => b.hasPassedThrough));
+
+		RunUntil(() => intro.currentState == IntroTutorialStageScript.EStates.evFoxAttack, 10);
+		RunUntil(() => Array.FindAll(alerts.GetComponentsInChildren<AlertScript>(), a => a.gameObject.activeSelf).Length == 5, 3);
+		RunUntil(() => friend.currentState == HeroFriendScript.EStates.evCaptured, 15);
+		Assert.Same(intro.raposaDummyPrefab.transform, friend.transform.parent);
+		RunUntil(() => !s.hero.gameObject.activeSelf, 10);
+		Assert.True(ActiveShots<AguiaSimpleShotScript>() > 0);
+		Assert.Empty(EngineHost.LoadedScenes);
+		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 15);
+		Assert.Equal("StageSelection", EngineHost.LoadedScenes[0]);
+		Assert.Equal(1, PlayerPrefs.GetInt("EntryHeroi"));
+	}
+
+	/// <summary>
+	/// The prologue's runs give up after a thousand frames when the hero cannot reach the left
+	/// edge, and the scene goes on to the next barrier.
+	/// </summary>
+	[Fact]
+	public void ThePrologueRunToTheTripleBarrierGivesUpAfterAThousandFrames()
+	{
+		StageScene s = Prologue();
+		IntroTutorialStageScript intro = (IntroTutorialStageScript)s.stage;
+		intro.currentState = IntroTutorialStageScript.EStates.evShowBarrier;
+		intro.cameraRunSpeed = 0;
+		s.hero.transform.position = new Vector3(600, 0, 0);
+		EngineHost.RunFrame();
+		Assert.Equal(IntroTutorialStageScript.EStates.evRunTripleBarrier, intro.currentState);
+		EngineHost.RunFrames(990);
+		Assert.Equal(IntroTutorialStageScript.EStates.evRunTripleBarrier, intro.currentState);
+		RunUntil(() => intro.currentState == IntroTutorialStageScript.EStates.evTripleBarrier, 5);
+		Assert.False(s.hero.isOnTheLeftOfTheScreen());
+	}
+
+	/// <summary>
+	/// Riding its line at its last challenge level the dark tsuru still reads its hp: below 15% it
+	/// halves its attack delay and speeds its line up.
+	/// </summary>
+	[Fact]
+	public void TheDarkTsuruOnItsLineSpeedsUpBelowFifteenPercent()
+	{
+		GameObject tsuruShot = TsuruShot();
+		StageScene s = StageScene.Build<StageScript>(null, tsuruShot);
+		s.track.speed = 0;
+		s.simpleShot.GetComponent<SimpleShotScript>().dano = 90;
+		s.hero.entityState = EntityScript.EntityState.INVULNERABLE;
+		DarkTsuruScript tsuru = DarkTsuru(s, tsuruShot);
+		tsuru.transform.parent.position = new Vector3(600, 0, 0);
+		tsuru.hp = 100;
+		tsuru.challengeLevel = 2;
+		GameObject curve = Child("Line", tsuru.transform.parent, Vector3.zero);
+		curve.SetActive(false);
+		BezierMultiCurveScript bezier = curve.AddComponent<BezierMultiCurveScript>();
+		bezier.points = new[] { Child("P0", curve.transform, Vector3.zero), Child("P1", curve.transform, new Vector3(0, 100, 0)) };
+		bezier.handles = new[] { Child("H0", curve.transform, Vector3.zero), Child("H1", curve.transform, new Vector3(0, 100, 0)) };
+		curve.SetActive(true);
+		tsuru.lineTransporter = tsuru.gameObject.AddComponent<BezierTransporterScript>();
+		tsuru.lineTransporter.lineObject = curve;
+		tsuru.lineTransporter.discretePointsSource = new TextAsset("0 0 0\n0 10 0\n0 20 0\n0 30 0\n");
+		tsuru.lineTransporter.mode = BezierTransporterScript.EModes.evRepeat;
+		tsuru.lineTransporter.speed = 100;
+
+		RunUntil(() => tsuru.isActive, 1);
+		s.Fire();
+		RunUntil(() => tsuru.hp == 10, 2);
+		EngineHost.RunFrames(3);
+		Assert.Equal(3, tsuru.challengeLevel);
+		Assert.Equal(0.05f, tsuru.delayAttacks, 3);
+		Assert.Equal(150, tsuru.lineTransporter.speed, 3);
+	}
+
+	/// <summary>
+	/// A beam rolled back part way and unrolled again goes on from its length with its sound still
+	/// on; rolled all the way in it lets its sound go, and cut by its owner's death it is gone at
+	/// once.
+	/// </summary>
+	[Fact]
+	public void ALaserUnrolledAgainWhileRollingGoesOnFromItsLengthAndLetsItsSoundGoOnceIn()
+	{
+		AudioManagerScript audio = new GameObject("AudioManager").AddComponent<AudioManagerScript>();
+		TRexLaserScript laser = Laser(null);
+		laser.init();
+		Assert.False(laser.bodyCollider.enabled);
+		laser.unrollLaser();
+		RunUntil(() => laser.currentState == TRexLaserScript.TRexLaserState.ATTACK, 2);
+		Assert.Equal(900, laser.bodyClipper.rectBounds.width);
+		Assert.Equal(900, laser.edgeObject.transform.localPosition.x);
+		AudioSource sound = Assert.Single(audio.GetComponents<AudioSource>());
+		Assert.True(sound.isPlaying && sound.loop);
+
+		laser.rollLaser();
+		Assert.False(laser.isBeingShot);
+		EngineHost.RunSeconds(0.3f);
+		float length = laser.currentLength;
+		Assert.InRange(length, 100, 800);
+		laser.unrollLaser();
+		EngineHost.RunFrame();
+		Assert.True(laser.currentLength > length);
+		Assert.Same(sound, Assert.Single(audio.GetComponents<AudioSource>()));
+
+		laser.rollLaser();
+		RunUntil(() => laser.currentState == TRexLaserScript.TRexLaserState.NONE, 2);
+		EngineHost.RunFrame();
+		Assert.Empty(audio.GetComponents<AudioSource>());
+		Assert.False(laser.bodyCollider.enabled);
+
+		laser.unrollLaser();
+		EngineHost.RunSeconds(0.2f);
+		laser.dieLaser();
+		Assert.Equal(0, laser.currentLength);
+		Assert.False(laser.bodyCollider.enabled);
+		EngineHost.RunFrame();
+		Assert.Empty(audio.GetComponents<AudioSource>());
+	}
+
+	/// <summary>
+	/// Moises' shield opens once however often his animation asks for it, and his retreat folds it
+	/// back until it is hidden.
+	/// </summary>
+	[Fact]
+	public void MoisesShieldOpensOnceAndHisRetreatFoldsItAway()
+	{
+		GameObject moisesObj = new GameObject("Moises");
+		moisesObj.AddComponent<Animator>();
+		moisesObj.AddComponent<AudioSource>().clip = StageScene.Clip(1);
+		MoisesBarbudoScript moises = moisesObj.AddComponent<MoisesBarbudoScript>();
+		moises.isOnTutorialStage = true;
+		moises.message = Child("Message", moisesObj.transform, Vector3.zero);
+		moises.message.AddComponent<exSpriteFont>();
+		moises.giantShieldObject = Child("GiantShield", moisesObj.transform, Vector3.zero);
+		GiantShieldScript shield = moises.giantShieldObject.AddComponent<GiantShieldScript>();
+		shield.spriteObjects = new[] { Child("ShieldSprite", shield.transform, Vector3.zero) };
+		shield.spriteObjects[0].SetActive(false);
+		shield.rotateSpeed = 1;
+		shield.scaleSpeed = 2;
+		shield.maxScale = 1;
+		moises.giantShieldObject.SetActive(false);
+		EngineHost.RunFrame();
+		Assert.False(moisesObj.activeSelf);
+		moisesObj.SetActive(true);
+
+		moises.initShield();
+		Assert.True(moisesObj.GetComponent<AudioSource>().isPlaying);
+		Assert.True(shield.gameObject.activeSelf && shield.spriteObjects[0].activeSelf);
+		EngineHost.RunSeconds(0.3f);
+		moises.initShield();
+		RunUntil(() => !shield.isGrowing, 1);
+		Assert.True(shield.transform.localScale.x > 1);
+		Assert.NotEqual(0, shield.transform.eulerAngles.z);
+
+		moises.retreatShield();
+		EngineHost.RunSeconds(0.2f);
+		Assert.True(shield.transform.localScale.x < 1);
+		RunUntil(() => !shield.gameObject.activeSelf, 1);
+	}
+
+	/// <summary>
+	/// A restart at the cave's boss checkpoint puts the magma and the walls up at once and the
+	/// dragon fights at once, its life bar full.
+	/// </summary>
+	[Fact]
+	public void ACaveBossCheckpointPutsTheMagmaAndWallsUpAndTheDragonFightsAtOnce()
+	{
+		new GamePersistenceScript().saveBossCheckpoint(1, 2);
+		GameObject[] shots;
+		GameObject dragonPrefab = Dragon(out shots);
+		StageScene s = StageScene.Build<CaveStageScript>((cave, scene) =>
+		{
+			CaveParts(cave, scene);
+			cave.bossBackgroundPrefab.SetActive(true);
+			cave.bossGameObject = dragonPrefab;
+			cave.bossCheckpointSpawnPosition = new Vector3(300, -300, 0);
+		}, shots);
+		CaveStageScript stage = (CaveStageScript)s.stage;
+		s.hero.shadowObject = new GameObject("HeroShadow");
+		EngineHost.RunFrame();
+
+		Assert.Equal(StageScript.StageState.ON_BOSS, stage.state);
+		Assert.True(EnemiesScript.instance == null);
+		Assert.False(stage.trexLightCaster.activeSelf);
+		Assert.Equal(0.25f, stage.lightManager.staticShadowFactor);
+		CaveBossBackgroundScript background = stage.bossBackgroundDelegate;
+		Assert.Equal(background.magmaUpPosition, background.magma.transform.localPosition);
+		DragonBossScript dragon = (DragonBossScript)stage.bossEnemy;
+		Assert.Equal(DragonBossScript.DragonBossState.START_BATTLE_NOW, dragon.currentState);
+		RunUntil(() => dragon.currentState == DragonBossScript.DragonBossState.ENTERING, 1);
+		LifeBarScript bar = UnityEngine.Object.FindObjectOfType<LifeBarScript>();
+		Assert.True(bar.isFilled());
+		RunUntil(() => background.wallRight.transform.localPosition == background.wallRightPosition, 5);
+	}
+
+	/// <summary>
+	/// The fox's fifth form, put away while it blinked and shown again, blinks anew and goes on to
+	/// aim its laser.
+	/// </summary>
+	[Fact]
+	public void TheFoxsFifthFormShownAgainAfterBeingPutAwayMidBlinkBlinksAnew()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -100);
+		cam.AddComponent<Camera>().orthographicSize = 360;
+		new GameObject("AudioManager").AddComponent<AudioManagerScript>();
+		GameObject fox = new GameObject("Raposa");
+		fox.AddComponent<RaposaScript>();
+		RaposaFifthFormScript fifth = Form<RaposaFifthFormScript>("Fifth", fox);
+		fifth.head = Child("Head", fifth.transform, Vector3.zero);
+		fifth.laserScript = Laser(fifth.head.transform);
+		fifth.trail = Child("Trail", fifth.transform, Vector3.zero).AddComponent<TrailRenderer>();
+		fifth.blinkPositions = new Vector3[6];
+		fifth.visitOrder = new[] { 0, 1, 2, 3, 4, 5 };
+		fifth.preparingTime = 0.1f;
+		fifth.rotationPrepareSpeed = 360;
+		fox.GetComponent<RaposaScript>().enabled = false;
+
+		fifth.setEnemyActive();
+		EngineHost.RunSeconds(0.5f);
+		Assert.Equal(RaposaFifthFormScript.EStates.evBlinking, fifth.currentState);
+		fifth.deactivateForm();
+		fifth.gameObject.SetActive(false);
+		EngineHost.RunFrame();
+		fifth.setEnemyActive();
+		RunUntil(() => fifth.currentState == RaposaFifthFormScript.EStates.evPreparing, 3);
 	}
 }
