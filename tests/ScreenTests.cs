@@ -756,11 +756,9 @@ public class ScreenTests : EngineTest
 
 	// ---- job 15: score screen with sharing ----
 
-	[Fact]
-	public void TheScoreScreenSwitchesRankingsSharesTheScoreAndContinues()
+	// The score screen: friends and general tabs, and continue, share and repeat each as a label and a button.
+	static ClickFBScoreScript ScoreScreen()
 	{
-		SaveFinishedStage(0);
-		MainCamera();
 		GameObject screen = Go("FB Score");
 		screen.AddComponent<FacebookScoreScript>();
 		ClickFBScoreScript click = screen.AddComponent<ClickFBScoreScript>();
@@ -779,9 +777,18 @@ public class ScreenTests : EngineTest
 		click.continueLabel = labels[0]; click.continueButton = buttons[0]; click.continueSeletor = selectors[0];
 		click.shareLabel = labels[1]; click.shareButton = buttons[1]; click.shareSeletor = selectors[1];
 		click.repeatLabel = labels[2]; click.repeatButton = buttons[2]; click.repeatSeletor = selectors[2];
+		return click;
+	}
+
+	[Fact]
+	public void TheScoreScreenSwitchesRankingsSharesTheScoreAndContinues()
+	{
+		SaveFinishedStage(0);
+		MainCamera();
+		ClickFBScoreScript click = ScoreScreen();
 		GameOverScript gameOver = Go("Game Over").AddComponent<GameOverScript>();
 		gameOver.fadeInFadeOut = FadePrefab();
-		gameOver.fbScreenScore = screen;
+		gameOver.fbScreenScore = click.gameObject;
 		gameOver.state = GameOverScript.GameOverState.ON_FB_SCORE;
 		EngineHost.RunFrame();
 
@@ -800,6 +807,20 @@ public class ScreenTests : EngineTest
 		Assert.Equal(GameOverScript.GameOverState.OUT_GAME_OVER, gameOver.state);
 		RunUntil(() => EngineHost.LoadedScenes.Count > 0);
 		Assert.Equal(new[] { "NewHighScore" }, EngineHost.LoadedScenes);
+	}
+
+	// Repeat, on the score screen over a stage, plays the stage again.
+	[Fact]
+	public void RepeatOnTheScoreScreenReloadsTheStage()
+	{
+		EngineHost.Reset("Stage_01");
+		StageScene.Build();
+		ClickFBScoreScript click = ScoreScreen();
+		EngineHost.RunFrame();
+
+		Click(click.repeatLabel);
+
+		Assert.Equal(new[] { "Stage_01" }, EngineHost.LoadedScenes);
 	}
 
 	// ---- job 16: origami book ----

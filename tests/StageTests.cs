@@ -457,24 +457,29 @@ public class StageTests : EngineTest
 		RunUntil(() => s.enemy == null, 3);
 	}
 
+	/// <summary>A looping strip of four tiles 400 wide from x -600 to 600 (at height -200), scrolling left at 300.</summary>
+	static T Tiles<T>(string name) where T : TilesSpritesMoverScript
+	{
+		GameObject strip = new GameObject(name);
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject tile = new GameObject(name + i);
+			tile.transform.parent = strip.transform;
+			tile.transform.localPosition = new Vector3(-600 + 400 * i, -200, 0);
+			tile.AddComponent<SpriteRenderer>().sprite = StageScene.Square(400);
+		}
+		T mover = strip.AddComponent<T>();
+		mover.isLoop = true;
+		mover.speed = 300;
+		return mover;
+	}
+
 	/// <summary>Job 29: the wave tiles scroll left and wrap round, and an enemy group riding them keeps to the wave's height.</summary>
 	[Fact]
 	public void TheWaveTilesScrollAndWrapAndTheEnemiesRideTheWave()
 	{
 		StageScene s = StageScene.Build();
-		GameObject wave = new GameObject("Waves");
-		SpriteRenderer[] tiles = new SpriteRenderer[4];
-		for (int i = 0; i < 4; i++)
-		{
-			GameObject tile = new GameObject("Tile" + i);
-			tile.transform.parent = wave.transform;
-			tile.transform.localPosition = new Vector3(-600 + 400 * i, -200, 0);
-			tiles[i] = tile.AddComponent<SpriteRenderer>();
-			tiles[i].sprite = StageScene.Square(400);
-		}
-		WaveSpritesMover mover = wave.AddComponent<WaveSpritesMover>();
-		mover.isLoop = true;
-		mover.speed = 300;
+		WaveSpritesMover mover = Tiles<WaveSpritesMover>("Waves");
 		mover.maxAmplitude = 40;
 		mover.waveLength = 100;
 		EnemiesWaveMoverScript riders = s.track.gameObject.AddComponent<EnemiesWaveMoverScript>();
@@ -483,13 +488,61 @@ public class StageTests : EngineTest
 		s.track.isPaused = true;
 		EngineHost.RunSeconds(1);
 		Assert.Equal(1600, mover.totalWidth);
-		Assert.Equal(-500, tiles[1].transform.position.x, 2);
-		Assert.Equal(700, tiles[0].transform.position.x, 2);
+		Assert.Equal(-500, mover.transform.GetChild(1).position.x, 2);
+		Assert.Equal(700, mover.transform.GetChild(0).position.x, 2);
 		float height = riders.getHeightInWaveInterpolated(s.enemy.transform.position, false);
 		// the riders read the tiles before the tiles' own move in the frame
 		Assert.InRange(s.enemy.transform.position.y, height - 3, height + 3);
 		EngineHost.RunSeconds(0.5f);
 		Assert.NotEqual(height, s.enemy.transform.position.y);
+	}
+
+	/// <summary>
+	/// Job 29, the rest of the scenery: the mountains stage started again at its checkpoint brings its tiles and sun as far
+	/// on as the track; then the tiles scroll and wrap, the sun sinks, the sky's texture and the background's UVs scroll
+	/// (wrapping round) and the widescreen borders open, then close by themselves.
+	/// </summary>
+	[Fact]
+	public void TheSceneryScrollsWrapsAndCatchesUpWithTheCheckpoint()
+	{
+		new GamePersistenceScript().saveCheckpoint(1, 2);
+		StageScene s = StageScene.Build<MountainsStageScript>((m, sc) =>
+		{
+			sc.track.limit = 3000;
+			m.mountains = Tiles<TilesSpritesMoverScript>("Mountains");
+			m.rainbow = Tiles<TilesSpritesMoverScript>("Rainbow");
+			m.rainbow.willAutoAdjust = true;
+			m.sun = new GameObject("Sun");
+			StageOneSunScript sun = m.sun.AddComponent<StageOneSunScript>();
+			sun.speed = 10;
+			sun.move = true;
+		});
+		MountainsStageScript stage = (MountainsStageScript)s.stage;
+		SpriteMoveTexByOffsetScript sky = new GameObject("Sky").AddComponent<SpriteMoveTexByOffsetScript>();
+		sky.gameObject.AddComponent<SpriteRenderer>().sprite = StageScene.Square(400);
+		sky.textureSpeed = new Vector2(100, 0);
+		GameObject background = new GameObject("Background");
+		background.AddComponent<exSprite>().width = 400;
+		background.AddComponent<BackgroundBaseScript>().speed = 100;
+		WidescreenBordersScript borders = new GameObject("Widescreen").AddComponent<WidescreenBordersScript>();
+		borders.upperBorder = new GameObject("Up");
+		borders.bottomBorder = new GameObject("Down");
+		borders.willHideAutomatic = true;
+		borders.timeToHide = 3;
+
+		// the checkpoint is 2.8 s of track on: 840 of the tiles' scroll and 28 of the sun's
+		EngineHost.RunSeconds(1);
+		Assert.Equal(-600 - 840 - 300 + 1600, stage.mountains.transform.GetChild(0).position.x, 1);
+		Assert.Equal(-1 - 840 - 300 + 1600, stage.rainbow.transform.GetChild(0).position.x, 1);
+		Assert.Equal(-28 - 10, stage.sun.transform.position.y, 1);
+		Assert.Equal(0.25f, sky.GetComponent<Renderer>().material.mainTextureOffset.x, 3);
+		Assert.Equal(0.25f, background.GetComponent<MeshFilter>().mesh.uv[0].x, 3);
+		Assert.Equal(0.2f, borders.bottomBorder.transform.localScale.y);
+
+		EngineHost.RunSeconds(3.5f);
+		Assert.Equal(1.125f, sky.GetComponent<Renderer>().material.mainTextureOffset.x, 3);
+		Assert.Equal(0.125f, background.GetComponent<MeshFilter>().mesh.uv[0].x, 3);
+		Assert.Equal(0, borders.upperBorder.transform.localScale.y);
 	}
 
 	/// <summary>A heart lost while others remain costs no credit: the hero re-enters, and the session keeps the death (no master medal).</summary>
@@ -626,23 +679,68 @@ public class StageTests : EngineTest
 		Assert.Equal(0.5f, shadow.shadowSprites[0].color.a, 3);
 	}
 
-	/// <summary>The tutorial stage counts no kills and, once its tsuru is gone, goes on to its next scene.</summary>
+	/// <summary>
+	/// Job 9, the tutorial stage: the tsuru talks through its lines with the hero's cannon locked; on its sixth line it hands
+	/// out its power-ups, last first, each once the one before is taken (the first frees the cannon, and a kill counts
+	/// nothing); on its last line it fades away once all are taken, and its going ends the tutorial with the next scene.
+	/// </summary>
 	[Fact]
-	public void TheTutorialStageCountsNoKillsAndEndsWhenItsTsuruIsGone()
+	public void TheTutorialTsuruTalksHandsOutThePowerUpsAndItsLeavingEndsTheTutorial()
 	{
-		GameObject tsuru = new GameObject("Tsuru");
+		GameObject tsuruObj = new GameObject("Tsuru");
 		StageScene s = StageScene.Build<TutorialStageScript>((tutorial, sc) =>
 		{
-			tutorial.tsuru = tsuru;
+			tutorial.tsuru = tsuruObj;
 			tutorial.notAnActualStage = true;
 			tutorial.nextScene = "Stage_01";
-		});
-		RunUntil(() => s.enemy.isActive);
-		s.hero.isPausedCannon = false;
+			sc.track.limit = 4000;
+		}, Shurikens());
+		exSpriteFont text = new GameObject("TsuruText").AddComponent<exSpriteFont>();
+		FadeTextScript fadeText = text.gameObject.AddComponent<FadeTextScript>();
+		fadeText.scriptFade = new[] { FadeInOutScript.FadeType.FADE_IN, FadeInOutScript.FadeType.FADE_OUT };
+		fadeText.waitTimeBetweenFades = new[] { 0.1f };
+		fadeText.speed = 5;
+		GameObject body = new GameObject("Body");
+		body.transform.parent = tsuruObj.transform;
+		exSprite bodySprite = body.AddComponent<exSprite>();
+		FadeSpriteScript breath = body.AddComponent<FadeSpriteScript>();
+		breath.loop = true;
+		breath.minAlpha = 0.6f;
+		breath.maxAlpha = 1;
+		TsuruScript tsuru = tsuruObj.AddComponent<TsuruScript>();
+		tsuru.textObject = text.gameObject;
+		tsuru.bodySprite = body;
+		tsuru.lines = new string[10];
+		for (int i = 0; i < 10; i++) tsuru.lines[i] = "Fala " + i;
+		PowerUpScript.PowerUpType[] types = { PowerUpScript.PowerUpType.LIFE, PowerUpScript.PowerUpType.SHURIKEN };
+		tsuru.powerUps = new GameObject[2];
+		for (int i = 0; i < 2; i++)
+		{
+			PowerUpScript powerUp = StageScene.Entity<PowerUpScript>("PowerUp" + i, 32);
+			powerUp.transform.position = s.hero.transform.position;
+			powerUp.GetComponent<BoxCollider>().isTrigger = true;
+			powerUp.powerUpFrame = new GameObject("Frame");
+			powerUp.powerUpType = types[i];
+			powerUp.gameObject.SetActive(false);
+			tsuru.powerUps[i] = powerUp.gameObject;
+		}
+
+		s.Fire();
+		Assert.False(ProjectileManagerScript.instance.isAnyProjectileOfTypeActive("SimpleShotScript"));
+		RunUntil(() => tsuru.powerUps[1] == null, 5);
+		Assert.Equal("Fala 5", text.text);
+		Assert.Equal(PowerUpScript.PowerUpType.SHURIKEN, s.hero.lastPowerUp);
+		Assert.True(tsuru.powerUps[0] != null && !tsuru.powerUps[0].activeSelf);
+		RunUntil(() => !s.hero.isPausedCannon, 1);
 		s.Fire();
 		RunUntil(() => s.enemy.entityState == EntityScript.EntityState.DEAD, 2);
 		Assert.Equal(0, s.main.getTotalScore());
-		UnityEngine.Object.Destroy(tsuru);
+
+		RunUntil(() => tsuru.powerUps[0] == null, 4);
+		Assert.Equal(4, s.hero.hp);
+		Assert.Equal("Fala 9", text.text);
+		RunUntil(() => tsuru == null, 8);
+		Assert.True(bodySprite.color.a < 0.6f);
 		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 1);
 		Assert.Equal(new[] { "Stage_01" }, EngineHost.LoadedScenes);
 	}
