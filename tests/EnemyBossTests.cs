@@ -40,7 +40,7 @@ public class EnemyBossTests : EngineTest
 		return cannon;
 	}
 
-	static int ActiveShots(StageScene s, EntityScript.TeamType team)
+	static int ActiveShots(EntityScript.TeamType team)
 	{
 		return Array.FindAll(UnityEngine.Object.FindObjectsOfType<BaseShotScript>(), b => b.gameObject.activeInHierarchy && b.team == team).Length;
 	}
@@ -91,7 +91,7 @@ public class EnemyBossTests : EngineTest
 		Assert.DoesNotContain(grave, s.activeEnemies.arrayActEnemies);
 
 		// the ship fires from the pool, the grave spawns a flyer
-		RunUntil(() => ActiveShots(s, EntityScript.TeamType.ENEMIES) > 0, 1);
+		RunUntil(() => ActiveShots(EntityScript.TeamType.ENEMIES) > 0, 1);
 		WaveEnemyScript flyer = null;
 		RunUntil(() => (flyer = UnityEngine.Object.FindObjectOfType<WaveEnemyScript>()) != null, 1);
 		Assert.True(flyer.isActive);
@@ -158,7 +158,7 @@ public class EnemyBossTests : EngineTest
 
 	static BezierMultiCurveScript Curve(Transform parent, Vector3 from, Vector3 to)
 	{
-		GameObject curve = Child("Curve", parent, Vector3.zero);
+		GameObject curve = parent == null ? new GameObject("Curve") : Child("Curve", parent, Vector3.zero);
 		curve.SetActive(false);
 		BezierMultiCurveScript bezier = curve.AddComponent<BezierMultiCurveScript>();
 		bezier.points = new[] { Child("P0", curve.transform, from), Child("P1", curve.transform, to) };
@@ -202,7 +202,7 @@ public class EnemyBossTests : EngineTest
 		Assert.Contains(20f, xs);
 		Assert.Contains(30f, xs);
 		Assert.DoesNotContain(40f, xs);
-		Assert.True(ActiveShots(s, EntityScript.TeamType.ENEMIES) > 0);
+		Assert.True(ActiveShots(EntityScript.TeamType.ENEMIES) > 0);
 	}
 
 	/// <summary>A child of a prefab, made before its components as the stand-in asks.</summary>
@@ -369,7 +369,7 @@ public class EnemyBossTests : EngineTest
 
 		RunUntil(() => eagle.currentState == AguiaBossScript.evStates.FALLSHOT_DOWN, 5);
 		Assert.True(stage.background == null);
-		RunUntil(() => ActiveShots(s, EntityScript.TeamType.ENEMIES) > 0, 1);
+		RunUntil(() => ActiveShots(EntityScript.TeamType.ENEMIES) > 0, 1);
 
 		s.hero.transform.position = new Vector3(-250, eagle.transform.position.y, 0);
 		s.Fire();
@@ -482,10 +482,10 @@ public class EnemyBossTests : EngineTest
 		Assert.True(((OceanStageScript)s.stage).bossBg.activeSelf);
 		RunUntil(() => Array.Exists(alerts.GetComponentsInChildren<AlertScript>(), a => a.gameObject.activeSelf), 5);
 		Assert.False(horse.GetComponent<BoxCollider>().enabled);
+		Assert.True(s.hero.isPausedControls);
 		RunUntil(() => s.stage.state == StageScript.StageState.ON_BOSS, 10);
 		Assert.True(horse.GetComponent<BoxCollider>().enabled);
 		Assert.Equal(5, horse.currentIndex);
-		Assert.True(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Length > 0);
 		int bubbles = Array.FindAll(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>(), r => r.name.StartsWith("Bubble")).Length;
 		Assert.True(bubbles > 0);
 
@@ -604,5 +604,333 @@ public class EnemyBossTests : EngineTest
 		ShootUntilDead(s, spider, 60, -560);
 		Assert.True(spider.level2);
 		AssertDefeatExplodesAndEndsTheStage(s, spider, "achievement_05", 30);
+	}
+
+	static BruxaSafadaScript Witch(Transform group)
+	{
+		BruxaSafadaScript witch = StageScene.Entity<BruxaSafadaScript>("Bruxa", 80, group);
+		witch.gameObject.AddComponent<AudioSource>();
+		witch.team = EntityScript.TeamType.ENEMIES;
+		witch.hp = 3;
+		witch.enterSpeed = new Vector3(-900, 0, 0);
+		witch.reenterSpeed = new Vector3(-300, 0, 0);
+		witch.floatSpeed = new Vector3(-50, 100, 0);
+		witch.xFloatLimit = new Vector2(-100, 100);
+		witch.numProjectiles = 3;
+		witch.tackleAudioClip = StageScene.Clip(1);
+		witch.shotAudioClip = StageScene.Clip(1);
+		witch.cannon = Child("Cannon", witch.transform, new Vector3(40, 0, 0));
+		witch.cannon.AddComponent<CannonScript>().projeteis = new GameObject[0];
+		witch.arrayProjectiles = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			BruxaShotScript shot = StageScene.Entity<BruxaShotScript>("MagicShot" + i, 32, witch.transform);
+			shot.GetComponent<BoxCollider>().isTrigger = true;
+			shot.team = EntityScript.TeamType.ENEMIES;
+			shot.bruxa = witch.gameObject;
+			shot.spriteObject = Child("Sprite", shot.transform, Vector3.zero);
+			shot.factorGrowth = 3;
+			shot.rotationGrowth = 10;
+			shot.waveSpeed = new Vector3(1, 1, 0);
+			shot.escalarFollowSpeed = 150;
+			shot.waveDeaccel = 300;
+			shot.distance2Follow = 150;
+			shot.followOffsetDelay = 1;
+			witch.arrayProjectiles[i] = shot.gameObject;
+		}
+		return witch;
+	}
+
+	/// <summary>
+	/// Job 31, the witch: her delegate stops the forest track while she flies through, turns back
+	/// and floats firing her magic shots as her health drops; her defeat starts the track again,
+	/// her shots shrink away and the forest goes down.
+	/// </summary>
+	[Fact]
+	public void TheWitchHoldsTheTrackAndHerDefeatStartsItAndTheForestGoingDown()
+	{
+		StageScene s = StageScene.Build<ForestStageScript>((forest, sc) => ForestParts(forest));
+		ForestStageScript stage = (ForestStageScript)s.stage;
+		s.track.limit = 5000;
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+		BruxaSafadaScript witch = Witch(Group(s, 900));
+		BruxaDelegateScript witchDelegate = new GameObject("BruxaDelegate").AddComponent<BruxaDelegateScript>();
+		witchDelegate.enemies = s.track;
+		witchDelegate.stage = stage;
+		witch.enemyDelegate = witchDelegate;
+
+		RunUntil(() => witch.isActive, 2);
+		Assert.True(s.track.isPaused);
+		float trackX = s.track.transform.position.x;
+		RunUntil(() => witch.currentState == BruxaSafadaScript.evStates.FLOAT, 5);
+		EngineHost.RunSeconds(0.05f);
+		BruxaShotScript magic = witch.arrayProjectiles[0].GetComponent<BruxaShotScript>();
+		Assert.True(magic.gameObject.activeSelf);
+		Assert.Null(magic.transform.parent);
+		Assert.False(witch.arrayProjectiles[1].activeSelf);
+		RunUntil(() => magic.currentState == BruxaShotScript.evStates.WAVE_UP || magic.currentState == BruxaShotScript.evStates.WAVE_DOWN, 3);
+		Assert.Equal(Vector3.one, magic.transform.localScale);
+		Assert.True(magic.GetComponent<Collider>().enabled);
+		Assert.Equal(trackX, s.track.transform.position.x);
+
+		ShootUntil(s, witch, () => witch.arrayProjectiles[1].activeSelf, 5, -600);
+		ShootUntilDead(s, witch, 5, -600);
+		Assert.False(s.track.isPaused);
+		EngineHost.RunSeconds(1);
+		Assert.True(s.track.transform.position.x < trackX);
+		Assert.True(magic == null || magic.currentState == BruxaShotScript.evStates.VANISHING);
+		Assert.True(stage.background.transform.position.y > -550);
+		RunUntil(() => !stage.sky.activeSelf, 8);
+		Assert.Equal(0, stage.background.transform.position.y);
+	}
+
+	static GameObject CrabPrefab(GameObject shot)
+	{
+		GameObject crab = StageScene.EnginePrefab<CrabScript>("Crab", 32);
+		GameObject cannon = PrefabChild(crab, "Cannon", Vector3.zero);
+		cannon.transform.Rotate(Vector3.forward, 90);
+		CannonScript cannonScript = cannon.AddComponent<CannonScript>();
+		cannonScript.projeteis = new[] { shot };
+		cannonScript.projetilAtivo = shot;
+		cannonScript.color = Color.red;
+		CrabScript script = crab.GetComponent<CrabScript>();
+		script.team = EntityScript.TeamType.ENEMIES;
+		script.hp = 2;
+		script.delay = 0.5f;
+		script.cannonsObjects = new[] { cannon };
+		script.lineTransp = crab.AddComponent<BezierTransporterScript>();
+		script.lineTransp.initialStep = 0.01f;
+		return crab;
+	}
+
+	/// <summary>
+	/// Job 33: the whale on the ocean track holds it through its delegate, swims in, feeds crabs
+	/// from its spawner along its curve (they shoot from the pool), dives with three alerts, falls
+	/// to the hero's shots taking its crabs with it, and once gone lets the track move on.
+	/// </summary>
+	[Fact]
+	public void TheWhaleFeedsCrabsDivesWithAlertsAndItsDefeatFreesTheTrack()
+	{
+		GameObject crabShot = StageScene.Shot<AguiaSimpleShotScript>("CrabShotPrefab", new Vector3(300, 0, 0), 1, 0.1f);
+		StageScene s = StageScene.Build<StageScript>(null, crabShot);
+		s.track.limit = 5000;
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+		AlertManagerScript alerts = Alerts(3);
+		Transform group = Group(s, 900);
+		group.position = new Vector3(900, -100, 0);
+
+		WhaleBossScript whale = StageScene.Entity<WhaleBossScript>("Whale", 160, group);
+		whale.team = EntityScript.TeamType.ENEMIES;
+		whale.hp = 3;
+		whale.audioClip = StageScene.Clip(1);
+		whale.swimSpeed = 150;
+		whale.diveSpeed = 300;
+		whale.diveRotationSpeed = 90;
+		whale.swallowSpeed = 300;
+		whale.fallBackSpeed = new Vector3(0, -200, 0);
+		whale.delaySpawn = 0.3f;
+		whale.maxCrabs = 2;
+		whale.gotinha = Child("Gotinha", whale.transform, Vector3.zero);
+		whale.spawnedEnemy = CrabPrefab(crabShot);
+		whale.crabSpawner = Child("CrabSpawner", whale.transform, Vector3.zero).AddComponent<EnemySpawnPointScript>();
+		whale.crabSpawner.availableGameObjects = new[] { whale.spawnedEnemy };
+		whale.crabSpawner.count = new[] { 3 };
+		whale.startCrabPosition = Child("CrabStart", whale.transform, Vector3.zero);
+		whale.bezierCurveObject = Curve(null, new Vector3(300, -250, 0), new Vector3(-300, -250, 0)).gameObject;
+		WhaleBossDelegateScript whaleDelegate = new GameObject("WhaleDelegate").AddComponent<WhaleBossDelegateScript>();
+		whaleDelegate.enemies = s.track;
+		whale.enemyDelegate = whaleDelegate;
+
+		RunUntil(() => whale.isActive, 2);
+		Assert.True(s.track.isPaused);
+		float trackX = s.track.transform.position.x;
+		EngineHost.RunSeconds(0.1f);
+		Assert.Equal(WhaleBossScript.EStates.evSwim, whale.currentState);
+		Assert.Equal(-100, whale.transform.position.y, 1);
+
+		CrabScript crab = null;
+		RunUntil(() => (crab = UnityEngine.Object.FindObjectOfType<CrabScript>()) != null, 2);
+		Assert.Same(whale.bezierCurveObject.transform, crab.transform.parent);
+		Assert.Contains(crab, s.activeEnemies.arrayActEnemies);
+		EngineHost.RunSeconds(0.1f);
+		Vector3 crabAt = crab.transform.localPosition;
+		EngineHost.RunSeconds(0.2f);
+		Assert.NotEqual(crabAt, crab.transform.localPosition);
+		RunUntil(() => ActiveShots(EntityScript.TeamType.ENEMIES) > 0, 2);
+
+		RunUntil(() => whale.currentState == WhaleBossScript.EStates.evWait, 10);
+		Assert.Equal(3, Array.FindAll(alerts.GetComponentsInChildren<AlertScript>(), a => a.gameObject.activeSelf).Length);
+		RunUntil(() => whale.currentState == WhaleBossScript.EStates.evSwim, 15);
+
+		ShootUntilDead(s, whale, 15);
+		Assert.Equal(EntityScript.EntityState.DEAD, crab.entityState);
+		Assert.Equal(trackX, s.track.transform.position.x);
+		RunUntil(() => whale == null, 10);
+		Assert.False(s.track.isPaused);
+		EngineHost.RunSeconds(0.2f);
+		Assert.True(s.track.transform.position.x < trackX);
+	}
+
+	/// <summary>A hen dying while her chicks wait lined up launches every one of them, not the first alone.</summary>
+	[Fact]
+	public void AHenDyingBeforeTheLaunchLaunchesAllHerLinedUpChicks()
+	{
+		StageScene s = StageScene.Build();
+		s.track.speed = 0;
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+		Galinha02Script hen = StageScene.Entity<Galinha02Script>("Galinha", 64, Group(s, 400));
+		hen.team = EntityScript.TeamType.ENEMIES;
+		hen.hp = 1;
+		hen.deadType = EnemyScript.DeadType.CUSTOM;
+		hen.speedPintinhoPrepare = new Vector3(-300, 0, 0);
+		hen.delayPintinhos = 10;
+		PintinhoScript[] chicks = new PintinhoScript[3];
+		for (int i = 0; i < 3; i++)
+		{
+			chicks[i] = StageScene.Entity<PintinhoScript>("Pintinho" + i, 24, hen.transform);
+			chicks[i].transform.localPosition = new Vector3(0, 60, 0);
+			chicks[i].pintinhoSprite = Child("Sprite", chicks[i].transform, Vector3.zero);
+		}
+
+		RunUntil(() => hen.currentState == Galinha02Script.evStates.SHOOT, 3);
+		Assert.All(chicks, c => Assert.Equal(PintinhoScript.evStates.NONE, c.currentState));
+		s.Fire();
+		RunUntil(() => hen.entityState == EntityScript.EntityState.DEAD, 2);
+		EngineHost.RunSeconds(0.1f);
+		Assert.All(chicks, c => Assert.Equal(PintinhoScript.evStates.JUMPING, c.currentState));
+		Assert.All(chicks, c => Assert.True(c.impulseSpeed.y >= 200));
+	}
+
+	/// <summary>
+	/// A bat spins until it faces the hero, fires once from the pool, then turns upright facing
+	/// the way out and stays so.
+	/// </summary>
+	[Fact]
+	public void ABatFiresWhenItFacesTheHeroThenStaysUprightAsItLeaves()
+	{
+		GameObject batShot = StageScene.Shot<AguiaSimpleShotScript>("BatShotPrefab", new Vector3(450, 0, 0), 1, 0.1f);
+		StageScene s = StageScene.Build<StageScript>(null, batShot);
+		s.track.speed = 0;
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+		MorcegoScript bat = StageScene.Entity<MorcegoScript>("Morcego", 48, Group(s, 400));
+		bat.team = EntityScript.TeamType.ENEMIES;
+		bat.hp = 5;
+		bat.audioClip = StageScene.Clip(1);
+		bat.screenPointToStart = 1;
+		// eight degrees a step, from 140 degrees: the fifth step faces the hero straight on
+		bat.speedRotation = 400;
+		bat.transform.Rotate(Vector3.forward, 140);
+		CannonScript cannon = Child("Cannon", bat.transform, Vector3.zero).AddComponent<CannonScript>();
+		cannon.projeteis = new[] { batShot };
+		cannon.projetilAtivo = batShot;
+		cannon.color = Color.red;
+		bat.cannon = cannon;
+
+		RunUntil(() => bat.currentState == MorcegoScript.evStates.EXIT, 2);
+		Assert.Equal(1, ActiveShots(EntityScript.TeamType.ENEMIES));
+		RunUntil(() => Mathf.Abs(bat.transform.eulerAngles.y - 180) < 1, 2);
+		for (int i = 0; i < 30; i++)
+		{
+			EngineHost.RunFrame();
+			Assert.Equal(180, bat.transform.eulerAngles.y, 1);
+			Assert.True(bat.transform.eulerAngles.z < 1 || bat.transform.eulerAngles.z > 359);
+		}
+	}
+
+	/// <summary>A barrier part hurt by touch of shot or hero loses the shot's damage.</summary>
+	[Fact]
+	public void ABarrierPartHurtByShotOrHeroLosesTheShotsDamage()
+	{
+		StageScene s = StageScene.Build();
+		s.track.speed = 0;
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+		EvilBarrierPartScript part = StageScene.Entity<EvilBarrierPartScript>("Part", 64, Group(s, 300));
+		part.team = EntityScript.TeamType.ENEMIES;
+		part.hp = 2;
+		part.damageType = EnemyScript.DamageType.ON_TOUCH_SHOT_AND_HERO;
+		part.spriteColor = Color.white;
+
+		RunUntil(() => part.isActive, 1);
+		s.Fire();
+		RunUntil(() => part.hp < 2, 2);
+		Assert.Equal(1, part.hp);
+		EngineHost.RunSeconds(0.3f);
+		s.Fire();
+		RunUntil(() => part.entityState == EntityScript.EntityState.DEAD, 2);
+		Assert.Equal(1, s.main.getTotalScore());
+	}
+
+	/// <summary>A meteor heading right is removed once it has left on the right, not before.</summary>
+	[Fact]
+	public void AMeteorHeadingRightIsRemovedOnceOutOnTheRight()
+	{
+		StageScene s = StageScene.Build();
+		s.track.speed = 0;
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+		MeteorScript meteor = StageScene.Entity<MeteorScript>("Meteor", 48, Group(s, 300));
+		meteor.transform.localPosition = new Vector3(0, 250, 0);
+		meteor.direction = Child("Direction", meteor.transform, new Vector3(100, 0, 0));
+		meteor.spriteObject = Child("Sprite", meteor.transform, Vector3.zero);
+		meteor.subMeteorsObjects = new GameObject[0];
+		meteor.speedMultiplier = 4;
+
+		RunUntil(() => meteor.isActive, 1);
+		EngineHost.RunFrame();
+		Assert.Equal(EnemyScript.DeadCondition.OUT_X_LEFT, meteor.deadCondition);
+		RunUntil(() => meteor == null || meteor.transform.position.x > 640, 3);
+		Assert.True(meteor != null);
+		RunUntil(() => meteor == null, 1);
+		Assert.Empty(s.activeEnemies.arrayActEnemies.FindAll(e => e is MeteorScript));
+	}
+
+	/// <summary>
+	/// A spawn point hands out only enemies of the asked type that are not in play, and a call that
+	/// meets a destroyed one builds the pool again for the next call.
+	/// </summary>
+	[Fact]
+	public void ASpawnPointHandsOutFreeEnemiesAndRebuildsAfterALoss()
+	{
+		StageScene s = StageScene.Build();
+		GameObject wave = StageScene.EnginePrefab<WaveEnemyScript>("Wave", 32);
+		EnemySpawnPointScript point = new GameObject("SpawnPoint").AddComponent<EnemySpawnPointScript>();
+		point.transform.position = new Vector3(300, 100, 0);
+		point.availableGameObjects = new[] { wave };
+		point.count = new[] { 1 };
+		EngineHost.RunFrame();
+
+		GameObject first = point.provideEnemy(typeof(WaveEnemyScript), new Vector3(200, 0, 0));
+		Assert.Equal(new Vector3(200, 0, 0), first.transform.position);
+		Assert.True(first.GetComponent<WaveEnemyScript>().isActive);
+		Assert.Contains(first.GetComponent<WaveEnemyScript>(), s.activeEnemies.arrayActEnemies);
+		Assert.Null(point.provideEnemy(typeof(WaveEnemyScript)));
+		Assert.Null(point.provideEnemy(typeof(MeteorScript)));
+
+		UnityEngine.Object.Destroy(first);
+		EngineHost.RunFrame();
+		Assert.Null(point.provideEnemy("WaveEnemyScript"));
+		GameObject second = point.provideEnemy("WaveEnemyScript");
+		Assert.NotNull(second);
+		Assert.Equal(new Vector3(300, 100, 0), second.transform.position);
+	}
+
+	/// <summary>Once told to end, a boss explosion stops following and colouring its entity and its bursts go out.</summary>
+	[Fact]
+	public void EndedBossExplosionsStopLoopingAndGoOut()
+	{
+		new GameObject("Main Camera").AddComponent<Camera>().orthographicSize = 360;
+		EnemyScript boss = StageScene.Entity<EnemyScript>("Boss", 96);
+		GameObject boom = UnityEngine.Object.Instantiate(ExplosionPrefab());
+		boom.GetComponent<BossExplosionScript>().entity = boss.gameObject;
+		EngineHost.RunSeconds(1);
+		MegaExplosion[] bursts = boom.GetComponentsInChildren<MegaExplosion>(true);
+		Assert.Equal(3, bursts.Length);
+		Assert.All(bursts, b => Assert.True(b.gameObject.activeSelf));
+		Assert.All(bursts, b => Assert.Equal(100f, b.limit));
+
+		boom.GetComponent<BossExplosionScript>().SetEndExplosions();
+		Color color = boss.getSpriteColor();
+		EngineHost.RunSeconds(0.6f);
+		Assert.All(bursts, b => Assert.False(b.gameObject.activeSelf));
+		Assert.Equal(color, boss.getSpriteColor());
 	}
 }
