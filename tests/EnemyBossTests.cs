@@ -5,20 +5,6 @@ using Xunit;
 /// <summary>Jobs 28 and 30 to 33: enemies and the first four bosses in a stage scene (see StageScene).</summary>
 public class EnemyBossTests : EngineTest
 {
-	static void RunUntil(Func<bool> done, float seconds = 10)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.RunFrame();
-		Assert.True(done(), "not reached in " + seconds + " s");
-	}
-
-	static GameObject Child(string name, Transform parent, Vector3 localPosition)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = localPosition;
-		return go;
-	}
-
 	/// <summary>A woken group on the track at x.</summary>
 	static Transform Group(StageScene s, float x)
 	{

@@ -27,6 +27,22 @@ public abstract class EngineTest : IDisposable
 		Assert.True(EngineHost.Errors.RemoveAll(e => e.Contains(text)) > 0, "expected an error with: " + text);
 	}
 
+	/// <summary>Runs frames until done holds, failing past the given seconds.</summary>
+	protected static void RunUntil(Func<bool> done, float seconds = 10)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.RunFrame();
+		Assert.True(done(), "not reached in " + seconds + " s");
+	}
+
+	/// <summary>A new object under the parent, at the local position.</summary>
+	public static GameObject Child(string name, Transform parent, Vector3 localPosition = default(Vector3))
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = localPosition;
+		return go;
+	}
+
 	/// <summary>Holds a key down for one frame.</summary>
 	protected static void Press(KeyCode key)
 	{

@@ -8,20 +8,6 @@ using Xunit;
 /// </summary>
 public class LaterBossTests : EngineTest
 {
-	static void RunUntil(Func<bool> done, float seconds = 10)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.RunFrame();
-		Assert.True(done(), "not reached in " + seconds + " s");
-	}
-
-	static GameObject Child(string name, Transform parent, Vector3 localPosition)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = localPosition;
-		return go;
-	}
-
 	static int ActiveShots<T>() where T : BaseShotScript
 	{
 		return Array.FindAll(UnityEngine.Object.FindObjectsOfType<T>(), b => b.gameObject.activeInHierarchy && b.team == EntityScript.TeamType.ENEMIES).Length;

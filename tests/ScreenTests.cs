@@ -539,12 +539,6 @@ public class ScreenTests : EngineTest
 		return counter;
 	}
 
-	static void RunUntil(System.Func<bool> done)
-	{
-		for (int i = 0; i < 3000 && !done(); i++) EngineHost.RunFrame();
-		Assert.True(done());
-	}
-
 	[Fact]
 	public void TheResultsCountTheStageSaveTheOrigamisAndGrantAWish()
 	{

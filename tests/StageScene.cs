@@ -226,14 +226,14 @@ public class StageScene
 		hero.MAX_TIME_CONCENTRANDO = 1;
 		hero.cannonObj = Cannon("Cannon", go.transform, shots, shots[0]);
 		hero.cannonBurstedObj = Cannon("BurstCannon", go.transform, shots, shots[1]);
-		hero.trail = Child("Trail", go.transform).AddComponent<TrailRenderer>();
-		hero.chargingEffect = Child("Charging", go.transform).AddComponent<ParticleSystem>();
-		hero.chargedEffect = Child("Charged", go.transform).AddComponent<ParticleSystem>();
-		hero.chargingAudioSound = Child("ChargingSound", go.transform).AddComponent<AudioSource>();
-		hero.chargedAudioSound = Child("ChargedSound", go.transform).AddComponent<AudioSource>();
-		hero.gotPowerUpObj = Child("GotPowerUp", go.transform);
+		hero.trail = EngineTest.Child("Trail", go.transform).AddComponent<TrailRenderer>();
+		hero.chargingEffect = EngineTest.Child("Charging", go.transform).AddComponent<ParticleSystem>();
+		hero.chargedEffect = EngineTest.Child("Charged", go.transform).AddComponent<ParticleSystem>();
+		hero.chargingAudioSound = EngineTest.Child("ChargingSound", go.transform).AddComponent<AudioSource>();
+		hero.chargedAudioSound = EngineTest.Child("ChargedSound", go.transform).AddComponent<AudioSource>();
+		hero.gotPowerUpObj = EngineTest.Child("GotPowerUp", go.transform);
 		hero.gotPowerUpObj.AddComponent<GotPowerUpScript>();
-		GameObject shield = Child("Shield", go.transform);
+		GameObject shield = EngineTest.Child("Shield", go.transform);
 		shield.AddComponent<SpriteRenderer>().sprite = Square(80);
 		hero.gotComboShield = shield.AddComponent<HeroShieldScript>();
 		shield.SetActive(false);
@@ -242,19 +242,11 @@ public class StageScene
 
 	static CannonScript Cannon(string name, Transform hero, GameObject[] shots, GameObject active)
 	{
-		CannonScript cannon = Child(name, hero).AddComponent<CannonScript>();
+		CannonScript cannon = EngineTest.Child(name, hero).AddComponent<CannonScript>();
 		cannon.projeteis = shots;
 		cannon.projetilAtivo = active;
 		cannon.color = Color.white;
 		return cannon;
-	}
-
-	static GameObject Child(string name, Transform parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = Vector3.zero;
-		return go;
 	}
 
 	static HUDScript Hud()
@@ -262,8 +254,8 @@ public class StageScene
 		GameObject go = new GameObject("HUD");
 		HUDScript hud = go.AddComponent<HUDScript>();
 		hud.hearts = new GameObject[8];
-		for (int i = 0; i < 8; i++) hud.hearts[i] = Child("Heart" + i, go.transform);
-		GameObject score = Child("Score", go.transform);
+		for (int i = 0; i < 8; i++) hud.hearts[i] = EngineTest.Child("Heart" + i, go.transform);
+		GameObject score = EngineTest.Child("Score", go.transform);
 		score.AddComponent<exSpriteFont>();
 		hud.score = score.AddComponent<NumberSpriteScript>();
 		hud.score.speed = 100;
@@ -278,7 +270,7 @@ public class StageScene
 		hud.simpleShotBase = HudSprite(go, "SimpleShotBase");
 		hud.chargedShotBase = new GameObject[] { HudSprite(go, "ChargedShotBase") };
 		hud.chargingBar = HudSprite(go, "ChargingBar");
-		hud.unfoldingBar = Child("UnfoldingBar", go.transform);
+		hud.unfoldingBar = EngineTest.Child("UnfoldingBar", go.transform);
 		hud.unfoldingBar.AddComponent<Animator>();
 		hud.unfoldingBar.AddComponent<UnfoldPowerUpBarScript>();
 		hud.listShots = (PowerUpScript.PowerUpType[])Enum.GetValues(typeof(PowerUpScript.PowerUpType));
@@ -296,7 +288,7 @@ public class StageScene
 
 	static GameObject HudSprite(GameObject parent, string name)
 	{
-		GameObject go = Child(name, parent.transform);
+		GameObject go = EngineTest.Child(name, parent.transform);
 		go.AddComponent<exSprite>();
 		return go;
 	}

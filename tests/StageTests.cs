@@ -5,12 +5,6 @@ using Xunit;
 /// <summary>Jobs 19 to 29: a stage scene as the game joins it (see StageScene).</summary>
 public class StageTests : EngineTest
 {
-	static void RunUntil(Func<bool> done, float seconds = 10)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.RunFrame();
-		Assert.True(done(), "not reached in " + seconds + " s");
-	}
-
 	/// <summary>Job 19: the track scrolls, wakes the group, its end brings the boss, the boss's defeat saves the stage and loads the next scene.</summary>
 	[Fact]
 	public void TheTrackEndBringsTheBossWhoseDefeatSavesAndLoadsTheNextScene()
