@@ -447,15 +447,7 @@ public class EnemyBossTests : EngineTest
 	{
 		StageScene s = StageScene.Build<OceanStageScript>((ocean, sc) =>
 		{
-			ocean.ground = new GameObject("Ground");
-			ocean.surface = new GameObject("Surface");
-			ocean.bg = new GameObject("Bg");
-			ocean.seaweeds = new GameObject("Seaweeds");
-			ocean.lights = new GameObject("Lights");
-			ocean.chalkWaves = new GameObject("ChalkWaves");
-			ocean.bossBg = new GameObject("BossBg");
-			ocean.bossBg.SetActive(false);
-			ocean.backgroundAnimator = new GameObject("Background").AddComponent<Animator>();
+			StageScene.OceanParts(ocean);
 			ocean.wideScreen = WideScreenPrefab();
 			ocean.bossGameObject = SeaHorsePrefab();
 		});

@@ -292,4 +292,19 @@ public class StageScene
 		go.AddComponent<exSprite>();
 		return go;
 	}
+
+	/// <summary>The ocean stage's scenery objects.</summary>
+	public static OceanStageScript OceanParts(OceanStageScript ocean)
+	{
+		ocean.ground = new GameObject("Ground");
+		ocean.surface = new GameObject("Surface");
+		ocean.bg = new GameObject("Bg");
+		ocean.seaweeds = new GameObject("Seaweeds");
+		ocean.lights = new GameObject("Lights");
+		ocean.chalkWaves = new GameObject("ChalkWaves");
+		ocean.bossBg = new GameObject("BossBg");
+		ocean.bossBg.SetActive(false);
+		ocean.backgroundAnimator = new GameObject("Background").AddComponent<Animator>();
+		return ocean;
+	}
 }

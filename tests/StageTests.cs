@@ -103,25 +103,11 @@ public class StageTests : EngineTest
 		Assert.Equal(3, new GamePersistenceScript().restoreGameSession().maxCombo);
 	}
 
-	static OceanStageScript OceanParts(OceanStageScript ocean)
-	{
-		ocean.ground = new GameObject("Ground");
-		ocean.surface = new GameObject("Surface");
-		ocean.bg = new GameObject("Bg");
-		ocean.seaweeds = new GameObject("Seaweeds");
-		ocean.lights = new GameObject("Lights");
-		ocean.chalkWaves = new GameObject("ChalkWaves");
-		ocean.bossBg = new GameObject("BossBg");
-		ocean.bossBg.SetActive(false);
-		ocean.backgroundAnimator = new GameObject("Background").AddComponent<Animator>();
-		return ocean;
-	}
-
 	/// <summary>Job 20: CheckPointScript saves the checkpoint with the session; the stage started again resumes there.</summary>
 	[Fact]
 	public void TheCheckpointIsSavedAndTheStageStartedAgainResumesThere()
 	{
-		StageScene s = StageScene.Build<OceanStageScript>((ocean, sc) => OceanParts(ocean), Shurikens());
+		StageScene s = StageScene.Build<OceanStageScript>((ocean, sc) => StageScene.OceanParts(ocean), Shurikens());
 		RunUntil(() => s.enemy.isActive);
 		s.Fire();
 		EngineHost.RunFrame();
@@ -133,7 +119,7 @@ public class StageTests : EngineTest
 		Assert.Equal(1, save.restoreGameSession().enemyCounts);
 
 		EngineHost.Reset();
-		s = StageScene.Build<OceanStageScript>((ocean, sc) => OceanParts(ocean), Shurikens());
+		s = StageScene.Build<OceanStageScript>((ocean, sc) => StageScene.OceanParts(ocean), Shurikens());
 		EngineHost.RunFrame();
 		Assert.Equal(StageScript.StageStartType.CHECKPOINT, s.stage.startType);
 		Assert.Equal(StageScript.StageState.ON_STAGE, s.stage.state);
