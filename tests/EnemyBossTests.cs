@@ -33,7 +33,8 @@ public class EnemyBossTests : EngineTest
 
 	/// <summary>
 	/// Job 28: a ship that shoots through its cannon dies to the hero's shots, a meteor that only
-	/// moves leaves the screen and is removed, and a grave spawns enemies from its spawn point.
+	/// moves leaves the screen and is removed, a grave (lined up under the meteor by the group)
+	/// spawns enemies from its spawn point, and a mimic the hero comes near opens to spawn from its own.
 	/// </summary>
 	[Fact]
 	public void EnemiesEnterActAndDieToTheHeroOrLeaveTheScreen()
@@ -59,7 +60,11 @@ public class EnemyBossTests : EngineTest
 		meteor.rotationMultiplier = 0.01f;
 
 		GraveScript grave = StageScene.Entity<GraveScript>("Grave", 48, group);
-		grave.transform.localPosition = new Vector3(0, -250, 0);
+		GroupScript line = group.gameObject.AddComponent<GroupScript>();
+		line.isAtive = true;
+		line.distanceY = -500;
+		meteor.gameObject.AddComponent<GroupScript>();
+		grave.gameObject.AddComponent<GroupScript>();
 		grave.hp = 100;
 		grave.delay = 0.5f;
 		grave.enemyToSpawn = "WaveEnemyScript";
@@ -71,6 +76,18 @@ public class EnemyBossTests : EngineTest
 		grave.enemySpawnPointScript.availableGameObjects = new[] { wave };
 		grave.enemySpawnPointScript.count = new[] { 1 };
 
+		MimicScript mimic = StageScene.Entity<MimicScript>("Mimic", 48, group);
+		mimic.transform.localPosition = new Vector3(200, -150, 0);
+		mimic.hp = 100;
+		mimic.gameObject.AddComponent<Animator>();
+		mimic.distanceToAttack = 1400;
+		mimic.spawnPointPrefab = Child("MimicSpawnPoint", mimic.transform, Vector3.zero);
+		EnemySpawnPointScript mimicPoint = mimic.spawnPointPrefab.AddComponent<EnemySpawnPointScript>();
+		mimicPoint.availableGameObjects = new[] { wave };
+		mimicPoint.count = new[] { 1 };
+		mimic.spawnedEnemies = new[] { wave };
+		mimic.orderOfSpawn = new[] { 0 };
+
 		RunUntil(() => ship.isActive);
 		Assert.Equal(EnemyScript.DeadCondition.OUT_X_RIGHT, meteor.deadCondition);
 		Assert.Contains(meteor, s.activeEnemies.arrayActEnemies);
@@ -78,11 +95,20 @@ public class EnemyBossTests : EngineTest
 
 		// the ship fires from the pool, the grave spawns a flyer
 		RunUntil(() => ActiveShots(EntityScript.TeamType.ENEMIES) > 0, 1);
+		Assert.Equal(-250, grave.transform.position.y);
 		WaveEnemyScript flyer = null;
 		RunUntil(() => (flyer = UnityEngine.Object.FindObjectOfType<WaveEnemyScript>()) != null, 1);
 		Assert.True(flyer.isActive);
 		Assert.Null(flyer.transform.parent);
 		Assert.Contains(flyer, s.activeEnemies.arrayActEnemies);
+
+		// the mimic on screen opens; its animation's event spawns
+		RunUntil(() => mimic.currentState == MimicScript.evStates.SPAWN, 2);
+		Assert.True(mimic.GetComponent<Animator>().GetBool("mimic-attack"));
+		mimic.spawnEnemy();
+		WaveEnemyScript opened = Array.Find(UnityEngine.Object.FindObjectsOfType<WaveEnemyScript>(), w => w != flyer);
+		Assert.True(opened.isActive);
+		Assert.Equal(EnemyScript.DeadCondition.OUT_CAMERA, opened.deadCondition);
 
 		// two of the hero's shots kill the ship
 		s.Fire();

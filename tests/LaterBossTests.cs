@@ -361,6 +361,85 @@ public class LaterBossTests : EngineTest
 		RunUntil(() => moisesObj == null, 10);
 	}
 
+	/// <summary>A collider of the T-rex's body that hands its hits to the T-rex.</summary>
+	static ChildCollider TRexCollider(string name, Transform trex)
+	{
+		ChildCollider collider = Child(name, trex, Vector3.zero).AddComponent<ChildCollider>();
+		collider.gameObject.AddComponent<BoxCollider>().size = new Vector3(100, 100, 100);
+		return collider;
+	}
+
+	/// <summary>
+	/// Job 35, the T-rex: woken on the cave track it comes in and leaps at the hero, its bite
+	/// colliders taking over when its mouth is near him; shot dead on this first pass it gives its
+	/// achievement and drips, and once the drip's animation ends it sinks off the screen and is gone.
+	/// A scenery T-rex woken further on flies through, its drip hidden.
+	/// </summary>
+	[Fact]
+	public void TheTRexLeapsAndBitesAndShotOnItsFirstPassSinksAway()
+	{
+		StageScene s = StageScene.Build<CaveStageScript>((cave, scene) => CaveParts(cave, scene));
+		s.track.limit = 100000;
+		s.hero.shadowObject = new GameObject("HeroShadow");
+		s.hero.entityState = EntityScript.EntityState.INVULNERABLE;
+		s.simpleShot.GetComponent<SimpleShotScript>().dano = 10;
+		new GameObject("Steam").AddComponent<SteamAchievementsScript>();
+
+		GameObject group = new GameObject("TRexGroup");
+		group.tag = "EnemyTrigger";
+		group.transform.parent = s.track.transform;
+		group.transform.position = new Vector3(900, 0, 0);
+		TRex trex = StageScene.Entity<TRex>("TRex", 300, group.transform);
+		trex.GetComponent<BoxCollider>().size = new Vector3(300, 600, 100);
+		trex.hp = 30;
+		trex.deadType = EnemyScript.DeadType.CUSTOM;
+		trex.speedEnter = new Vector3(-200, 0, 0);
+		trex.speedAttack = new Vector3(-200, 500, 0);
+		trex.factorParabola = 0.5f;
+		trex.trexAudioSound = trex.gameObject.AddComponent<AudioSource>();
+		trex.THead = Part("T-Head", trex.transform, 100).gameObject;
+		trex.THead.AddComponent<Animator>();
+		trex.TBody = Part("T-Body", trex.transform, 300).gameObject;
+		trex.TBracos = Child("T-Bracos", trex.transform, Vector3.zero);
+		trex.Gotinha = Part("Gotinha", trex.transform, 32).gameObject;
+		trex.Gotinha.AddComponent<exSpriteAnimation>();
+		trex.Gotinha.AddComponent<Animator>();
+		trex.Gotinha.AddComponent<TRexGotinha>().trex = trex;
+		Child("Trigger1", trex.transform, new Vector3(-150, 0, 0));
+		Child("Boca", trex.transform, new Vector3(-150, 150, 0));
+		trex.ColisoresA = new[] { TRexCollider("Body", trex.transform) };
+		trex.ColisoresB = new[] { TRexCollider("Claws", trex.transform) };
+		trex.ColisoresC = new[] { TRexCollider("Jaws", trex.transform) };
+		s.hero.transform.position = new Vector3(-100, 0, 0);
+
+		GameObject sceneryGroup = new GameObject("SceneryGroup");
+		sceneryGroup.tag = "EnemyTrigger";
+		sceneryGroup.transform.parent = s.track.transform;
+		sceneryGroup.transform.position = new Vector3(1000, 300, 0);
+		TRexScenario scenery = Child("TRexScenario", sceneryGroup.transform, Vector3.zero).AddComponent<TRexScenario>();
+		scenery.entryName = string.Empty;
+		scenery.flySpeed = new Vector3(-300, 0, 0);
+		Part("T-Head", scenery.transform, 64);
+		GameObject drip = Child("Gotinha", scenery.transform, Vector3.zero);
+		drip.AddComponent<exSpriteAnimation>();
+		drip.AddComponent<TRexGotinha>();
+
+		RunUntil(() => trex.currentState == TRex.evStates.BITE_FRONT, 5);
+		Assert.True(trex.ColisoresC[0].GetComponent<BoxCollider>().enabled);
+		Assert.False(trex.ColisoresA[0].GetComponent<BoxCollider>().enabled);
+		Assert.True(scenery.transform.localPosition.x < -100 && !drip.activeSelf);
+		ShootUntilDead(s, trex, 2);
+		Assert.True(SteamAchievementsScript.instance.GetSteamAchievementStatus("achievement_19"));
+		Steamworks.SteamUserStats.ClearAchievement("achievement_19");
+		Assert.True(trex.Gotinha.activeSelf && trex.THead.GetComponent<Animator>().GetBool("morre"));
+
+		float y = trex.transform.position.y;
+		EngineHost.RunSeconds(1);
+		Assert.Equal(y, trex.transform.position.y);
+		trex.Gotinha.GetComponent<TRexGotinha>().finishTRexDeadAnimation();
+		RunUntil(() => trex == null, 2);
+	}
+
 	static TilesSpritesMoverScript Mover(string name)
 	{
 		TilesSpritesMoverScript mover = new GameObject(name).AddComponent<TilesSpritesMoverScript>();
@@ -378,14 +457,8 @@ public class LaterBossTests : EngineTest
 		return wide;
 	}
 
-	/// <summary>
-	/// Job 36: on the space track the alien's group wakes it, which stops the track and the planets;
-	/// it fires from the pool and its death to the hero's shot lets them go on. At the track's end
-	/// the dark hero comes in behind his life bar while the hero is led to his place, shoots the
-	/// pool's shots at the hero, and his fall to the hero's shots ends the stage.
-	/// </summary>
-	[Fact]
-	public void TheAlienHoldsTheSpaceTrackAndTheDarkHerosFallEndsTheStage()
+	/// <summary>The dark hero prefab, flipped to face the hero, with his charge effects and life bar.</summary>
+	static GameObject DarkHero()
 	{
 		GameObject darkPrefab = BossPrefab<DarkHeroScript>("DarkHero", 128, 20);
 		darkPrefab.GetComponent<BoxCollider>().size = new Vector3(128, 500, 100);
@@ -403,7 +476,13 @@ public class LaterBossTests : EngineTest
 		dark.minYDistance = 100;
 		dark.delaySimpleShot = 0.3f;
 		dark.delayConcentrandoBolota = 100;
+		return darkPrefab;
+	}
 
+	/// <summary>The space stage's planet layers, widescreen borders, boss background (its three layers) and the dark hero.</summary>
+	static StageScene SpaceScene()
+	{
+		GameObject darkPrefab = DarkHero();
 		StageScene s = StageScene.Build<SpaceStageScript>((space, scene) =>
 		{
 			space.wideScreenPrefab = Widescreen();
@@ -412,13 +491,39 @@ public class LaterBossTests : EngineTest
 			space.cabulosa = Mover("Cabulosa");
 			space.estrelas = Mover("Estrelas");
 			space.spaceBossBackgroundPrefab = new GameObject("SpaceBossBackground");
+			SpaceBossBackgroundScript layers = space.spaceBossBackgroundPrefab.AddComponent<SpaceBossBackgroundScript>();
+			layers.nevoaEspacial = Child("Nevoa", layers.transform);
+			layers.buracoNegro = Child("BuracoNegro", layers.transform);
+			layers.galaxia = Child("Galaxia", layers.transform);
 			space.spaceBossBackgroundPrefab.SetActive(false);
 			space.bossGameObject = darkPrefab;
 			space.bossSpawnPosition = new Vector3(800, 0, 0);
 		});
-		SpaceStageScript stage = (SpaceStageScript)s.stage;
+		DarkHeroScript dark = darkPrefab.GetComponent<DarkHeroScript>();
 		dark.canhao = BossCannon(darkPrefab.transform, s.simpleShot, s.bolotaShot);
 		dark.canhaoCarregado = BossCannon(darkPrefab.transform, s.bolotaShot, s.simpleShot);
+		return s;
+	}
+
+	static Vector3[] Layers(SpaceBossBackgroundScript bg)
+	{
+		return new[] { bg.nevoaEspacial.transform.localPosition, bg.buracoNegro.transform.localPosition, bg.galaxia.transform.localPosition };
+	}
+
+	static readonly Vector3[] layersAtRest = { new Vector3(0, 77, 0), new Vector3(0, -70, 0), new Vector3(376, 0, 0) };
+
+	/// <summary>
+	/// Job 36: on the space track the alien's group wakes it, which stops the track and the planets;
+	/// it fires from the pool and its death to the hero's shot lets them go on. At the track's end
+	/// the dark hero comes in behind his life bar while the hero is led to his place and the boss
+	/// background's layers come to rest, shoots the pool's shots at the hero, and his fall to the
+	/// hero's shots ends the stage.
+	/// </summary>
+	[Fact]
+	public void TheAlienHoldsTheSpaceTrackAndTheDarkHerosFallEndsTheStage()
+	{
+		StageScene s = SpaceScene();
+		SpaceStageScript stage = (SpaceStageScript)s.stage;
 		s.pool.counts[0] = 10;
 		s.simpleShot.GetComponent<SimpleShotScript>().dano = 10;
 		s.enemy.transform.position = new Vector3(720, 300, 0);
@@ -454,6 +559,7 @@ public class LaterBossTests : EngineTest
 		Assert.True(boss.isOnPresentation());
 		RunUntil(() => stage.state == StageScript.StageState.ON_BOSS, 10);
 		Assert.True(stage.spaceBossBackgroundPrefab.activeSelf);
+		Assert.Equal(layersAtRest, Layers(stage.spaceBossBackgroundPrefab.GetComponent<SpaceBossBackgroundScript>()));
 		Assert.True(stage.megaPlanets.isPaused);
 		Assert.True(s.hero.transform.position.x > -400);
 		RunUntil(() => ActiveShots<SimpleShotScript>() > 0, 3);
@@ -1304,6 +1410,23 @@ public class LaterBossTests : EngineTest
 		LifeBarScript bar = UnityEngine.Object.FindObjectOfType<LifeBarScript>();
 		Assert.True(bar.isFilled());
 		RunUntil(() => background.wallRight.transform.localPosition == background.wallRightPosition, 5);
+	}
+
+	/// <summary>
+	/// A restart at the space boss checkpoint shows the boss background's layers at rest at once,
+	/// the planets stopped, and the dark hero skips his presentation.
+	/// </summary>
+	[Fact]
+	public void ASpaceBossCheckpointShowsTheBossBackgroundAtRestAndTheDarkHeroFightsAtOnce()
+	{
+		new GamePersistenceScript().saveBossCheckpoint(1, 2);
+		SpaceStageScript stage = (SpaceStageScript)SpaceScene().stage;
+		EngineHost.RunFrame();
+
+		Assert.Equal(StageScript.StageState.ON_BOSS, stage.state);
+		Assert.Equal(layersAtRest, Layers(stage.spaceBossBackgroundPrefab.GetComponent<SpaceBossBackgroundScript>()));
+		Assert.True(stage.megaPlanets.isPaused && stage.estrelas.isPaused);
+		RunUntil(() => !((DarkHeroScript)stage.bossEnemy).isOnPresentation(), 1);
 	}
 
 	/// <summary>

@@ -578,6 +578,18 @@ public class ScreenTests : EngineTest
 		pool.maxTsuru = 5;
 		pool.spawnRate = 0.02f;
 		pool.initialDir = Vector3.up;
+		// The wish bar spans the origamis from the last wish to the next; the stage's count fills it.
+		GameObject wishBar = Go("Wish Bar", screen);
+		GameObject wishFill = Go("Wish Fill", wishBar);
+		wishFill.AddComponent<SpriteRenderer>().sprite = StageScene.Square(100);
+		WishScreenCountScript wishCount = wishBar.AddComponent<WishScreenCountScript>();
+		wishCount.wishBar = wishBar.AddComponent<LifeBarScript>();
+		wishCount.wishBar.hpBar = wishFill;
+		wishCount.wishBar.clipper = wishFill.AddComponent<SpriteClipperScript>();
+		wishCount.wishTsuruAnimator = Go("Wish Tsuru", wishBar).AddComponent<Animator>();
+		wishCount.wishTsuruAnimator.enabled = false;
+		wishCount.gotWishScreenSound = wishBar.AddComponent<AudioSource>();
+		results.wishScreenCountScript = wishCount;
 		screen.SetActive(false);
 
 		GameOverScript gameOver = Go("Game Over").AddComponent<GameOverScript>();
@@ -593,6 +605,8 @@ public class ScreenTests : EngineTest
 		RunUntil(() => results.state == EndStageScreenScript.EndStageState.ON_END);
 		Assert.Equal(new[] { "25", "7", "32" }, new[] { enemies, bonus, total }.Select(c => c.GetComponent<GUIText>().text));
 		Assert.True(results.medal1.activeSelf && results.medal2.activeSelf && results.medal3.activeSelf);
+		Assert.Equal(100f, wishCount.wishBar.clipper.rectBounds.height);
+		Assert.True(wishCount.wishTsuruAnimator.enabled);
 		RunUntil(() => pool.totalLabel.text == "32");
 		Assert.Empty(EngineHost.LoadedScenes);
 

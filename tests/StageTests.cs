@@ -10,7 +10,12 @@ public class StageTests : EngineTest
 	public void TheTrackEndBringsTheBossWhoseDefeatSavesAndLoadsTheNextScene()
 	{
 		StageScene s = StageScene.Build();
+		IntroStageScript intro = new GameObject("StageIntro").AddComponent<IntroStageScript>();
+		intro.stageTitleText = "Montanhas";
+		intro.titleSpriteFont = Child("Title", intro.transform).AddComponent<exSpriteFont>();
+		intro.subTitleSpriteFont = Child("Subtitle", intro.transform).AddComponent<exSpriteFont>();
 		RunUntil(() => s.enemy.isActive);
+		Assert.Equal("Montanhas", intro.titleSpriteFont.text);
 		Assert.Equal(StageScript.StageState.ON_STAGE, s.stage.state);
 		Assert.Equal(1280f / 720f, MainStageScript.OLD_ASPECT, 3);
 		s.Fire();
@@ -31,7 +36,7 @@ public class StageTests : EngineTest
 		Assert.Equal(2, save.restoreGameSession().enemyCounts);
 	}
 
-	/// <summary>Job 19, the title card: the stage title waits, fades in, holds and fades out, then removes itself.</summary>
+	/// <summary>Job 19, the title card: the stage title (sprite font or GUI text with its shadow) waits, fades in, holds and fades out, then removes itself.</summary>
 	[Fact]
 	public void TheStageTitleCardFadesInHoldsAndFadesOut()
 	{
@@ -40,16 +45,28 @@ public class StageTests : EngineTest
 		card.title = "Montanhas";
 		card.timeToStart = 1;
 		card.timeShowing = 1;
+		StageTitleScript guiCard = new GameObject("GuiTitle").AddComponent<StageTitleScript>();
+		guiCard.titleText = Child("Text", guiCard.transform);
+		guiCard.titleShadowText = Child("Shadow", guiCard.transform);
+		GUIText guiText = guiCard.titleText.AddComponent<GUIText>();
+		GUIText guiShadow = guiCard.titleShadowText.AddComponent<GUIText>();
+		guiCard.title = "Montanhas";
+		guiCard.timeToStart = 1;
+		guiCard.timeShowing = 1;
 		EngineHost.RunSeconds(1);
 		Assert.Equal("Montanhas", font.text);
+		Assert.Equal("Montanhas", guiShadow.text);
 		Assert.Equal(0, font.topColor.a, 2);
+		Assert.Equal(0, guiText.material.color.a, 2);
 		EngineHost.RunSeconds(2.1f);
 		Assert.True(font.topColor.a >= 1);
+		Assert.True(guiShadow.material.color.a >= 1);
 		EngineHost.RunSeconds(0.8f);
 		Assert.True(font.topColor.a >= 1);
 		EngineHost.RunSeconds(0.5f);
 		Assert.True(font.topColor.a < 1);
-		RunUntil(() => card == null, 2.5f);
+		Assert.True(guiText.material.color.a < 1);
+		RunUntil(() => card == null && guiCard == null, 2.5f);
 	}
 
 	/// <summary>Job 24: the hero's shot reaches the enemy through the trigger overlap, the kill counts and the HUD shows it.</summary>
@@ -101,6 +118,34 @@ public class StageTests : EngineTest
 		Assert.Equal(4 + 3, s.main.getTotalScore());
 		s.main.setCheckPoint();
 		Assert.Equal(3, new GamePersistenceScript().restoreGameSession().maxCombo);
+	}
+
+	/// <summary>Job 24, the sprite bonus: a solid shot through two enemies shows "+1" in a sprite font that rises from below the hit as it fades in, holds, fades out and removes itself.</summary>
+	[Fact]
+	public void TheSpriteBonusRisesAsItFadesInThenFadesOutAndRemovesItself()
+	{
+		StageScene s = StageScene.Build();
+		EnemyScript second = StageScene.Entity<EnemyScript>("Enemy1", 48, s.group.transform);
+		second.transform.localPosition = new Vector3(60, 0, 0);
+		second.hp = 1;
+		GameObject bonus = EngineHost.NewPrefab("BonusSprite");
+		bonus.AddComponent<exSpriteFont>();
+		bonus.AddComponent<exViewportPosition>();
+		bonus.AddComponent<BonusSpriteScript>().speed = 2;
+		SimpleShotScript shot = s.simpleShot.GetComponent<SimpleShotScript>();
+		shot.isSolid = true;
+		shot.shouldCombo = true;
+		shot.bonusEffect = bonus;
+
+		RunUntil(() => s.enemy.isActive);
+		s.Fire();
+		BonusSpriteScript shown = null;
+		RunUntil(() => (shown = UnityEngine.Object.FindObjectOfType<BonusSpriteScript>()) != null, 2);
+		Assert.Equal("+1", shown.text);
+		RunUntil(() => shown.state == BonusScript.BonusState.APPEARED, 1);
+		Assert.True(shown.spriteFont.topColor.a >= 1);
+		Assert.Equal(0.5f - 0.06f + 0.25f, shown.viewPortPosition.y, 1);
+		RunUntil(() => shown == null, 3);
 	}
 
 	/// <summary>Job 20: CheckPointScript saves the checkpoint with the session; the stage started again resumes there.</summary>
@@ -263,21 +308,32 @@ public class StageTests : EngineTest
 		RunUntil(() => middle.currentState == MasterShurikenScript.ShurikenState.DIE, 1);
 	}
 
-	/// <summary>Job 23: power-ups the hero flies into give a weapon set and a life.</summary>
+	static T PowerUp<T>(string name, float x) where T : PowerUpScript
+	{
+		T powerUp = StageScene.Entity<T>(name, 32);
+		powerUp.transform.position = new Vector3(x, 0, 0);
+		powerUp.GetComponent<BoxCollider>().isTrigger = true;
+		powerUp.powerUpFrame = Child("PowerUp Frame", powerUp.transform);
+		return powerUp;
+	}
+
+	/// <summary>
+	/// Job 23: power-ups the hero flies into give a weapon set and a life (the shuriken pickup spins as it waits); once the
+	/// game is finished, the achievement roulette taken makes its power-up the achievement's target.
+	/// </summary>
 	[Fact]
 	public void PowerUpsGiveTheHeroAWeaponAndALife()
 	{
+		GamePersistenceScript.setHasFinishedGame();
 		StageScene s = StageScene.Build<StageScript>(null, Shurikens());
-		PowerUpScript weapon = StageScene.Entity<PowerUpScript>("PowerUp", 32);
-		weapon.transform.position = new Vector3(-250, 0, 0);
-		weapon.GetComponent<BoxCollider>().isTrigger = true;
-		weapon.powerUpFrame = new GameObject("Frame");
+		PowerUpScript weapon = PowerUp<ShurikenPowerUpScript>("ShurikenPowerUp", -250);
 		weapon.powerUpType = PowerUpScript.PowerUpType.SHURIKEN;
-		PowerUpScript life = UnityEngine.Object.Instantiate(weapon.gameObject).GetComponent<PowerUpScript>();
-		life.transform.position = new Vector3(-150, 0, 0);
+		PowerUpScript life = PowerUp<PowerUpScript>("LifePowerUp", -150);
 		life.powerUpType = PowerUpScript.PowerUpType.LIFE;
 
 		EngineHost.SetAxis("Horizontal", 1);
+		EngineHost.RunSeconds(0.2f);
+		Assert.Equal(0.2f * Mathf.Rad2Deg, weapon.transform.eulerAngles.y, 1);
 		RunUntil(() => weapon == null, 1);
 		Assert.Equal(PowerUpScript.PowerUpType.SHURIKEN, s.hero.lastPowerUp);
 		Assert.Equal("TripleHeroShurikenPrefab", s.hero.cannonObj.projetilAtivo.name);
@@ -287,6 +343,16 @@ public class StageTests : EngineTest
 		EngineHost.RunSeconds(0.1f);
 		Assert.Equal(4, s.hero.hp);
 		Assert.Equal(4, Array.FindAll(s.hud.hearts, h => h.activeSelf).Length);
+
+		PowerUpAchievementScript roulette = PowerUp<PowerUpAchievementScript>("AchievementPowerUp", 200);
+		roulette.frameObject = roulette.powerUpFrame;
+		roulette.frameObject.AddComponent<SpriteRenderer>();
+		roulette.powerupList = new[] { PowerUpScript.PowerUpType.SHURIKEN };
+		roulette.powerupSprites = new[] { Child("Shuriken", roulette.transform) };
+		roulette.changeTime = 100;
+		roulette.speed = new Vector3(800, 0, 0);
+		RunUntil(() => roulette == null, 1);
+		Assert.Equal((int)PowerUpScript.PowerUpType.SHURIKEN - 1, GamePersistenceScript.getCurrentPowerUpAchievement());
 	}
 
 	static ClicklableSpriteScript Button(string name, GameObject menu)
@@ -362,6 +428,15 @@ public class StageTests : EngineTest
 		float x = s.track.transform.position.x;
 		EngineHost.RunSeconds(1);
 		Assert.Equal(x, s.track.transform.position.x);
+		// a menu item scales up under the mouse and back down when it leaves
+		ClicklableSpriteScript item = Button("Item", new GameObject("PauseMenu").AddComponent<PauseMenuScript>().gameObject);
+		item.transform.position = new Vector3(0, 300, 0);
+		EngineHost.SetMouse(new Vector3(640, 660, 0));
+		EngineHost.RunFrame();
+		Assert.True(item.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("ScaleUp"));
+		EngineHost.SetMouse(Vector3.zero);
+		EngineHost.RunFrame();
+		Assert.True(item.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("ScaleDown"));
 
 		EngineHost.SetButton("Start", true);
 		EngineHost.RunFrame();
