@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The dragon fight's background: magma rises from below the screen and two walls close in from
-/// the sides; below 70 hp the whole background shakes before the eruption.
+/// the sides; setImminentEruption shakes the whole background.
 /// </summary>
 public class CaveBossBackgroundScript : MonoBehaviour {
 

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Score screen shown after a stage: holds the last session for sharing, asks the hosting page
-/// for the friends or general ranking, and raises hasDone when the player continues.
+/// for the friends or general ranking, and keeps hasDone, which ClickFBScoreScript raises when the
+/// player continues.
 /// </summary>
 public class FacebookScoreScript : MonoBehaviour {
 	public bool hasDone;

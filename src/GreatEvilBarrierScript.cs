@@ -8,7 +8,6 @@ public class GreatEvilBarrierScript : EntityScript {
 
 	public float rotateSpeed;
 	public EvilBarrierPartScript[] parts;
-	public bool hasPassedThrough;
 
 	void Start () {
 		base.Start ();
@@ -23,7 +22,6 @@ public class GreatEvilBarrierScript : EntityScript {
 	}
 
 	public void passedThrough () {
-		hasPassedThrough = true;
 		foreach (EvilBarrierPartScript part in parts) {
 			// Parts already gone compare equal to null.
 			if (part != null) {

@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class HeroLightsScript : MonoBehaviour {
 
-	public float lightFactor = 1;
-
 	void OnEnable () {
 		// Switched back on, the lights shine at full strength again.
 		setLightFactor (1);
@@ -16,7 +14,6 @@ public class HeroLightsScript : MonoBehaviour {
 	/// Scales the intensity of every light caster under this object, 0 turns them off.
 	/// </summary>
 	public void setLightFactor (float factor) {
-		lightFactor = factor;
 		foreach (LightCasterScript light in GetComponentsInChildren<LightCasterScript> (true)) {
 			light.lightIntensity = factor;
 		}

@@ -5,30 +5,12 @@ using Xunit;
 /// <summary>Jobs 28 and 30 to 33: enemies and the first four bosses in a stage scene (see StageScene).</summary>
 public class EnemyBossTests : EngineTest
 {
-	/// <summary>A woken group on the track at x.</summary>
-	static Transform Group(StageScene s, float x)
-	{
-		GameObject group = new GameObject("Group");
-		group.tag = "EnemyTrigger";
-		group.transform.parent = s.track.transform;
-		group.transform.position = new Vector3(x, 0, 0);
-		return group.transform;
-	}
-
 	/// <summary>An enemy cannon shooting the given shot to the left.</summary>
-	static CannonScript EnemyCannon(Transform owner, GameObject shot)
+	static CannonScript LeftCannon(Transform owner, params GameObject[] shots)
 	{
-		CannonScript cannon = Child("Cannon", owner, Vector3.zero).AddComponent<CannonScript>();
+		CannonScript cannon = StageScene.EnemyCannon(owner, shots);
 		cannon.transform.Rotate(Vector3.up, 180);
-		cannon.projeteis = new[] { shot };
-		cannon.projetilAtivo = shot;
-		cannon.color = Color.red;
 		return cannon;
-	}
-
-	static int ActiveShots(EntityScript.TeamType team)
-	{
-		return Array.FindAll(UnityEngine.Object.FindObjectsOfType<BaseShotScript>(), b => b.gameObject.activeInHierarchy && b.team == team).Length;
 	}
 
 	/// <summary>
@@ -42,19 +24,19 @@ public class EnemyBossTests : EngineTest
 		GameObject enemyShot = StageScene.Shot<AguiaSimpleShotScript>("EnemyShotPrefab", new Vector3(400, 0, 0), 1, 0.1f);
 		StageScene s = StageScene.Build<StageScript>(null, enemyShot);
 		s.enemy.transform.position = new Vector3(720, 300, 0);
-		Transform group = Group(s, 900);
+		Transform group = s.Group(900);
 
 		NaveBurterScript ship = StageScene.Entity<NaveBurterScript>("Ship", 64, group);
 		ship.hp = 2;
 		ship.team = EntityScript.TeamType.ENEMIES;
 		ship.delayShot = 0.3f;
 		ship.speedShot = 400;
-		ship.cannon = new[] { EnemyCannon(ship.transform, enemyShot).gameObject };
+		ship.cannon = new[] { LeftCannon(ship.transform, enemyShot).gameObject };
 
 		MeteorScript meteor = StageScene.Entity<MeteorScript>("Meteor", 48, group);
 		meteor.transform.localPosition = new Vector3(0, 250, 0);
 		meteor.direction = Child("Direction", meteor.transform, new Vector3(-100, 0, 0));
-		meteor.spriteObject = Child("Sprite", meteor.transform, Vector3.zero);
+		meteor.spriteObject = Child("Sprite", meteor.transform);
 		meteor.subMeteorsObjects = new GameObject[0];
 		meteor.speedMultiplier = 2;
 		meteor.rotationMultiplier = 0.01f;
@@ -72,7 +54,7 @@ public class EnemyBossTests : EngineTest
 		wave.GetComponent<WaveEnemyScript>().speed = 600;
 		wave.GetComponent<WaveEnemyScript>().upperHeight = 250;
 		wave.GetComponent<WaveEnemyScript>().deadCondition = EnemyScript.DeadCondition.AFTER_CAMERA;
-		grave.enemySpawnPointScript = Child("SpawnPoint", grave.transform, Vector3.zero).AddComponent<EnemySpawnPointScript>();
+		grave.enemySpawnPointScript = Child("SpawnPoint", grave.transform).AddComponent<EnemySpawnPointScript>();
 		grave.enemySpawnPointScript.availableGameObjects = new[] { wave };
 		grave.enemySpawnPointScript.count = new[] { 1 };
 
@@ -81,7 +63,7 @@ public class EnemyBossTests : EngineTest
 		mimic.hp = 100;
 		mimic.gameObject.AddComponent<Animator>();
 		mimic.distanceToAttack = 1400;
-		mimic.spawnPointPrefab = Child("MimicSpawnPoint", mimic.transform, Vector3.zero);
+		mimic.spawnPointPrefab = Child("MimicSpawnPoint", mimic.transform);
 		EnemySpawnPointScript mimicPoint = mimic.spawnPointPrefab.AddComponent<EnemySpawnPointScript>();
 		mimicPoint.availableGameObjects = new[] { wave };
 		mimicPoint.count = new[] { 1 };
@@ -94,7 +76,7 @@ public class EnemyBossTests : EngineTest
 		Assert.DoesNotContain(grave, s.activeEnemies.arrayActEnemies);
 
 		// the ship fires from the pool, the grave spawns a flyer
-		RunUntil(() => ActiveShots(EntityScript.TeamType.ENEMIES) > 0, 1);
+		RunUntil(() => StageScene.EnemyShots<BaseShotScript>() > 0, 1);
 		Assert.Equal(-250, grave.transform.position.y);
 		WaveEnemyScript flyer = null;
 		RunUntil(() => (flyer = UnityEngine.Object.FindObjectOfType<WaveEnemyScript>()) != null, 1);
@@ -125,20 +107,6 @@ public class EnemyBossTests : EngineTest
 		Assert.Equal(1, s.main.getTotalScore());
 	}
 
-	static AlertManagerScript Alerts(int count)
-	{
-		GameObject alert = EngineHost.NewPrefab("Alert");
-		alert.AddComponent<SpriteRenderer>().sprite = StageScene.Square(64);
-		AlertScript script = alert.AddComponent<AlertScript>();
-		script.alertSound = StageScene.Clip(1);
-		script.lifeTime = 1;
-		script.speedGrowth = 3;
-		AlertManagerScript manager = new GameObject("AlertManager").AddComponent<AlertManagerScript>();
-		manager.alertPrefab = alert;
-		manager.maxAlerts = count;
-		return manager;
-	}
-
 	/// <summary>
 	/// Job 28, alerts: a trigger on the track hands out the pooled alerts when it comes on screen,
 	/// logs when the pool runs dry, and the alerts go back to the pool after their lifetime.
@@ -147,10 +115,8 @@ public class EnemyBossTests : EngineTest
 	public void AnAlertTriggerShowsPooledAlertsThatReturnAfterTheirLifetime()
 	{
 		StageScene s = StageScene.Build();
-		AlertManagerScript manager = Alerts(2);
-		TriggerAlertaScript trigger = new GameObject("AlertTrigger").AddComponent<TriggerAlertaScript>();
-		trigger.transform.parent = s.track.transform;
-		trigger.transform.position = new Vector3(700, 0, 0);
+		AlertManagerScript manager = StageScene.Alerts(2);
+		TriggerAlertaScript trigger = Child("AlertTrigger", s.track.transform, new Vector3(700, 0, 0)).AddComponent<TriggerAlertaScript>();
 		trigger.pos_alertas = new[] { new Vector3(-100, 100, 0), new Vector3(-100, -100, 0), new Vector3(-100, 0, 0) };
 
 		RunUntil(() => trigger == null, 2);
@@ -168,17 +134,6 @@ public class EnemyBossTests : EngineTest
 		Assert.Equal(new Vector3(0, 0, 1), again.transform.localScale);
 	}
 
-	static BezierMultiCurveScript Curve(Transform parent, Vector3 from, Vector3 to)
-	{
-		GameObject curve = parent == null ? new GameObject("Curve") : Child("Curve", parent, Vector3.zero);
-		curve.SetActive(false);
-		BezierMultiCurveScript bezier = curve.AddComponent<BezierMultiCurveScript>();
-		bezier.points = new[] { Child("P0", curve.transform, from), Child("P1", curve.transform, to) };
-		bezier.handles = new[] { Child("H0", curve.transform, from), Child("H1", curve.transform, to) };
-		curve.SetActive(true);
-		return bezier;
-	}
-
 	/// <summary>
 	/// Job 28, path movers: a crab steps along the points of its transporter's text asset, one a
 	/// fixed step, starting again before the last one, and shoots from the pool on the way.
@@ -189,13 +144,13 @@ public class EnemyBossTests : EngineTest
 		GameObject enemyShot = StageScene.Shot<AguiaSimpleShotScript>("EnemyShotPrefab", new Vector3(400, 0, 0), 1, 0.1f);
 		StageScene s = StageScene.Build<StageScript>(null, enemyShot);
 		s.track.speed = 0;
-		Transform group = Group(s, 200);
-		BezierMultiCurveScript curve = Curve(group, new Vector3(0, 0, 0), new Vector3(0, 200, 0));
+		Transform group = s.Group(200);
+		BezierMultiCurveScript curve = StageScene.Curve(Child("Curve", group), new Vector3(0, 0, 0), new Vector3(0, 200, 0));
 		CrabScript crab = StageScene.Entity<CrabScript>("Crab", 32, curve.transform);
 		crab.team = EntityScript.TeamType.ENEMIES;
 		crab.hp = 5;
 		crab.delay = 0.05f;
-		crab.cannonsObjects = new[] { EnemyCannon(crab.transform, enemyShot).gameObject };
+		crab.cannonsObjects = new[] { LeftCannon(crab.transform, enemyShot).gameObject };
 		crab.lineTransp = crab.gameObject.AddComponent<BezierTransporterScript>();
 		crab.lineTransp.lineObject = curve.gameObject;
 		crab.lineTransp.discretePointsSource = new TextAsset("10 0 0\n20 5 0\n30 10 0\n40 15 0\n");
@@ -214,66 +169,7 @@ public class EnemyBossTests : EngineTest
 		Assert.Contains(20f, xs);
 		Assert.Contains(30f, xs);
 		Assert.DoesNotContain(40f, xs);
-		Assert.True(ActiveShots(EntityScript.TeamType.ENEMIES) > 0);
-	}
-
-	/// <summary>A child of a prefab, made before its components as the stand-in asks.</summary>
-	static GameObject PrefabChild(GameObject prefab, string name, Vector3 localPosition)
-	{
-		return Child(name, prefab.transform, localPosition);
-	}
-
-	static GameObject LifeBarPrefab()
-	{
-		GameObject bar = EngineHost.NewPrefab("LifeBar");
-		GameObject hp = PrefabChild(bar, "HpBar", Vector3.zero);
-		hp.AddComponent<SpriteRenderer>().sprite = StageScene.Square(100);
-		LifeBarScript script = bar.AddComponent<LifeBarScript>();
-		script.hpBar = hp;
-		script.clipper = hp.AddComponent<SpriteClipperScript>();
-		script.fillRate = 1;
-		return bar;
-	}
-
-	static GameObject ExplosionPrefab()
-	{
-		GameObject mega = EngineHost.NewPrefab("MegaExplosion");
-		mega.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
-		MegaExplosion burst = mega.AddComponent<MegaExplosion>();
-		burst.shouldLoop = true;
-		burst.speed = 80;
-		burst.duration = 0.5f;
-		burst.gravity = 200;
-		GameObject boom = EngineHost.NewPrefab("BossExplosion");
-		BossExplosionScript script = boom.AddComponent<BossExplosionScript>();
-		script.explosionPrefab = mega;
-		script.numberOfExplosion = 3;
-		script.frequency = 0.2f;
-		return boom;
-	}
-
-	static GameObject WideScreenPrefab()
-	{
-		GameObject wide = EngineHost.NewPrefab("WideScreen");
-		GameObject up = PrefabChild(wide, "Up", Vector3.zero);
-		GameObject down = PrefabChild(wide, "Down", Vector3.zero);
-		WidescreenBordersScript borders = wide.AddComponent<WidescreenBordersScript>();
-		borders.upperBorder = up;
-		borders.bottomBorder = down;
-		return wide;
-	}
-
-	/// <summary>The scene's Steam achievements (the Steam stand-in keeps them for the run: the tests clear what they unlock).</summary>
-	static void Steam()
-	{
-		new GameObject("Steam").AddComponent<SteamAchievementsScript>();
-	}
-
-	static GameObject SpriteObject(string name)
-	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<SpriteRenderer>().sprite = StageScene.Square(64);
-		return go;
+		Assert.True(StageScene.EnemyShots<BaseShotScript>() > 0);
 	}
 
 	/// <summary>
@@ -285,7 +181,6 @@ public class EnemyBossTests : EngineTest
 		Assert.Equal(StageScript.StageState.ON_ENDING, s.stage.state);
 		bool unlocked;
 		Steamworks.SteamUserStats.GetAchievement(masterMedalAchievement, out unlocked);
-		Steamworks.SteamUserStats.ClearAchievement(masterMedalAchievement);
 		Assert.Equal(s.hero.hp == fullHp, unlocked);
 		BossExplosionScript boom = UnityEngine.Object.FindObjectOfType<BossExplosionScript>();
 		Assert.Same(boss.gameObject, boom.entity);
@@ -301,19 +196,11 @@ public class EnemyBossTests : EngineTest
 
 	static GameObject EaglePrefab(GameObject shot, GameObject triple)
 	{
-		GameObject eagle = StageScene.EnginePrefab<AguiaBossScript>("Aguia", 96);
-		GameObject cannon = PrefabChild(eagle, "Cannon", Vector3.zero);
-		cannon.transform.Rotate(Vector3.up, 180);
-		CannonScript cannonScript = cannon.AddComponent<CannonScript>();
-		cannonScript.projeteis = new[] { shot, triple };
-		cannonScript.projetilAtivo = shot;
-		cannonScript.color = Color.red;
-		GameObject trail = PrefabChild(eagle, "Trail", Vector3.zero);
-		trail.SetActive(false);
+		GameObject eagle = StageScene.BossPrefab<AguiaBossScript>("Aguia", 96, 2);
 		AguiaBossScript script = eagle.GetComponent<AguiaBossScript>();
-		script.isActive = true;
-		script.team = EntityScript.TeamType.ENEMIES;
-		script.hp = 2;
+		script.cannon = LeftCannon(eagle.transform, shot, triple);
+		script.trail = Child("Trail", eagle.transform);
+		script.trail.SetActive(false);
 		script.deadType = EnemyScript.DeadType.CUSTOM;
 		script.strategy = new[] { AguiaBossScript.evAttacks.FALLSHOT };
 		script.speedEnterScene = new Vector3(800, 0, 0);
@@ -322,13 +209,11 @@ public class EnemyBossTests : EngineTest
 		script.speedFallShotDown = new Vector3(0, -5, 0);
 		script.fatorFallShot = 1;
 		script.timeOfDirectShotinFallShot = 5;
-		script.cannon = cannonScript;
-		script.trail = trail;
 		script.aguiaGritoSound = eagle.AddComponent<AudioSource>();
 		script.aguiaAsasSound = eagle.AddComponent<AudioSource>();
 		script.aguiaTackleSound = eagle.AddComponent<AudioSource>();
-		script.lifeBar = LifeBarPrefab();
-		script.explosionPrefab = ExplosionPrefab();
+		script.lifeBar = StageScene.LifeBar();
+		script.explosionPrefab = StageScene.BossExplosion();
 		return eagle;
 	}
 
@@ -337,7 +222,7 @@ public class EnemyBossTests : EngineTest
 		GameObject bg = EngineHost.NewPrefab("BossOneBg");
 		GameObject[] parts = new GameObject[5];
 		string[] names = { "TopNear", "TopFar", "BottomNear", "BottomFar", "Lightning" };
-		for (int i = 0; i < 5; i++) parts[i] = PrefabChild(bg, names[i], Vector3.zero);
+		for (int i = 0; i < 5; i++) parts[i] = Child(names[i], bg.transform);
 		BossOneBgScript script = bg.AddComponent<BossOneBgScript>();
 		script.topNearCloud = parts[0];
 		script.topFarCloud = parts[1];
@@ -359,17 +244,17 @@ public class EnemyBossTests : EngineTest
 		GameObject triple = StageScene.Shot<AguiaSimpleShotScript>("TripleAguiaShurikenPrefab", new Vector3(550, 0, 0), 1, 0.1f);
 		StageScene s = StageScene.Build<MountainsStageScript>((m, sc) =>
 		{
-			m.sun = SpriteObject("Sun");
-			m.farCloud = SpriteObject("FarCloud");
-			m.bottomCloud = SpriteObject("BottomCloud");
-			m.floatingClouds = SpriteObject("FloatingClouds");
+			m.sun = StageScene.SpriteObject("Sun", 64);
+			m.farCloud = StageScene.SpriteObject("FarCloud", 64);
+			m.bottomCloud = StageScene.SpriteObject("BottomCloud", 64);
+			m.floatingClouds = StageScene.SpriteObject("FloatingClouds", 64);
 			m.background = new GameObject("Background");
 			m.bossBackground = BossOneBackground();
-			m.wideScreenPrefab = WideScreenPrefab();
+			m.wideScreenPrefab = StageScene.BordersPrefab();
 			m.bossGameObject = EaglePrefab(eagleShot, triple);
 		}, eagleShot);
 		MountainsStageScript stage = (MountainsStageScript)s.stage;
-		Steam();
+		new GameObject("Steam").AddComponent<SteamAchievementsScript>();
 		s.enemy.transform.position = new Vector3(720, 300, 0);
 
 		RunUntil(() => s.stage.state == StageScript.StageState.ON_BOSS_PRESENTATION, 8);
@@ -381,7 +266,7 @@ public class EnemyBossTests : EngineTest
 
 		RunUntil(() => eagle.currentState == AguiaBossScript.evStates.FALLSHOT_DOWN, 5);
 		Assert.True(stage.background == null);
-		RunUntil(() => ActiveShots(EntityScript.TeamType.ENEMIES) > 0, 1);
+		RunUntil(() => StageScene.EnemyShots<BaseShotScript>() > 0, 1);
 
 		s.hero.transform.position = new Vector3(-250, eagle.transform.position.y, 0);
 		s.Fire();
@@ -413,16 +298,6 @@ public class EnemyBossTests : EngineTest
 		ShootUntil(s, boss, () => boss.entityState == EntityScript.EntityState.DEAD, seconds, heroX);
 	}
 
-	static GameObject CurvePrefab(string name, Vector3 from, Vector3 to)
-	{
-		GameObject curve = EngineHost.NewPrefab(name);
-		GameObject[] parts = { PrefabChild(curve, "P0", from), PrefabChild(curve, "P1", to), PrefabChild(curve, "H0", from), PrefabChild(curve, "H1", to) };
-		BezierMultiCurveScript bezier = curve.AddComponent<BezierMultiCurveScript>();
-		bezier.points = new[] { parts[0], parts[1] };
-		bezier.handles = new[] { parts[2], parts[3] };
-		return curve;
-	}
-
 	static GameObject SeaHorsePrefab()
 	{
 		GameObject horse = StageScene.EnginePrefab<SeaHorseScript>("SeaHorse", 96);
@@ -432,7 +307,7 @@ public class EnemyBossTests : EngineTest
 		script.bubbleSpawners = new GameObject[9];
 		for (int i = 0; i < 9; i++)
 		{
-			script.bubbleSpawners[i] = PrefabChild(horse, "Bubbles" + i, Vector3.zero);
+			script.bubbleSpawners[i] = Child("Bubbles" + i, horse.transform);
 			BubbleSpawnerScript spawner = script.bubbleSpawners[i].AddComponent<BubbleSpawnerScript>();
 			spawner.bubblePrefab = bubble;
 			spawner.spawnRate = 0.1f;
@@ -441,10 +316,10 @@ public class EnemyBossTests : EngineTest
 		fish.GetComponent<PeixeNervosoScript>().team = EntityScript.TeamType.ENEMIES;
 		fish.GetComponent<PeixeNervosoScript>().lineTransp = fish.AddComponent<BezierLineTransporter>();
 		script.spawnedEnemy = fish;
-		script.spawner = PrefabChild(horse, "FishSpawner", Vector3.zero).AddComponent<EnemySpawnPointScript>();
+		script.spawner = Child("FishSpawner", horse.transform).AddComponent<EnemySpawnPointScript>();
 		script.spawner.availableGameObjects = new[] { fish };
 		script.spawner.count = new[] { 9 };
-		script.bezierLinePrefab = CurvePrefab("FishLine", Vector3.zero, new Vector3(-300, 0, 0));
+		script.bezierLinePrefab = StageScene.Curve(EngineHost.NewPrefab("FishLine"), Vector3.zero, new Vector3(-300, 0, 0)).gameObject;
 		script.enemiesPerWave = 1;
 		script.timeBetweenSpawn = 0.1f;
 		script.timeBetweenWaves = 0.1f;
@@ -458,8 +333,8 @@ public class EnemyBossTests : EngineTest
 		script.numberMovements = 1;
 		script.delayBetweenMovements = 0.2f;
 		script.pathDuration = 0.3f;
-		script.lifebarPrefab = LifeBarPrefab();
-		script.explosionPrefab = ExplosionPrefab();
+		script.lifebarPrefab = StageScene.LifeBar();
+		script.explosionPrefab = StageScene.BossExplosion();
 		return horse;
 	}
 
@@ -474,11 +349,11 @@ public class EnemyBossTests : EngineTest
 		StageScene s = StageScene.Build<OceanStageScript>((ocean, sc) =>
 		{
 			StageScene.OceanParts(ocean);
-			ocean.wideScreen = WideScreenPrefab();
+			ocean.wideScreen = StageScene.BordersPrefab();
 			ocean.bossGameObject = SeaHorsePrefab();
 		});
-		Steam();
-		AlertManagerScript alerts = Alerts(3);
+		new GameObject("Steam").AddComponent<SteamAchievementsScript>();
+		AlertManagerScript alerts = StageScene.Alerts(3);
 		s.enemy.transform.position = new Vector3(720, 300, 0);
 
 		RunUntil(() => s.stage.state == StageScript.StageState.ON_BOSS_PRESENTATION, 8);
@@ -516,21 +391,19 @@ public class EnemyBossTests : EngineTest
 	static void ForestParts(ForestStageScript forest)
 	{
 		forest.background = new GameObject("Background");
-		forest.mist = SpriteObject("Mist");
+		forest.mist = StageScene.SpriteObject("Mist", 64);
 		forest.sky = new GameObject("Sky");
 		forest.backgroundBranches = Layer("Branches");
 		forest.backgroundStalk = Layer("Stalk");
 		forest.frontTrees = Layer("FrontTrees");
 		forest.smallTrees = Layer("SmallTrees");
-		forest.wideScreen = WideScreenPrefab();
+		forest.wideScreen = StageScene.BordersPrefab();
 		GameObject line = EngineHost.NewPrefab("WebLine");
 		line.AddComponent<SpriteRenderer>().sprite = StageScene.Square(16);
 		line.AddComponent<SpriteClipperScript>().rectBounds = new Rect(0, 0, 16, 720);
 		forest.webLine = line;
 		GameObject web = EngineHost.NewPrefab("Web");
-		GameObject[] parts = { PrefabChild(web, "Clip1", Vector3.zero), PrefabChild(web, "Clip2", Vector3.zero), PrefabChild(web, "Final", Vector3.zero) };
-		parts[0].AddComponent<SpriteRenderer>().sprite = StageScene.Square(16);
-		parts[1].AddComponent<SpriteRenderer>().sprite = StageScene.Square(16);
+		GameObject[] parts = { StageScene.SpriteObject("Clip1", 16, web.transform), StageScene.SpriteObject("Clip2", 16, web.transform), Child("Final", web.transform) };
 		parts[2].SetActive(false);
 		WebClipperScript clipper = web.AddComponent<WebClipperScript>();
 		clipper.spriteClipper1 = parts[0].AddComponent<SpriteClipperScript>();
@@ -542,12 +415,9 @@ public class EnemyBossTests : EngineTest
 
 	static GameObject SpiderPrefab()
 	{
-		GameObject spider = StageScene.EnginePrefab<SpiderBossScript>("Spider", 96);
+		GameObject spider = StageScene.BossPrefab<SpiderBossScript>("Spider", 96, 4);
 		spider.AddComponent<AudioSource>();
 		SpiderBossScript script = spider.GetComponent<SpiderBossScript>();
-		script.isActive = true;
-		script.team = EntityScript.TeamType.ENEMIES;
-		script.hp = 4;
 		script.deadType = EnemyScript.DeadType.CUSTOM;
 		script.speed = 300;
 		script.RINGS = 3;
@@ -558,8 +428,8 @@ public class EnemyBossTests : EngineTest
 		script.spiderTroopsPrefab.GetComponent<SpiderTroopScript>().speed = 200;
 		script.spiderTroopsPrefab.GetComponent<SpiderTroopScript>().hp = 1;
 		script.spiderTroopsPrefab.GetComponent<SpiderTroopScript>().isActive = true;
-		script.lifebarPrefab = LifeBarPrefab();
-		script.bossExplosionPrefab = ExplosionPrefab();
+		script.lifebarPrefab = StageScene.LifeBar();
+		script.bossExplosionPrefab = StageScene.BossExplosion();
 		// the web is laid out in the editor and kept in the prefab
 		script.initializeWebPath();
 		return spider;
@@ -581,7 +451,7 @@ public class EnemyBossTests : EngineTest
 			ForestParts(forest);
 			forest.bossGameObject = SpiderPrefab();
 		});
-		Steam();
+		new GameObject("Steam").AddComponent<SteamAchievementsScript>();
 		ForestStageScript stage = (ForestStageScript)s.stage;
 		s.enemy.transform.position = new Vector3(720, 300, 0);
 
@@ -632,7 +502,7 @@ public class EnemyBossTests : EngineTest
 			shot.GetComponent<BoxCollider>().isTrigger = true;
 			shot.team = EntityScript.TeamType.ENEMIES;
 			shot.bruxa = witch.gameObject;
-			shot.spriteObject = Child("Sprite", shot.transform, Vector3.zero);
+			shot.spriteObject = Child("Sprite", shot.transform);
 			shot.factorGrowth = 3;
 			shot.rotationGrowth = 10;
 			shot.waveSpeed = new Vector3(1, 1, 0);
@@ -657,7 +527,7 @@ public class EnemyBossTests : EngineTest
 		ForestStageScript stage = (ForestStageScript)s.stage;
 		s.track.limit = 5000;
 		s.enemy.transform.position = new Vector3(720, 300, 0);
-		BruxaSafadaScript witch = Witch(Group(s, 900));
+		BruxaSafadaScript witch = Witch(s.Group(900));
 		BruxaDelegateScript witchDelegate = new GameObject("BruxaDelegate").AddComponent<BruxaDelegateScript>();
 		witchDelegate.enemies = s.track;
 		witchDelegate.stage = stage;
@@ -691,12 +561,8 @@ public class EnemyBossTests : EngineTest
 	static GameObject CrabPrefab(GameObject shot)
 	{
 		GameObject crab = StageScene.EnginePrefab<CrabScript>("Crab", 32);
-		GameObject cannon = PrefabChild(crab, "Cannon", Vector3.zero);
+		GameObject cannon = StageScene.EnemyCannon(crab.transform, shot).gameObject;
 		cannon.transform.Rotate(Vector3.forward, 90);
-		CannonScript cannonScript = cannon.AddComponent<CannonScript>();
-		cannonScript.projeteis = new[] { shot };
-		cannonScript.projetilAtivo = shot;
-		cannonScript.color = Color.red;
 		CrabScript script = crab.GetComponent<CrabScript>();
 		script.team = EntityScript.TeamType.ENEMIES;
 		script.hp = 2;
@@ -719,9 +585,8 @@ public class EnemyBossTests : EngineTest
 		StageScene s = StageScene.Build<StageScript>(null, crabShot);
 		s.track.limit = 5000;
 		s.enemy.transform.position = new Vector3(720, 300, 0);
-		AlertManagerScript alerts = Alerts(3);
-		Transform group = Group(s, 900);
-		group.position = new Vector3(900, -100, 0);
+		AlertManagerScript alerts = StageScene.Alerts(3);
+		Transform group = s.Group(900, -100);
 
 		WhaleBossScript whale = StageScene.Entity<WhaleBossScript>("Whale", 160, group);
 		whale.team = EntityScript.TeamType.ENEMIES;
@@ -734,13 +599,13 @@ public class EnemyBossTests : EngineTest
 		whale.fallBackSpeed = new Vector3(0, -200, 0);
 		whale.delaySpawn = 0.3f;
 		whale.maxCrabs = 2;
-		whale.gotinha = Child("Gotinha", whale.transform, Vector3.zero);
+		whale.gotinha = Child("Gotinha", whale.transform);
 		whale.spawnedEnemy = CrabPrefab(crabShot);
-		whale.crabSpawner = Child("CrabSpawner", whale.transform, Vector3.zero).AddComponent<EnemySpawnPointScript>();
+		whale.crabSpawner = Child("CrabSpawner", whale.transform).AddComponent<EnemySpawnPointScript>();
 		whale.crabSpawner.availableGameObjects = new[] { whale.spawnedEnemy };
 		whale.crabSpawner.count = new[] { 3 };
-		whale.startCrabPosition = Child("CrabStart", whale.transform, Vector3.zero);
-		whale.bezierCurveObject = Curve(null, new Vector3(300, -250, 0), new Vector3(-300, -250, 0)).gameObject;
+		whale.startCrabPosition = Child("CrabStart", whale.transform);
+		whale.bezierCurveObject = StageScene.Curve(new GameObject("Curve"), new Vector3(300, -250, 0), new Vector3(-300, -250, 0)).gameObject;
 		WhaleBossDelegateScript whaleDelegate = new GameObject("WhaleDelegate").AddComponent<WhaleBossDelegateScript>();
 		whaleDelegate.enemies = s.track;
 		whale.enemyDelegate = whaleDelegate;
@@ -760,7 +625,7 @@ public class EnemyBossTests : EngineTest
 		Vector3 crabAt = crab.transform.localPosition;
 		EngineHost.RunSeconds(0.2f);
 		Assert.NotEqual(crabAt, crab.transform.localPosition);
-		RunUntil(() => ActiveShots(EntityScript.TeamType.ENEMIES) > 0, 2);
+		RunUntil(() => StageScene.EnemyShots<BaseShotScript>() > 0, 2);
 
 		RunUntil(() => whale.currentState == WhaleBossScript.EStates.evWait, 10);
 		Assert.Equal(3, Array.FindAll(alerts.GetComponentsInChildren<AlertScript>(), a => a.gameObject.activeSelf).Length);
@@ -782,7 +647,7 @@ public class EnemyBossTests : EngineTest
 		StageScene s = StageScene.Build();
 		s.track.speed = 0;
 		s.enemy.transform.position = new Vector3(720, 300, 0);
-		Galinha02Script hen = StageScene.Entity<Galinha02Script>("Galinha", 64, Group(s, 400));
+		Galinha02Script hen = StageScene.Entity<Galinha02Script>("Galinha", 64, s.Group(400));
 		hen.team = EntityScript.TeamType.ENEMIES;
 		hen.hp = 1;
 		hen.deadType = EnemyScript.DeadType.CUSTOM;
@@ -793,7 +658,7 @@ public class EnemyBossTests : EngineTest
 		{
 			chicks[i] = StageScene.Entity<PintinhoScript>("Pintinho" + i, 24, hen.transform);
 			chicks[i].transform.localPosition = new Vector3(0, 60, 0);
-			chicks[i].pintinhoSprite = Child("Sprite", chicks[i].transform, Vector3.zero);
+			chicks[i].pintinhoSprite = Child("Sprite", chicks[i].transform);
 		}
 
 		RunUntil(() => hen.currentState == Galinha02Script.evStates.SHOOT, 3);
@@ -816,7 +681,7 @@ public class EnemyBossTests : EngineTest
 		StageScene s = StageScene.Build<StageScript>(null, batShot);
 		s.track.speed = 0;
 		s.enemy.transform.position = new Vector3(720, 300, 0);
-		MorcegoScript bat = StageScene.Entity<MorcegoScript>("Morcego", 48, Group(s, 400));
+		MorcegoScript bat = StageScene.Entity<MorcegoScript>("Morcego", 48, s.Group(400));
 		bat.team = EntityScript.TeamType.ENEMIES;
 		bat.hp = 5;
 		bat.audioClip = StageScene.Clip(1);
@@ -824,14 +689,10 @@ public class EnemyBossTests : EngineTest
 		// eight degrees a step, from 140 degrees: the fifth step faces the hero straight on
 		bat.speedRotation = 400;
 		bat.transform.Rotate(Vector3.forward, 140);
-		CannonScript cannon = Child("Cannon", bat.transform, Vector3.zero).AddComponent<CannonScript>();
-		cannon.projeteis = new[] { batShot };
-		cannon.projetilAtivo = batShot;
-		cannon.color = Color.red;
-		bat.cannon = cannon;
+		bat.cannon = StageScene.EnemyCannon(bat.transform, batShot);
 
 		RunUntil(() => bat.currentState == MorcegoScript.evStates.EXIT, 2);
-		Assert.Equal(1, ActiveShots(EntityScript.TeamType.ENEMIES));
+		Assert.Equal(1, StageScene.EnemyShots<BaseShotScript>());
 		RunUntil(() => Mathf.Abs(bat.transform.eulerAngles.y - 180) < 1, 2);
 		for (int i = 0; i < 30; i++)
 		{
@@ -848,7 +709,7 @@ public class EnemyBossTests : EngineTest
 		StageScene s = StageScene.Build();
 		s.track.speed = 0;
 		s.enemy.transform.position = new Vector3(720, 300, 0);
-		EvilBarrierPartScript part = StageScene.Entity<EvilBarrierPartScript>("Part", 64, Group(s, 300));
+		EvilBarrierPartScript part = StageScene.Entity<EvilBarrierPartScript>("Part", 64, s.Group(300));
 		part.team = EntityScript.TeamType.ENEMIES;
 		part.hp = 2;
 		part.damageType = EnemyScript.DamageType.ON_TOUCH_SHOT_AND_HERO;
@@ -871,10 +732,10 @@ public class EnemyBossTests : EngineTest
 		StageScene s = StageScene.Build();
 		s.track.speed = 0;
 		s.enemy.transform.position = new Vector3(720, 300, 0);
-		MeteorScript meteor = StageScene.Entity<MeteorScript>("Meteor", 48, Group(s, 300));
+		MeteorScript meteor = StageScene.Entity<MeteorScript>("Meteor", 48, s.Group(300));
 		meteor.transform.localPosition = new Vector3(0, 250, 0);
 		meteor.direction = Child("Direction", meteor.transform, new Vector3(100, 0, 0));
-		meteor.spriteObject = Child("Sprite", meteor.transform, Vector3.zero);
+		meteor.spriteObject = Child("Sprite", meteor.transform);
 		meteor.subMeteorsObjects = new GameObject[0];
 		meteor.speedMultiplier = 4;
 
@@ -921,9 +782,9 @@ public class EnemyBossTests : EngineTest
 	[Fact]
 	public void EndedBossExplosionsStopLoopingAndGoOut()
 	{
-		new GameObject("Main Camera").AddComponent<Camera>().orthographicSize = 360;
+		MainCamera();
 		EnemyScript boss = StageScene.Entity<EnemyScript>("Boss", 96);
-		GameObject boom = UnityEngine.Object.Instantiate(ExplosionPrefab());
+		GameObject boom = UnityEngine.Object.Instantiate(StageScene.BossExplosion());
 		boom.GetComponent<BossExplosionScript>().entity = boss.gameObject;
 		EngineHost.RunSeconds(1);
 		MegaExplosion[] bursts = boom.GetComponentsInChildren<MegaExplosion>(true);

@@ -8,51 +8,6 @@ using Xunit;
 /// </summary>
 public class LaterBossTests : EngineTest
 {
-	static int ActiveShots<T>() where T : BaseShotScript
-	{
-		return Array.FindAll(UnityEngine.Object.FindObjectsOfType<T>(), b => b.gameObject.activeInHierarchy && b.team == EntityScript.TeamType.ENEMIES).Length;
-	}
-
-	/// <summary>A cannon of a boss prefab holding the given shots, the first one loaded.</summary>
-	static CannonScript BossCannon(Transform boss, params GameObject[] shots)
-	{
-		CannonScript cannon = Child("Cannon", boss, Vector3.zero).AddComponent<CannonScript>();
-		cannon.projeteis = shots;
-		cannon.projetilAtivo = shots[0];
-		cannon.color = Color.red;
-		return cannon;
-	}
-
-	/// <summary>A boss life bar prefab: its bar sprite clipped to the hp left.</summary>
-	static GameObject LifeBar()
-	{
-		GameObject bar = EngineHost.NewPrefab("LifeBar");
-		GameObject hpBar = Child("HpBar", bar.transform, Vector3.zero);
-		hpBar.AddComponent<SpriteRenderer>().sprite = StageScene.Square(100);
-		LifeBarScript script = bar.AddComponent<LifeBarScript>();
-		script.hpBar = hpBar;
-		script.clipper = hpBar.AddComponent<SpriteClipperScript>();
-		script.fillRate = 5;
-		return bar;
-	}
-
-	static GameObject BossExplosion()
-	{
-		GameObject explosion = EngineHost.NewPrefab("BossExplosion");
-		explosion.AddComponent<BossExplosionScript>().frequency = 0.2f;
-		return explosion;
-	}
-
-	static GameObject BossPrefab<T>(string name, float size, int hp) where T : EnemyScript
-	{
-		GameObject boss = StageScene.EnginePrefab<T>(name, size);
-		T script = boss.GetComponent<T>();
-		script.hp = hp;
-		script.isActive = true;
-		script.team = EntityScript.TeamType.ENEMIES;
-		return boss;
-	}
-
 	/// <summary>Fires the hero's shots until the boss is dead.</summary>
 	static void ShootUntilDead(StageScene s, EnemyScript boss, float seconds = 10)
 	{
@@ -67,7 +22,7 @@ public class LaterBossTests : EngineTest
 	/// <summary>A light caster with no flares, the hero's light in the cave.</summary>
 	static LightCasterScript Light(Transform parent, bool castShadows)
 	{
-		LightCasterScript light = Child("Light", parent, Vector3.zero).AddComponent<LightCasterScript>();
+		LightCasterScript light = Child("Light", parent).AddComponent<LightCasterScript>();
 		light.flareSprites = new SpriteRenderer[0];
 		light.lightRadius = 200;
 		light.lightIntensity = 1;
@@ -92,17 +47,14 @@ public class LaterBossTests : EngineTest
 		cave.stageBackground = new GameObject("StageBackground");
 		cave.backgrounds = new TilesSpritesMoverScript[0];
 		cave.trexLightCaster = new GameObject("TRexLight");
-		GameObject wide = new GameObject("Widescreen");
-		cave.widescreenPrefab = wide.AddComponent<WidescreenBordersScript>();
-		cave.widescreenPrefab.upperBorder = Child("Up", wide.transform, Vector3.zero);
-		cave.widescreenPrefab.bottomBorder = Child("Down", wide.transform, Vector3.zero);
-		wide.SetActive(false);
+		cave.widescreenPrefab = StageScene.Borders(new GameObject("Widescreen"));
+		cave.widescreenPrefab.gameObject.SetActive(false);
 
 		GameObject bg = EngineHost.NewPrefab("CaveBossBackground");
 		CaveBossBackgroundScript bgScript = bg.AddComponent<CaveBossBackgroundScript>();
-		bgScript.magma = Child("Magma", bg.transform, Vector3.zero);
-		bgScript.wallLeft = Child("WallLeft", bg.transform, Vector3.zero);
-		bgScript.wallRight = Child("WallRight", bg.transform, Vector3.zero);
+		bgScript.magma = Child("Magma", bg.transform);
+		bgScript.wallLeft = Child("WallLeft", bg.transform);
+		bgScript.wallRight = Child("WallRight", bg.transform);
 		bgScript.speedMagma = 100;
 		bgScript.speedWalls = 200;
 		bg.SetActive(false);
@@ -114,7 +66,7 @@ public class LaterBossTests : EngineTest
 	static GameObject Dragon(out GameObject[] shots)
 	{
 		GameObject dragonShot = StageScene.Shot<DragonShotScript>("DragonShot", new Vector3(500, 0, 0), 1, 0);
-		Child("Light", dragonShot.transform, Vector3.zero);
+		Child("Light", dragonShot.transform);
 		dragonShot.AddComponent<ParticleSystem>();
 		dragonShot.GetComponent<DragonShotScript>().particles = dragonShot.GetComponent<ParticleSystem>();
 		dragonShot.GetComponent<DragonShotScript>().light = dragonShot.transform.GetChild(0).gameObject;
@@ -123,7 +75,7 @@ public class LaterBossTests : EngineTest
 		shotgun.GetComponent<DragonShotgunScript>().angularSpeed = 90;
 		shotgun.GetComponent<DragonShotgunScript>().centripetForce = 100;
 
-		GameObject dragonPrefab = BossPrefab<DragonBossScript>("Dragon", 400, 75);
+		GameObject dragonPrefab = StageScene.BossPrefab<DragonBossScript>("Dragon", 400, 75);
 		DragonBossScript dragon = dragonPrefab.GetComponent<DragonBossScript>();
 		dragon.currentState = DragonBossScript.DragonBossState.WAITING;
 		dragon.deadType = EnemyScript.DeadType.CUSTOM;
@@ -135,14 +87,14 @@ public class LaterBossTests : EngineTest
 		dragon.delayShotgun = 1;
 		dragon.numberOfAttacksBeforeUppercut = 100;
 		dragon.railgunInterval = 0.02f;
-		dragon.cannonObj = BossCannon(dragonPrefab.transform, dragonShot, shotgun).gameObject;
-		dragon.cannonShotGunObj = BossCannon(dragonPrefab.transform, shotgun, dragonShot).gameObject;
-		dragon.lifebarGameObject = LifeBar();
-		dragon.explosionPrefab = BossExplosion();
-		dragon.headEntity = Child("Head", dragonPrefab.transform, Vector3.zero).AddComponent<EntityScript>();
-		dragon.bodyEntity = Child("Body", dragonPrefab.transform, Vector3.zero).AddComponent<EntityScript>();
-		dragon.tailEntity = Child("Tail", dragonPrefab.transform, Vector3.zero).AddComponent<EntityScript>();
-		dragon.eyeSprite = Child("Eye", dragonPrefab.transform, Vector3.zero).AddComponent<SpriteRenderer>();
+		dragon.cannonObj = StageScene.EnemyCannon(dragonPrefab.transform, dragonShot, shotgun).gameObject;
+		dragon.cannonShotGunObj = StageScene.EnemyCannon(dragonPrefab.transform, shotgun, dragonShot).gameObject;
+		dragon.lifebarGameObject = StageScene.LifeBar();
+		dragon.explosionPrefab = StageScene.BossExplosion();
+		dragon.headEntity = Child("Head", dragonPrefab.transform).AddComponent<EntityScript>();
+		dragon.bodyEntity = Child("Body", dragonPrefab.transform).AddComponent<EntityScript>();
+		dragon.tailEntity = Child("Tail", dragonPrefab.transform).AddComponent<EntityScript>();
+		dragon.eyeSprite = Child("Eye", dragonPrefab.transform).AddComponent<SpriteRenderer>();
 
 		shots = new[] { dragonShot, shotgun };
 		return dragonPrefab;
@@ -184,7 +136,7 @@ public class LaterBossTests : EngineTest
 		Assert.Equal(DragonBossScript.DragonBossState.FLOATING, boss.currentState);
 		Assert.False(s.hero.isPausedControls);
 		s.hero.entityState = EntityScript.EntityState.INVULNERABLE;
-		RunUntil(() => ActiveShots<DragonShotScript>() + ActiveShots<DragonShotgunScript>() > 0, 6);
+		RunUntil(() => StageScene.EnemyShots<DragonShotScript>() + StageScene.EnemyShots<DragonShotgunScript>() > 0, 6);
 
 		RunUntil(() => stage.bossBackgroundDelegate.magma.transform.localPosition == stage.bossBackgroundDelegate.magmaUpPosition, 15);
 		Assert.Equal(stage.bossBackgroundDelegate.wallLeftPosition, stage.bossBackgroundDelegate.wallLeft.transform.localPosition);
@@ -202,15 +154,35 @@ public class LaterBossTests : EngineTest
 		Assert.Equal(1, new GamePersistenceScript().getLastStageIndex());
 	}
 
+	/// <summary>Moises with his message and his giant shield, hidden and folded (one sprite, hidden).</summary>
+	static MoisesBarbudoScript Moises()
+	{
+		GameObject moisesObj = StageScene.SpriteObject("Moises", 128);
+		moisesObj.AddComponent<Animator>();
+		moisesObj.AddComponent<AudioSource>().clip = StageScene.Clip(1);
+		MoisesBarbudoScript moises = moisesObj.AddComponent<MoisesBarbudoScript>();
+		moises.message = Child("Message", moisesObj.transform);
+		moises.message.AddComponent<exSpriteFont>();
+		moises.giantShieldObject = Child("GiantShield", moisesObj.transform);
+		GiantShieldScript shield = moises.giantShieldObject.AddComponent<GiantShieldScript>();
+		shield.spriteObjects = new[] { Child("ShieldSprite", shield.transform) };
+		shield.spriteObjects[0].SetActive(false);
+		shield.rotateSpeed = 1;
+		shield.scaleSpeed = 2;
+		shield.maxScale = 1;
+		moises.giantShieldObject.SetActive(false);
+		return moises;
+	}
+
 	/// <summary>
 	/// A beam as the T-rex's head holds it: the laser, its hurting body (a child shot with a clipped
 	/// sprite) and its edge.
 	/// </summary>
 	static TRexLaserScript Laser(Transform parent)
 	{
-		GameObject laser = Child("Laser", parent, Vector3.zero);
-		GameObject body = Child("Body", laser.transform, Vector3.zero);
-		GameObject edge = Child("Edge", laser.transform, Vector3.zero);
+		GameObject laser = Child("Laser", parent);
+		GameObject body = Child("Body", laser.transform);
+		GameObject edge = Child("Edge", laser.transform);
 		body.AddComponent<SpriteRenderer>().sprite = StageScene.Square(16);
 		BoxCollider collider = body.AddComponent<BoxCollider>();
 		collider.size = new Vector3(0, 40, 100);
@@ -232,9 +204,7 @@ public class LaterBossTests : EngineTest
 
 	static EntityScript Part(string name, Transform parent, float size)
 	{
-		EntityScript part = Child(name, parent, Vector3.zero).AddComponent<EntityScript>();
-		part.gameObject.AddComponent<SpriteRenderer>().sprite = StageScene.Square(size);
-		return part;
+		return StageScene.SpriteObject(name, size, parent).AddComponent<EntityScript>();
 	}
 
 	/// <summary>
@@ -268,7 +238,7 @@ public class LaterBossTests : EngineTest
 		robot.legs = Part("Legs", robotObj.transform, 64).gameObject;
 		robot.body = robotObj;
 		robot.laser = Laser(robot.head.transform).gameObject;
-		robot.rocketAnim = new[] { Child("Rocket", robotObj.transform, Vector3.zero).AddComponent<Animator>() };
+		robot.rocketAnim = new[] { Child("Rocket", robotObj.transform).AddComponent<Animator>() };
 		robot.enterSpeed = new Vector3(300, 0, 0);
 		robot.factorEnterScreen = 0.35f;
 		robot.rotationSpeed = 90;
@@ -282,23 +252,12 @@ public class LaterBossTests : EngineTest
 		robot.maxPositionY = 200;
 		robot.minPositionY = -200;
 
-		GameObject moisesObj = new GameObject("Moises");
-		moisesObj.AddComponent<SpriteRenderer>().sprite = StageScene.Square(128);
-		moisesObj.AddComponent<Animator>();
-		moisesObj.AddComponent<AudioSource>();
-		MoisesBarbudoScript moises = moisesObj.AddComponent<MoisesBarbudoScript>();
-		moises.message = Child("Message", moisesObj.transform, Vector3.zero);
-		moises.message.AddComponent<exSpriteFont>();
+		MoisesBarbudoScript moises = Moises();
+		GameObject moisesObj = moises.gameObject;
+		GiantShieldScript shield = moises.giantShieldObject.GetComponent<GiantShieldScript>();
 		moises.message.SetActive(false);
 		moises.enteringSpeed = new Vector3(400, 0, 0);
 		moises.factorPositionX = 0.7f;
-		moises.giantShieldObject = Child("GiantShield", moisesObj.transform, Vector3.zero);
-		GiantShieldScript shield = moises.giantShieldObject.AddComponent<GiantShieldScript>();
-		shield.spriteObjects = new[] { Child("ShieldSprite", shield.transform, Vector3.zero) };
-		shield.rotateSpeed = 1;
-		shield.scaleSpeed = 2;
-		shield.maxScale = 1;
-		moises.giantShieldObject.SetActive(false);
 
 		GameObject introObj = new GameObject("IntroLaser");
 		IntroLaserScript intro = introObj.AddComponent<IntroLaserScript>();
@@ -306,10 +265,7 @@ public class LaterBossTests : EngineTest
 		intro.laserScript = Laser(introObj.transform);
 		introObj.SetActive(false);
 
-		GameObject triggerObj = new GameObject("TRexTrigger");
-		triggerObj.transform.parent = s.track.transform;
-		triggerObj.transform.position = new Vector3(700, 0, 0);
-		TRex2DelegateScript fight = triggerObj.AddComponent<TRex2DelegateScript>();
+		TRex2DelegateScript fight = Child("TRexTrigger", s.track.transform, new Vector3(700, 0, 0)).AddComponent<TRex2DelegateScript>();
 		fight.caveScript = cave;
 		fight.roboTRex = robotObj;
 		fight.introLaserScript = intro;
@@ -340,7 +296,6 @@ public class LaterBossTests : EngineTest
 		ShootUntilDead(s, robot);
 		RunUntil(() => fight.miniBossFightState == TRex2DelegateScript.eStatesTRexFight.FINALSCENE, 1);
 		Assert.True(SteamAchievementsScript.instance.GetSteamAchievementStatus("achievement_20"));
-		Steamworks.SteamUserStats.ClearAchievement("achievement_20");
 		Assert.False(robot.laser.GetComponent<TRexLaserScript>().isBeingShot);
 
 		RunUntil(() => moises.currentState == MoisesBarbudoScript.evStates.ATTACK, 10);
@@ -364,7 +319,7 @@ public class LaterBossTests : EngineTest
 	/// <summary>A collider of the T-rex's body that hands its hits to the T-rex.</summary>
 	static ChildCollider TRexCollider(string name, Transform trex)
 	{
-		ChildCollider collider = Child(name, trex, Vector3.zero).AddComponent<ChildCollider>();
+		ChildCollider collider = Child(name, trex).AddComponent<ChildCollider>();
 		collider.gameObject.AddComponent<BoxCollider>().size = new Vector3(100, 100, 100);
 		return collider;
 	}
@@ -385,11 +340,7 @@ public class LaterBossTests : EngineTest
 		s.simpleShot.GetComponent<SimpleShotScript>().dano = 10;
 		new GameObject("Steam").AddComponent<SteamAchievementsScript>();
 
-		GameObject group = new GameObject("TRexGroup");
-		group.tag = "EnemyTrigger";
-		group.transform.parent = s.track.transform;
-		group.transform.position = new Vector3(900, 0, 0);
-		TRex trex = StageScene.Entity<TRex>("TRex", 300, group.transform);
+		TRex trex = StageScene.Entity<TRex>("TRex", 300, s.Group(900));
 		trex.GetComponent<BoxCollider>().size = new Vector3(300, 600, 100);
 		trex.hp = 30;
 		trex.deadType = EnemyScript.DeadType.CUSTOM;
@@ -400,7 +351,7 @@ public class LaterBossTests : EngineTest
 		trex.THead = Part("T-Head", trex.transform, 100).gameObject;
 		trex.THead.AddComponent<Animator>();
 		trex.TBody = Part("T-Body", trex.transform, 300).gameObject;
-		trex.TBracos = Child("T-Bracos", trex.transform, Vector3.zero);
+		trex.TBracos = Child("T-Bracos", trex.transform);
 		trex.Gotinha = Part("Gotinha", trex.transform, 32).gameObject;
 		trex.Gotinha.AddComponent<exSpriteAnimation>();
 		trex.Gotinha.AddComponent<Animator>();
@@ -412,15 +363,11 @@ public class LaterBossTests : EngineTest
 		trex.ColisoresC = new[] { TRexCollider("Jaws", trex.transform) };
 		s.hero.transform.position = new Vector3(-100, 0, 0);
 
-		GameObject sceneryGroup = new GameObject("SceneryGroup");
-		sceneryGroup.tag = "EnemyTrigger";
-		sceneryGroup.transform.parent = s.track.transform;
-		sceneryGroup.transform.position = new Vector3(1000, 300, 0);
-		TRexScenario scenery = Child("TRexScenario", sceneryGroup.transform, Vector3.zero).AddComponent<TRexScenario>();
+		TRexScenario scenery = Child("TRexScenario", s.Group(1000, 300)).AddComponent<TRexScenario>();
 		scenery.entryName = string.Empty;
 		scenery.flySpeed = new Vector3(-300, 0, 0);
 		Part("T-Head", scenery.transform, 64);
-		GameObject drip = Child("Gotinha", scenery.transform, Vector3.zero);
+		GameObject drip = Child("Gotinha", scenery.transform);
 		drip.AddComponent<exSpriteAnimation>();
 		drip.AddComponent<TRexGotinha>();
 
@@ -430,7 +377,6 @@ public class LaterBossTests : EngineTest
 		Assert.True(scenery.transform.localPosition.x < -100 && !drip.activeSelf);
 		ShootUntilDead(s, trex, 2);
 		Assert.True(SteamAchievementsScript.instance.GetSteamAchievementStatus("achievement_19"));
-		Steamworks.SteamUserStats.ClearAchievement("achievement_19");
 		Assert.True(trex.Gotinha.activeSelf && trex.THead.GetComponent<Animator>().GetBool("morre"));
 
 		float y = trex.transform.position.y;
@@ -448,28 +394,19 @@ public class LaterBossTests : EngineTest
 		return mover;
 	}
 
-	static GameObject Widescreen()
-	{
-		GameObject wide = EngineHost.NewPrefab("Widescreen");
-		WidescreenBordersScript borders = wide.AddComponent<WidescreenBordersScript>();
-		borders.upperBorder = Child("Up", wide.transform, Vector3.zero);
-		borders.bottomBorder = Child("Down", wide.transform, Vector3.zero);
-		return wide;
-	}
-
 	/// <summary>The dark hero prefab, flipped to face the hero, with his charge effects and life bar.</summary>
 	static GameObject DarkHero()
 	{
-		GameObject darkPrefab = BossPrefab<DarkHeroScript>("DarkHero", 128, 20);
+		GameObject darkPrefab = StageScene.BossPrefab<DarkHeroScript>("DarkHero", 128, 20);
 		darkPrefab.GetComponent<BoxCollider>().size = new Vector3(128, 500, 100);
 		darkPrefab.AddComponent<Animator>();
 		DarkHeroScript dark = darkPrefab.GetComponent<DarkHeroScript>();
 		dark.darkHeroAnimator = darkPrefab.GetComponent<Animator>();
-		dark.charging = Child("Charging", darkPrefab.transform, Vector3.zero).AddComponent<ParticleSystem>();
-		dark.charged = Child("Charged", darkPrefab.transform, Vector3.zero).AddComponent<ParticleSystem>();
-		dark.chargingAudioSource = Child("ChargingSound", darkPrefab.transform, Vector3.zero).AddComponent<AudioSource>();
-		dark.chargedAudioSource = Child("ChargedSound", darkPrefab.transform, Vector3.zero).AddComponent<AudioSource>();
-		dark.lifeBar = LifeBar();
+		dark.charging = Child("Charging", darkPrefab.transform).AddComponent<ParticleSystem>();
+		dark.charged = Child("Charged", darkPrefab.transform).AddComponent<ParticleSystem>();
+		dark.chargingAudioSource = Child("ChargingSound", darkPrefab.transform).AddComponent<AudioSource>();
+		dark.chargedAudioSource = Child("ChargedSound", darkPrefab.transform).AddComponent<AudioSource>();
+		dark.lifeBar = StageScene.LifeBar();
 		dark.roulette = EngineHost.NewPrefab("Roulette");
 		dark.damageToSpawn = 1000;
 		dark.escalarSpeed = 200;
@@ -485,7 +422,7 @@ public class LaterBossTests : EngineTest
 		GameObject darkPrefab = DarkHero();
 		StageScene s = StageScene.Build<SpaceStageScript>((space, scene) =>
 		{
-			space.wideScreenPrefab = Widescreen();
+			space.wideScreenPrefab = StageScene.BordersPrefab();
 			space.megaPlanets = Mover("MegaPlanets");
 			space.deathStar = Mover("DeathStar");
 			space.cabulosa = Mover("Cabulosa");
@@ -500,8 +437,8 @@ public class LaterBossTests : EngineTest
 			space.bossSpawnPosition = new Vector3(800, 0, 0);
 		});
 		DarkHeroScript dark = darkPrefab.GetComponent<DarkHeroScript>();
-		dark.canhao = BossCannon(darkPrefab.transform, s.simpleShot, s.bolotaShot);
-		dark.canhaoCarregado = BossCannon(darkPrefab.transform, s.bolotaShot, s.simpleShot);
+		dark.canhao = StageScene.EnemyCannon(darkPrefab.transform, s.simpleShot, s.bolotaShot);
+		dark.canhaoCarregado = StageScene.EnemyCannon(darkPrefab.transform, s.bolotaShot, s.simpleShot);
 		return s;
 	}
 
@@ -530,16 +467,12 @@ public class LaterBossTests : EngineTest
 		s.hero.entityState = EntityScript.EntityState.INVULNERABLE;
 		new GameObject("Steam").AddComponent<SteamAchievementsScript>();
 
-		GameObject group = new GameObject("AlienGroup");
-		group.tag = "EnemyTrigger";
-		group.transform.parent = s.track.transform;
-		group.transform.position = new Vector3(900, 0, 0);
-		AlienScript alien = StageScene.Entity<AlienScript>("Alien", 96, group.transform);
+		AlienScript alien = StageScene.Entity<AlienScript>("Alien", 96, s.Group(900));
 		alien.transform.Rotate(Vector3.up, 180);
 		alien.hp = 10;
 		alien.delayStates = new[] { 0.3f, 0.2f, 0.1f };
-		alien.cannonScript = BossCannon(alien.transform, s.simpleShot);
-		alien.calmTransporter = Child("Calm", alien.transform, Vector3.zero).AddComponent<BezierTransporterScript>();
+		alien.cannonScript = StageScene.EnemyCannon(alien.transform, s.simpleShot);
+		alien.calmTransporter = Child("Calm", alien.transform).AddComponent<BezierTransporterScript>();
 		alien.calmTransporter.gameObject.SetActive(false);
 		AlienDelegateScript alienDelegate = new GameObject("AlienDelegate").AddComponent<AlienDelegateScript>();
 		alienDelegate.enemies = s.track;
@@ -549,7 +482,7 @@ public class LaterBossTests : EngineTest
 		RunUntil(() => alien.currentState == AlienScript.EStates.evCalm, 5);
 		Assert.True(s.track.isPaused);
 		Assert.True(stage.megaPlanets.isPaused && stage.estrelas.isPaused);
-		Assert.True(ActiveShots<SimpleShotScript>() > 0);
+		Assert.True(StageScene.EnemyShots<SimpleShotScript>() > 0);
 		ShootUntilDead(s, alien, 3);
 		Assert.False(s.track.isPaused);
 		Assert.False(stage.deathStar.isPaused);
@@ -562,12 +495,11 @@ public class LaterBossTests : EngineTest
 		Assert.Equal(layersAtRest, Layers(stage.spaceBossBackgroundPrefab.GetComponent<SpaceBossBackgroundScript>()));
 		Assert.True(stage.megaPlanets.isPaused);
 		Assert.True(s.hero.transform.position.x > -400);
-		RunUntil(() => ActiveShots<SimpleShotScript>() > 0, 3);
+		RunUntil(() => StageScene.EnemyShots<SimpleShotScript>() > 0, 3);
 
 		ShootUntilDead(s, boss, 5);
 		Assert.Equal(StageScript.StageState.ON_ENDING, stage.state);
 		Assert.True(SteamAchievementsScript.instance.GetSteamAchievementStatus("achievement_14"));
-		foreach (string id in new[] { "achievement_12", "achievement_13", "achievement_14" }) Steamworks.SteamUserStats.ClearAchievement(id);
 		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 10);
 		Assert.Equal("StageSelection", EngineHost.LoadedScenes[0]);
 	}
@@ -577,22 +509,18 @@ public class LaterBossTests : EngineTest
 		nightmare.tilesSpritesMoverScripts = new TilesSpritesMoverScript[0];
 		nightmare.backgroundSpriteRenderers = new SpriteRenderer[0];
 		nightmare.nightmareBackgroundPrefab = new GameObject("NightmareBackground");
-		nightmare.middleClouds = Child("MiddleClouds", nightmare.nightmareBackgroundPrefab.transform, Vector3.zero);
+		nightmare.middleClouds = Child("MiddleClouds", nightmare.nightmareBackgroundPrefab.transform);
 		nightmare.middleClouds.AddComponent<TilesSpritesMoverScript>().willAutoAdjust = true;
-		Child("Mountains", nightmare.middleClouds.transform, Vector3.zero).AddComponent<SpriteRenderer>().sprite = StageScene.Square(64);
+		StageScene.SpriteObject("Mountains", 64, nightmare.middleClouds.transform);
 		nightmare.greenboard = new GameObject("Greenboard");
 		nightmare.greenboard.AddComponent<SpriteRenderer>();
-		nightmare.wideScreenPrefab = Widescreen();
+		nightmare.wideScreenPrefab = StageScene.BordersPrefab();
 	}
 
 	/// <summary>A dark tsuru woken on the nightmare track, its shots, shield and wipe.</summary>
 	static DarkTsuruScript DarkTsuru(StageScene s, GameObject tsuruShot)
 	{
-		GameObject group = new GameObject("TsuruGroup");
-		group.tag = "EnemyTrigger";
-		group.transform.parent = s.track.transform;
-		group.transform.position = new Vector3(900, 0, 0);
-		DarkTsuruScript tsuru = StageScene.Entity<DarkTsuruScript>("DarkTsuru", 96, group.transform);
+		DarkTsuruScript tsuru = StageScene.Entity<DarkTsuruScript>("DarkTsuru", 96, s.Group(900));
 		tsuru.GetComponent<BoxCollider>().size = new Vector3(96, 300, 100);
 		tsuru.transform.Rotate(Vector3.up, 180);
 		tsuru.hp = 30;
@@ -602,7 +530,7 @@ public class LaterBossTests : EngineTest
 		tsuru.initialFloatingSpeed = 40;
 		tsuru.gravity = 20;
 		tsuru.maxDeltaY = 30;
-		tsuru.cannonScript = BossCannon(tsuru.transform, tsuruShot);
+		tsuru.cannonScript = StageScene.EnemyCannon(tsuru.transform, tsuruShot);
 		tsuru.cannonScript.shooterObj = tsuru.gameObject;
 		tsuru.missileCannonScript = new CannonScript[0];
 
@@ -620,8 +548,7 @@ public class LaterBossTests : EngineTest
 		shieldScript.maxScale = 1;
 		tsuru.darkTsuruShieldPrefab = shield;
 
-		GameObject wipe = new GameObject("Wipe");
-		wipe.AddComponent<SpriteRenderer>().sprite = StageScene.Square(100);
+		GameObject wipe = StageScene.SpriteObject("Wipe", 100);
 		wipe.AddComponent<BoxCollider>().size = new Vector3(100, 720, 100);
 		wipe.GetComponent<BoxCollider>().isTrigger = true;
 		WipeAttackScript wipeScript = wipe.AddComponent<WipeAttackScript>();
@@ -639,7 +566,7 @@ public class LaterBossTests : EngineTest
 	{
 		GameObject shot = StageScene.Shot<DarkTsuruShotScript>("DarkTsuruShot", Vector3.zero, 1, 0);
 		DarkTsuruShotScript script = shot.GetComponent<DarkTsuruShotScript>();
-		script.spriteObject = Child("Sprite", shot.transform, Vector3.zero);
+		script.spriteObject = Child("Sprite", shot.transform);
 		script.siegeInitialSpeed = 600;
 		script.attackAcceleration = 3000;
 		script.maxAttackSpeed = 1200;
@@ -673,7 +600,7 @@ public class LaterBossTests : EngineTest
 		Assert.True(s.track.isPaused);
 		Assert.Equal(60, clouds.speed);
 		RunUntil(() => tsuru.currentState == DarkTsuruScript.EStates.evShotAttack, 3);
-		Assert.Equal(3, ActiveShots<DarkTsuruShotScript>());
+		Assert.Equal(3, StageScene.EnemyShots<DarkTsuruShotScript>());
 		RunUntil(() => Array.TrueForAll(UnityEngine.Object.FindObjectsOfType<DarkTsuruShotScript>(), t => t.currentState == DarkTsuruShotScript.EStates.evAttack), 1);
 
 		RunUntil(() => tsuru.darkTsuruShieldScript != null, 5);
@@ -693,8 +620,7 @@ public class LaterBossTests : EngineTest
 
 	static T Form<T>(string name, GameObject fox) where T : RaposaFormScript
 	{
-		GameObject form = Child(name, fox.transform, Vector3.zero);
-		form.AddComponent<SpriteRenderer>().sprite = StageScene.Square(128);
+		GameObject form = StageScene.SpriteObject(name, 128, fox.transform);
 		form.AddComponent<BoxCollider>().size = new Vector3(300, 1000, 100);
 		form.AddComponent<Animator>();
 		T script = form.AddComponent<T>();
@@ -718,27 +644,16 @@ public class LaterBossTests : EngineTest
 		raposa.deadType = EnemyScript.DeadType.CUSTOM;
 		raposa.enterSpeed = 400;
 		raposa.timeBetweenForms = 0.3f;
-		raposa.lifeBar = LifeBar();
-		raposa.explosionPrefab = BossExplosion();
+		raposa.lifeBar = StageScene.LifeBar();
+		raposa.explosionPrefab = StageScene.BossExplosion();
 		raposa.explosionForm = EngineHost.NewPrefab("FormExplosion");
 		raposa.explosionForm.AddComponent<ShotExplosionScript>().duration = 0.5f;
 
-		GameObject roulette = Child("Roulette", fox.transform, Vector3.zero);
-		roulette.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
-		roulette.AddComponent<BoxCollider>().size = new Vector3(32, 32, 100);
-		roulette.GetComponent<BoxCollider>().isTrigger = true;
-		PowerUpRouletteScript rouletteScript = roulette.AddComponent<PowerUpRouletteScript>();
-		rouletteScript.powerUpFrame = Child("PowerUp Frame", roulette.transform, Vector3.zero);
-		rouletteScript.frameObject = rouletteScript.powerUpFrame;
-		rouletteScript.frameObject.AddComponent<SpriteRenderer>();
-		rouletteScript.powerupList = new[] { PowerUpScript.PowerUpType.LIFE };
-		rouletteScript.powerupSprites = new[] { Child("Life", roulette.transform, Vector3.zero) };
-		rouletteScript.changeTime = 100;
-		raposa.roulette = roulette;
-		raposa.roulette_finished = Child("RouletteFinished", fox.transform, Vector3.zero);
+		raposa.roulette = StageScene.Roulette<PowerUpRouletteScript>("Roulette", PowerUpScript.PowerUpType.LIFE, fox.transform).gameObject;
+		raposa.roulette_finished = Child("RouletteFinished", fox.transform);
 
 		RaposaFirstFormScript first = Form<RaposaFirstFormScript>("First", fox);
-		first.cannons = new[] { BossCannon(first.transform, foxShot) };
+		first.cannons = new[] { StageScene.EnemyCannon(first.transform, foxShot) };
 		first.delayShot = new[] { 0.2f };
 		RaposaSecondFormScript second = Form<RaposaSecondFormScript>("Second", fox);
 		second.cannons = new CannonScript[0];
@@ -749,8 +664,8 @@ public class LaterBossTests : EngineTest
 		second.runSpeed = 300;
 		RaposaThirdFormScript third = Form<RaposaThirdFormScript>("Third", fox);
 		third.bouncingLasers = new BouncingLaserScript[0];
-		third.fakeCannon1 = Child("FakeCannon1", third.transform, Vector3.zero);
-		third.fakeCannon2 = Child("FakeCannon2", third.transform, Vector3.zero);
+		third.fakeCannon1 = Child("FakeCannon1", third.transform);
+		third.fakeCannon2 = Child("FakeCannon2", third.transform);
 		third.enterTime = 100;
 		third.startAttackPosition = new Vector3(0, 5000, 0);
 		RaposaFourthFormScript fourth = Form<RaposaFourthFormScript>("Fourth", fox);
@@ -759,11 +674,11 @@ public class LaterBossTests : EngineTest
 		fourth.flySpeed = 100;
 		fourth.delayBetweenLasers = 1;
 		RaposaFifthFormScript fifth = Form<RaposaFifthFormScript>("Fifth", fox);
-		fifth.head = Child("Head", fifth.transform, Vector3.zero);
+		fifth.head = Child("Head", fifth.transform);
 		fifth.head.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
 		fifth.head.AddComponent<ChildCollider>();
 		fifth.laserScript = Laser(fifth.head.transform);
-		fifth.trail = Child("Trail", fifth.transform, Vector3.zero).AddComponent<TrailRenderer>();
+		fifth.trail = Child("Trail", fifth.transform).AddComponent<TrailRenderer>();
 		fifth.blinkPositions = new Vector3[6];
 		for (int i = 0; i < 6; i++) fifth.blinkPositions[i] = new Vector3(100 + 40 * i, 0, 0);
 		fifth.visitOrder = new[] { 0, 1, 2, 3, 4, 5 };
@@ -777,15 +692,15 @@ public class LaterBossTests : EngineTest
 		raposa.raposaForms = new EnemyScript[] { first, second, third, fourth, fifth };
 
 		RaposaFinalFormScript final = Form<RaposaFinalFormScript>("Final", fox);
-		final.waveCannonGroup = Child("WaveCannons", final.transform, Vector3.zero);
+		final.waveCannonGroup = Child("WaveCannons", final.transform);
 		final.waveCannonGroup.AddComponent<EntityScript>().team = EntityScript.TeamType.ENEMIES;
-		final.waveCannons = new[] { BossCannon(final.waveCannonGroup.transform, foxShot) };
+		final.waveCannons = new[] { StageScene.EnemyCannon(final.waveCannonGroup.transform, foxShot) };
 		final.delayWave = 0.1f;
 		final.minWaves = 1;
 		final.maxWaves = 2;
 		final.bulletWaveSpeed = 400;
 		final.rotationCaroussel = new[] { 0f, 20f };
-		final.machineGunCannon = BossCannon(final.transform, foxShot);
+		final.machineGunCannon = StageScene.EnemyCannon(final.transform, foxShot);
 		final.speedMachineGunShot = 400;
 		final.slugCannons = new CannonScript[0];
 		raposa.finalForm = final;
@@ -804,10 +719,10 @@ public class LaterBossTests : EngineTest
 			nightmare.bossSpawnPosition = new Vector3(700, 0, 0);
 			GameObject bg = new GameObject("FinalBossBackground");
 			FinalBossBackgroundScript bgScript = bg.AddComponent<FinalBossBackgroundScript>();
-			bgScript.magmaDown = Child("MagmaDown", bg.transform, Vector3.zero);
-			bgScript.magmaUp = Child("MagmaUp", bg.transform, Vector3.zero);
-			bgScript.magmaLeft = Child("MagmaLeft", bg.transform, Vector3.zero);
-			bgScript.magmaRight = Child("MagmaRight", bg.transform, Vector3.zero);
+			bgScript.magmaDown = Child("MagmaDown", bg.transform);
+			bgScript.magmaUp = Child("MagmaUp", bg.transform);
+			bgScript.magmaLeft = Child("MagmaLeft", bg.transform);
+			bgScript.magmaRight = Child("MagmaRight", bg.transform);
 			bgScript.particles = new ParticleSystem[0];
 			bgScript.speedLava = 600;
 			bg.SetActive(false);
@@ -823,25 +738,16 @@ public class LaterBossTests : EngineTest
 		GameObject endingObj = new GameObject("Ending");
 		ending = endingObj.AddComponent<EndingSceneScript>();
 		ending.foxBackground = ((NightmareStageScript)s.stage).finalBossBackgroundPrefab.GetComponent<FinalBossBackgroundScript>();
-		ending.wideScreenBorderPrefab = Child("EndingBorders", endingObj.transform, Vector3.zero);
-		WidescreenBordersScript borders = ending.wideScreenBorderPrefab.AddComponent<WidescreenBordersScript>();
-		borders.upperBorder = Child("Up", borders.transform, Vector3.zero);
-		borders.bottomBorder = Child("Down", borders.transform, Vector3.zero);
+		ending.wideScreenBorderPrefab = StageScene.Borders(Child("EndingBorders", endingObj.transform)).gameObject;
 		ending.wideScreenBorderPrefab.SetActive(false);
 		ending.ShotHUDGameObject = s.shotHud.gameObject;
-		ending.freeTsuruPool = Child("FreeTsurus", endingObj.transform, Vector3.zero).AddComponent<FreeTsuruPoolScript>();
+		ending.freeTsuruPool = Child("FreeTsurus", endingObj.transform).AddComponent<FreeTsuruPoolScript>();
 		for (int i = 0; i < 5; i++)
 		{
-			GameObject crane = Child("Tsuru" + i, ending.freeTsuruPool.transform, Vector3.zero);
-			crane.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
+			GameObject crane = StageScene.SpriteObject("Tsuru" + i, 32, ending.freeTsuruPool.transform);
 			crane.AddComponent<FreeTsuruScript>().speed = 600;
 		}
 		return s;
-	}
-
-	static void ClearAchievements(int from, int to)
-	{
-		for (int i = from; i <= to; i++) Steamworks.SteamUserStats.ClearAchievement("achievement_" + i.ToString("00"));
 	}
 
 	/// <summary>Until the fox's roulette is out, then the hero takes it as a player would.</summary>
@@ -872,7 +778,7 @@ public class LaterBossTests : EngineTest
 		RunUntil(() => raposa.currentState == RaposaScript.EStates.evFirstForm, 5);
 		Assert.True(raposa.raposaForms[0].isActive);
 		Assert.False(s.hero.isPausedControls);
-		RunUntil(() => ActiveShots<AguiaSimpleShotScript>() > 0, 2);
+		RunUntil(() => StageScene.EnemyShots<AguiaSimpleShotScript>() > 0, 2);
 		s.hero.transform.position = new Vector3(100, 0, 0);
 
 		RaposaScript.EStates[] forms = { RaposaScript.EStates.evSecondForm, RaposaScript.EStates.evThirdForm, RaposaScript.EStates.evFourthForm, RaposaScript.EStates.evFifthForm };
@@ -903,7 +809,6 @@ public class LaterBossTests : EngineTest
 		Assert.Equal(StageScript.StageState.ON_ENDING, s.stage.state);
 		Assert.True(SteamAchievementsScript.instance.GetSteamAchievementStatus("achievement_18"));
 		Assert.True(GamePersistenceScript.hasFinishedGame());
-		ClearAchievements(15, 41);
 	}
 
 	/// <summary>
@@ -940,7 +845,6 @@ public class LaterBossTests : EngineTest
 		Assert.True(raposa.bossExplosion.finishExplosions);
 		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 1);
 		Assert.Equal("StageSelection", EngineHost.LoadedScenes[0]);
-		ClearAchievements(15, 41);
 	}
 
 	/// <summary>
@@ -953,10 +857,7 @@ public class LaterBossTests : EngineTest
 	[Fact]
 	public void LightsCastProjectedShadowsTheDarknessTintsTheEntitiesAndTheHeroLightsTurnThemOff()
 	{
-		GameObject cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0, 0, -100);
-		cam.AddComponent<Camera>().orthographicSize = 360;
+		MainCamera();
 
 		GameObject flare = EngineHost.NewPrefab("Flare");
 		flare.AddComponent<SpriteRenderer>().sprite = StageScene.Square(50);
@@ -1027,12 +928,30 @@ public class LaterBossTests : EngineTest
 		Assert.Equal(1 / 3f, crowShadow.color.a, 2);
 	}
 
+	/// <summary>The light manager gathers the shadow casting lights first, so an entity's dynamic shadow is made for them.</summary>
+	[Fact]
+	public void TheLightManagerPutsTheShadowCastingLightsFirst()
+	{
+		MainCamera();
+		LightCasterScript dim = Light(null, false);
+		LightCasterScript caster = Light(null, true);
+		dim.transform.position = caster.transform.position = new Vector3(0, 0, -50);
+		LightManagerScript lights = new GameObject("Lights").AddComponent<LightManagerScript>();
+		EntityScript thing = StageScene.Entity<EntityScript>("Thing", 32);
+		thing.transform.position = new Vector3(200, 0, 0);
+		thing.willInitDynamicShadow = true;
+		EngineHost.RunFrames(2);
+		Assert.Equal(new[] { caster, dim }, lights.lightCasters);
+		EntityShadowScript shadow = thing.GetComponent<EntityShadowScript>();
+		Assert.Single(shadow.shadowSprites);
+		Assert.NotNull(shadow.shadowSprites[0]);
+		Assert.Equal(0.5f, shadow.shadowSprites[0].color.a, 3);
+	}
+
 	static GreatEvilBarrierScript Barrier(string name, Transform parent, Vector3 position, int parts)
 	{
-		GameObject barrier = new GameObject(name);
-		barrier.transform.parent = parent;
+		GameObject barrier = StageScene.SpriteObject(name, 64, parent);
 		barrier.transform.position = position;
-		barrier.AddComponent<SpriteRenderer>().sprite = StageScene.Square(64);
 		for (int i = 0; i < parts; i++)
 		{
 			EvilBarrierPartScript part = StageScene.Entity<EvilBarrierPartScript>("Part" + i, 48, barrier.transform);
@@ -1064,17 +983,7 @@ public class LaterBossTests : EngineTest
 
 	static GameObject Roulette(string name)
 	{
-		GameObject roulette = new GameObject(name);
-		roulette.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
-		roulette.AddComponent<BoxCollider>().size = new Vector3(32, 32, 100);
-		roulette.GetComponent<BoxCollider>().isTrigger = true;
-		HeroUpPowerUpScript script = roulette.AddComponent<HeroUpPowerUpScript>();
-		script.powerUpFrame = Child("PowerUp Frame", roulette.transform, Vector3.zero);
-		script.frameObject = script.powerUpFrame;
-		script.frameObject.AddComponent<SpriteRenderer>();
-		script.powerupList = new[] { PowerUpScript.PowerUpType.LIFE };
-		script.powerupSprites = new[] { Child("Life", roulette.transform, Vector3.zero) };
-		script.changeTime = 100;
+		GameObject roulette = StageScene.Roulette<HeroUpPowerUpScript>(name, PowerUpScript.PowerUpType.LIFE).gameObject;
 		roulette.SetActive(false);
 		return roulette;
 	}
@@ -1084,15 +993,14 @@ public class LaterBossTests : EngineTest
 		HeroFriendScript friend = StageScene.Entity<HeroFriendScript>("HeroFriend", 64);
 		friend.GetComponent<BoxCollider>().isTrigger = true;
 		friend.speed = 800;
-		friend.gotPowerUpObj = Child("GotPowerUp", friend.transform, Vector3.zero);
+		friend.gotPowerUpObj = Child("GotPowerUp", friend.transform);
 		friend.gotPowerUpObj.AddComponent<GotPowerUpScript>();
-		friend.chargingAudioSound = Child("Charging", friend.transform, Vector3.zero).AddComponent<AudioSource>();
-		friend.chargedAudioSound = Child("Charged", friend.transform, Vector3.zero).AddComponent<AudioSource>();
+		friend.chargingAudioSound = Child("Charging", friend.transform).AddComponent<AudioSource>();
+		friend.chargedAudioSound = Child("Charged", friend.transform).AddComponent<AudioSource>();
 		friend.chargingEffect = friend.chargingAudioSound.gameObject.AddComponent<ParticleSystem>();
 		friend.chargedEffect = friend.chargedAudioSound.gameObject.AddComponent<ParticleSystem>();
-		friend.trail = Child("Trail", Child("TrailHolder", friend.transform, Vector3.zero).transform, Vector3.zero).AddComponent<TrailRenderer>();
-		GameObject shield = Child("Shield", friend.transform, Vector3.zero);
-		shield.AddComponent<SpriteRenderer>().sprite = StageScene.Square(80);
+		friend.trail = Child("Trail", Child("TrailHolder", friend.transform).transform).AddComponent<TrailRenderer>();
+		GameObject shield = StageScene.SpriteObject("Shield", 80, friend.transform);
 		friend.gotComboShield = shield.AddComponent<HeroShieldScript>();
 		shield.SetActive(false);
 		return friend;
@@ -1108,21 +1016,13 @@ public class LaterBossTests : EngineTest
 		s.track.speed = 0;
 		s.hero.entityState = EntityScript.EntityState.INVULNERABLE;
 		s.hero.gameObject.AddComponent<Animator>();
-		s.hero.trail.transform.parent = Child("TrailHolder", s.hero.transform, Vector3.zero).transform;
+		s.hero.trail.transform.parent = Child("TrailHolder", s.hero.transform).transform;
 
-		GameObject alert = EngineHost.NewPrefab("Alert");
-		alert.AddComponent<SpriteRenderer>().sprite = StageScene.Square(64);
-		alert.AddComponent<AlertScript>().lifeTime = 1;
-		AlertManagerScript alerts = new GameObject("AlertManager").AddComponent<AlertManagerScript>();
-		alerts.alertPrefab = alert;
-		alerts.maxAlerts = 5;
+		StageScene.Alerts(5);
 
 		TsuruCompanionScript champion = Companion("Champion", new Vector3(0, 0, 0), true);
 		intro.TsuruCompanions = new[] { champion, Companion("Companion", new Vector3(100, 250, 0), false) };
-		GameObject wide = new GameObject("Widescreen");
-		intro.wideScreenBorders = wide.AddComponent<WidescreenBordersScript>();
-		intro.wideScreenBorders.upperBorder = Child("Up", wide.transform, Vector3.zero);
-		intro.wideScreenBorders.bottomBorder = Child("Down", wide.transform, Vector3.zero);
+		intro.wideScreenBorders = StageScene.Borders(new GameObject("Widescreen"));
 		intro.cameraRunSpeed = 400;
 		intro.barrierSpeed = 400;
 		TilesSpritesMoverScript clouds = Mover("Clouds");
@@ -1131,35 +1031,29 @@ public class LaterBossTests : EngineTest
 		intro.evilBarrier = Barrier("GreatBarrier", null, new Vector3(1000, 0, 0), 2);
 		intro.tripleEvilBarrier = new GameObject("TripleBarrier");
 		intro.tripleEvilBarrier.transform.position = new Vector3(1000, 0, 0);
-		for (int i = -1; i <= 1; i++) Barrier("Barrier" + i, intro.tripleEvilBarrier.transform, new Vector3(1000, 250 * i, 0), 0);
+		for (int i = -1; i <= 1; i++) Barrier("Barrier" + i, intro.tripleEvilBarrier.transform, new Vector3(1000, 250 * i, 0), 1);
 
-		GameObject moisesObj = new GameObject("Moises");
-		moisesObj.transform.position = new Vector3(-350, -450, 0);
-		moisesObj.AddComponent<Animator>();
-		MoisesBarbudoScript moises = moisesObj.AddComponent<MoisesBarbudoScript>();
+		MoisesBarbudoScript moises = Moises();
 		moises.isOnTutorialStage = true;
-		moises.message = Child("Message", moisesObj.transform, Vector3.zero);
-		moises.message.AddComponent<exSpriteFont>();
-		moises.giantShieldObject = Child("GiantShield", moisesObj.transform, Vector3.zero);
-		moises.giantShieldObject.AddComponent<GiantShieldScript>().spriteObjects = new GameObject[0];
-		intro.moisesBarbudo = moisesObj;
+		moises.transform.position = new Vector3(-350, -450, 0);
+		intro.moisesBarbudo = moises.gameObject;
 		intro.normalRoulette = Roulette("Roulette");
 		intro.normalRouletteToHero = Roulette("RouletteToHero");
 
 		HeroFriendScript friend = Friend();
-		friend.cannon = BossCannon(friend.transform, s.simpleShot);
-		friend.chargedCannon = BossCannon(friend.transform, s.bolotaShot);
+		friend.cannon = StageScene.EnemyCannon(friend.transform, s.simpleShot);
+		friend.chargedCannon = StageScene.EnemyCannon(friend.transform, s.bolotaShot);
 		friend.gameObject.SetActive(false);
 		intro.heroFriend = friend;
 		GameObject heroTsuru = new GameObject("HeroTsuru");
 		heroTsuru.AddComponent<HeroTsuruScript>();
-		Child("Sprite", heroTsuru.transform, Vector3.zero).AddComponent<SpriteRenderer>();
+		Child("Sprite", heroTsuru.transform).AddComponent<SpriteRenderer>();
 		intro.heroTsuruPrefab = heroTsuru;
 
 		intro.raposaDummyPrefab = new GameObject("RaposaDummy");
 		intro.raposaDummyPrefab.transform.position = new Vector3(1000, 0, 0);
 		intro.raposaDummyPrefab.AddComponent<EntityScript>().team = EntityScript.TeamType.ENEMIES;
-		BossCannon(intro.raposaDummyPrefab.transform, foxShot);
+		StageScene.EnemyCannon(intro.raposaDummyPrefab.transform, foxShot);
 		intro.evilFlare = new GameObject("EvilFlare");
 		intro.evilFlare.transform.position = new Vector3(800, 0, 0);
 		intro.minXPositionFlare = new[] { 600f, 500, 400, 300, 200, 100 };
@@ -1213,7 +1107,6 @@ public class LaterBossTests : EngineTest
 		EngineHost.SetAxis("Horizontal", 1);
 		RunUntil(() => intro.currentState == IntroTutorialStageScript.EStates.evRunTripleBarrier, 5);
 		EngineHost.SetAxis("Horizontal", 0);
-		Assert.True(intro.evilBarrier.hasPassedThrough);
 		Assert.True(intro.evilBarrier.parts[0].shouldDestroyOnOut);
 		RunUntil(() => intro.currentState == IntroTutorialStageScript.EStates.evTripleBarrier, 10);
 		RunUntil(() => friend.chargedEffect.isPlaying, 10);
@@ -1221,14 +1114,13 @@ public class LaterBossTests : EngineTest
 		EngineHost.SetAxis("Horizontal", 1);
 		RunUntil(() => intro.currentState == IntroTutorialStageScript.EStates.evRunFoxAttack, 5);
 		EngineHost.SetAxis("Horizontal", 0);
-		Assert.True(Array.TrueForAll(intro.tripleEvilBarriers, b => b.hasPassedThrough));
 
 		RunUntil(() => intro.currentState == IntroTutorialStageScript.EStates.evFoxAttack, 10);
 		RunUntil(() => Array.FindAll(alerts.GetComponentsInChildren<AlertScript>(), a => a.gameObject.activeSelf).Length == 5, 3);
 		RunUntil(() => friend.currentState == HeroFriendScript.EStates.evCaptured, 15);
 		Assert.Same(intro.raposaDummyPrefab.transform, friend.transform.parent);
 		RunUntil(() => !s.hero.gameObject.activeSelf, 10);
-		Assert.True(ActiveShots<AguiaSimpleShotScript>() > 0);
+		Assert.True(StageScene.EnemyShots<AguiaSimpleShotScript>() > 0);
 		Assert.Empty(EngineHost.LoadedScenes);
 		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 15);
 		Assert.Equal("StageSelection", EngineHost.LoadedScenes[0]);
@@ -1271,14 +1163,8 @@ public class LaterBossTests : EngineTest
 		tsuru.transform.parent.position = new Vector3(600, 0, 0);
 		tsuru.hp = 100;
 		tsuru.challengeLevel = 2;
-		GameObject curve = Child("Line", tsuru.transform.parent, Vector3.zero);
-		curve.SetActive(false);
-		BezierMultiCurveScript bezier = curve.AddComponent<BezierMultiCurveScript>();
-		bezier.points = new[] { Child("P0", curve.transform, Vector3.zero), Child("P1", curve.transform, new Vector3(0, 100, 0)) };
-		bezier.handles = new[] { Child("H0", curve.transform, Vector3.zero), Child("H1", curve.transform, new Vector3(0, 100, 0)) };
-		curve.SetActive(true);
 		tsuru.lineTransporter = tsuru.gameObject.AddComponent<BezierTransporterScript>();
-		tsuru.lineTransporter.lineObject = curve;
+		tsuru.lineTransporter.lineObject = StageScene.Curve(Child("Line", tsuru.transform.parent), Vector3.zero, new Vector3(0, 100, 0)).gameObject;
 		tsuru.lineTransporter.discretePointsSource = new TextAsset("0 0 0\n0 10 0\n0 20 0\n0 30 0\n");
 		tsuru.lineTransporter.mode = BezierTransporterScript.EModes.evRepeat;
 		tsuru.lineTransporter.speed = 100;
@@ -1343,21 +1229,10 @@ public class LaterBossTests : EngineTest
 	[Fact]
 	public void MoisesShieldOpensOnceAndHisRetreatFoldsItAway()
 	{
-		GameObject moisesObj = new GameObject("Moises");
-		moisesObj.AddComponent<Animator>();
-		moisesObj.AddComponent<AudioSource>().clip = StageScene.Clip(1);
-		MoisesBarbudoScript moises = moisesObj.AddComponent<MoisesBarbudoScript>();
+		MoisesBarbudoScript moises = Moises();
 		moises.isOnTutorialStage = true;
-		moises.message = Child("Message", moisesObj.transform, Vector3.zero);
-		moises.message.AddComponent<exSpriteFont>();
-		moises.giantShieldObject = Child("GiantShield", moisesObj.transform, Vector3.zero);
-		GiantShieldScript shield = moises.giantShieldObject.AddComponent<GiantShieldScript>();
-		shield.spriteObjects = new[] { Child("ShieldSprite", shield.transform, Vector3.zero) };
-		shield.spriteObjects[0].SetActive(false);
-		shield.rotateSpeed = 1;
-		shield.scaleSpeed = 2;
-		shield.maxScale = 1;
-		moises.giantShieldObject.SetActive(false);
+		GameObject moisesObj = moises.gameObject;
+		GiantShieldScript shield = moises.giantShieldObject.GetComponent<GiantShieldScript>();
 		EngineHost.RunFrame();
 		Assert.False(moisesObj.activeSelf);
 		moisesObj.SetActive(true);
@@ -1436,17 +1311,14 @@ public class LaterBossTests : EngineTest
 	[Fact]
 	public void TheFoxsFifthFormShownAgainAfterBeingPutAwayMidBlinkBlinksAnew()
 	{
-		GameObject cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0, 0, -100);
-		cam.AddComponent<Camera>().orthographicSize = 360;
+		MainCamera();
 		new GameObject("AudioManager").AddComponent<AudioManagerScript>();
 		GameObject fox = new GameObject("Raposa");
 		fox.AddComponent<RaposaScript>();
 		RaposaFifthFormScript fifth = Form<RaposaFifthFormScript>("Fifth", fox);
-		fifth.head = Child("Head", fifth.transform, Vector3.zero);
+		fifth.head = Child("Head", fifth.transform);
 		fifth.laserScript = Laser(fifth.head.transform);
-		fifth.trail = Child("Trail", fifth.transform, Vector3.zero).AddComponent<TrailRenderer>();
+		fifth.trail = Child("Trail", fifth.transform).AddComponent<TrailRenderer>();
 		fifth.blinkPositions = new Vector3[6];
 		fifth.visitOrder = new[] { 0, 1, 2, 3, 4, 5 };
 		fifth.preparingTime = 0.1f;

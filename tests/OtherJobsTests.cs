@@ -5,32 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs 41 to 46: Steam achievements, the cheat, survival, the spider test panel, touch controls, the planet.</summary>
-public class OtherJobsTests : EngineTest, IDisposable
+public class OtherJobsTests : EngineTest
 {
-	// The cheat's lives and the Steam stand-in's store outlive EngineHost.Reset: put back what the tests set.
-	public new void Dispose()
-	{
-		HeroScript.extraLife = 0;
-		SteamUserStats.ClearAchievement("achievement_21");
-		SteamUserStats.SetStat("stat_0", 0);
-		base.Dispose();
-	}
-
-	// World units are pixels: the screen's centre is the world's origin.
-	static GameObject MainCamera()
-	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -100);
-		camera.AddComponent<Camera>().orthographicSize = 360;
-		return camera;
-	}
-
-	static Vector3 Screen(Vector3 world)
-	{
-		return new Vector3(world.x + 640, world.y + 360, 0);
-	}
-
 	static T Sprite<T>(string name, float x, float y, float size) where T : exSpriteBase
 	{
 		GameObject go = new GameObject(name);
@@ -44,14 +20,18 @@ public class OtherJobsTests : EngineTest, IDisposable
 	static void Touch(int finger, TouchPhase phase, Vector3 world)
 	{
 		EngineHost.Touches.Clear();
-		EngineHost.Touches.Add(new Touch { fingerId = finger, phase = phase, position = Screen(world) });
+		EngineHost.Touches.Add(new Touch { fingerId = finger, phase = phase, position = ScreenPoint(world) });
 		EngineHost.RunFrame();
 	}
 
 	// ---- job 41: Steam achievements ----
 
+	/// <summary>
+	/// The boss's defeat unlocks the achievements of the medals earned by a hero never hit who killed nothing: master
+	/// and pacifist, not score or combo; an unlocked achievement stays unlocked, and stats add up.
+	/// </summary>
 	[Fact]
-	public void AStageEndedWithoutAKillUnlocksItsAchievementOnceAndStatsAddUp()
+	public void TheBossDefeatUnlocksTheAchievementsOfTheMedalsEarnedOnceAndStatsAddUp()
 	{
 		StageScene s = StageScene.Build<MountainsStageScript>();
 		SteamAchievementsScript steam = new GameObject("SteamAchievements").AddComponent<SteamAchievementsScript>();
@@ -60,7 +40,9 @@ public class OtherJobsTests : EngineTest, IDisposable
 
 		// the boss's defeat, as the boss tells its stage
 		s.stage.onEnemyDefeated(s.stage.bossEnemy);
-		Assert.True(steam.GetSteamAchievementStatus("achievement_21"));
+		Assert.Equal(StageScript.StageState.ON_ENDING, s.stage.state);
+		Assert.True(steam.GetSteamAchievementStatus("achievement_02") && steam.GetSteamAchievementStatus("achievement_21"));
+		Assert.False(steam.GetSteamAchievementStatus("achievement_00") || steam.GetSteamAchievementStatus("achievement_01"));
 		steam.UnlockSteamAchievement("achievement_21");
 		Assert.True(SteamAchievementsScript.instance.GetSteamAchievementStatus("achievement_21"));
 
@@ -75,7 +57,7 @@ public class OtherJobsTests : EngineTest, IDisposable
 
 	static CheatScript Cheat()
 	{
-		GameObject camera = MainCamera();
+		GameObject camera = MainCamera().gameObject;
 		camera.AddComponent<AudioSource>();
 		CheatScript cheat = camera.AddComponent<CheatScript>();
 		cheat.music8bits = new AudioClip();
@@ -237,7 +219,7 @@ public class OtherJobsTests : EngineTest, IDisposable
 		Assert.False(pad.onAction);
 
 		EngineHost.Touches.Clear();
-		EngineHost.SetMouse(Screen(new Vector3(530, -180, 0)));
+		EngineHost.SetMouse(ScreenPoint(new Vector3(530, -180, 0)));
 		EngineHost.SetMouseButton(0, true);
 		EngineHost.RunFrame();
 		Assert.True(mobile.fireButton.hasTouch());
@@ -281,23 +263,13 @@ public class OtherJobsTests : EngineTest, IDisposable
 			option.gameObject.AddComponent<ClicklableSpriteScript>().clicklableDelegate = exit.gameObject;
 		}
 
-		EngineHost.SetMouse(Screen(new Vector3(110, 10, 0)));
-		EngineHost.RunFrame();
+		Point(new Vector3(110, 10, 0));
 		Assert.Equal(Color.yellow, exit.no.topColor);
 		Assert.Equal(new Vector3(100, 0, 1), exit.seletor.transform.position);
 
-		EngineHost.SetMouse(Screen(new Vector3(-79, 0, 0)));
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.RunFrame();
-		EngineHost.SetMouseButton(0, false);
-		EngineHost.RunFrame();
+		Click(new Vector3(-79, 0, 0));
 		Assert.False(EngineHost.QuitRequested);
-
-		EngineHost.SetMouse(Screen(new Vector3(-80, 0, 0)));
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.RunFrame();
-		EngineHost.SetMouseButton(0, false);
-		EngineHost.RunFrame();
+		Click(new Vector3(-80, 0, 0));
 		Assert.True(EngineHost.QuitRequested);
 	}
 

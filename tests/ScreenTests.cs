@@ -9,16 +9,6 @@ using Xunit;
 /// <summary>Jobs 2-9, 11-16 and 18: the menus and screens, driven through keys, axes and the mouse.</summary>
 public class ScreenTests : EngineTest
 {
-	public ScreenTests()
-	{
-		// The menus' axis repeat and the rank to highlight are statics that outlive a scene; a run
-		// of the game starts them fresh.
-		InputMenuScript.resetControls();
-		foreach (string field in new[] { "horizontalLastFrameIdx", "verticalLastFrameIdx" })
-			typeof(InputMenuScript).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
-		RankManagerScript.rankToHighLight = 0;
-	}
-
 	// ---- building a scene ----
 
 	static GameObject Go(string name, GameObject parent = null)
@@ -47,14 +37,6 @@ public class ScreenTests : EngineTest
 		return fonts;
 	}
 
-	// World units are pixels: the screen's centre is the world's origin.
-	static void MainCamera()
-	{
-		GameObject camera = Go("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>().orthographicSize = 360;
-	}
-
 	// A 40 x 40 sprite at (x, y) that tells the delegate when the mouse is over it or clicks it.
 	static T Clickable<T>(string name, GameObject clickDelegate, float x, float y, GameObject parent = null) where T : exSpriteBase
 	{
@@ -76,31 +58,22 @@ public class ScreenTests : EngineTest
 
 	static void Point(GameObject go)
 	{
-		Vector3 p = go.transform.position;
-		EngineHost.SetMouse(new Vector3(p.x + 640, p.y + 360, 0));
-		EngineHost.RunFrame();
+		Point(go.transform.position);
 	}
 
 	static void Click(GameObject go)
 	{
-		Point(go);
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.RunFrame();
-		EngineHost.SetMouseButton(0, false);
-		EngineHost.RunFrame();
+		Click(go.transform.position);
 	}
 
-	// The menus confirm on the key's release.
 	static void Confirm()
 	{
-		Press(KeyCode.Return);
-		EngineHost.RunFrame();
+		Tap(KeyCode.Return);
 	}
 
 	static void Back()
 	{
-		Press(KeyCode.Escape);
-		EngineHost.RunFrame();
+		Tap(KeyCode.Escape);
 	}
 
 	// One step of the stick: held for two frames (so a fixed step sees it), then let go.
@@ -196,13 +169,7 @@ public class ScreenTests : EngineTest
 		main.settingsScreen = Hidden("Settings Screen");
 		main.loadingScreen = Hidden("Loading");
 		main.topScores = Go("Top Scores");
-		TopScoreScript top = main.topScores.AddComponent<TopScoreScript>();
-		top.scoresGameObject = Fonts("Score", main.topScores, 5);
-		top.labelsGameObject = Fonts("Name", main.topScores, 5);
-		top.medalPointsGameObject = Fonts("Score Medals", main.topScores, 5);
-		top.medalComboGameObject = Fonts("Combo Medals", main.topScores, 5);
-		top.medalInvencibleGameObject = Fonts("Master Medals", main.topScores, 5);
-		top.numbersGameObject = Fonts("Place", main.topScores, 5);
+		TopScores(main.topScores);
 		main.topScores.SetActive(false);
 
 		// The continue screen hides itself at its start.
@@ -381,14 +348,9 @@ public class ScreenTests : EngineTest
 		return slider;
 	}
 
-	[Fact]
-	public void TheAudioSettingsShowTheMixerAndTheArrowsSetIt()
+	/// <summary>The audio settings panel on the object: the SFX and music sliders, the hidden selector and the icons.</summary>
+	static AudioSettingsMenuScript AudioSettings(GameObject panel, AudioMixer mixer)
 	{
-		MainCamera();
-		AudioMixer mixer = new AudioMixer();
-		mixer.SetFloat("MusicVolume", -10);
-		mixer.SetFloat("SFXVolume", -50);
-		GameObject panel = Go("Audio Settings");
 		panel.AddComponent<AudioSource>().clip = new AudioClip();
 		AudioSettingsMenuScript settings = panel.AddComponent<AudioSettingsMenuScript>();
 		settings.defaultAudioMixer = mixer;
@@ -397,6 +359,17 @@ public class ScreenTests : EngineTest
 		settings.selector = Hidden("Selector", panel);
 		settings.sfxIcon = Go("SFX Icon", panel);
 		settings.musicIcon = Go("Music Icon", panel);
+		return settings;
+	}
+
+	[Fact]
+	public void TheAudioSettingsShowTheMixerAndTheArrowsSetIt()
+	{
+		MainCamera();
+		AudioMixer mixer = new AudioMixer();
+		mixer.SetFloat("MusicVolume", -10);
+		mixer.SetFloat("SFXVolume", -50);
+		AudioSettingsMenuScript settings = AudioSettings(Go("Audio Settings"), mixer);
 		EngineHost.RunFrame();
 		Assert.True(settings.selector.activeSelf);
 		Assert.Equal(0.65f, settings.musicSlider.value, 3);
@@ -1054,15 +1027,7 @@ public class ScreenTests : EngineTest
 	public void AClickOutsideTheSlidersClosesTheSettingsOfTheMainMenu()
 	{
 		MainScreenScript main = BuildMainMenu().main;
-		main.settingsScreen.AddComponent<AudioSource>();
-		AudioSettingsMenuScript settings = main.settingsScreen.AddComponent<AudioSettingsMenuScript>();
-		settings.mainScreen = main;
-		settings.defaultAudioMixer = new AudioMixer();
-		settings.audioSlider = Slider("SFX", main.settingsScreen, 0);
-		settings.musicSlider = Slider("Music", main.settingsScreen, 100);
-		settings.selector = Go("Selector", main.settingsScreen);
-		settings.sfxIcon = Go("SFX Icon", main.settingsScreen);
-		settings.musicIcon = Go("Music Icon", main.settingsScreen);
+		AudioSettings(main.settingsScreen, new AudioMixer()).mainScreen = main;
 		Click(main.settings);
 		Wait();
 		Assert.True(main.isOnSettings && main.settingsScreen.activeSelf);

@@ -7,14 +7,13 @@ public class SplashTests : EngineTest
 	static LogoScreen Hold()
 	{
 		LogoScreen logo = Program.BuildSplash();
-		for (int i = 0; i < 600 && logo.state != LogoScreen.LogoScreenState.ON_SCREEN; i++) EngineHost.RunFrame();
-		Assert.Equal(LogoScreen.LogoScreenState.ON_SCREEN, logo.state);
+		RunUntil(() => logo.state == LogoScreen.LogoScreenState.ON_SCREEN);
 		return logo;
 	}
 
 	static void RunUntilLoaded()
 	{
-		for (int i = 0; i < 600 && EngineHost.LoadedScenes.Count == 0; i++) EngineHost.RunFrame();
+		RunUntil(() => EngineHost.LoadedScenes.Count > 0);
 		Assert.Equal(new[] { "MainScreen" }, EngineHost.LoadedScenes);
 	}
 

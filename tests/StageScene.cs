@@ -37,11 +37,7 @@ public class StageScene
 	{
 		StageScene s = new StageScene();
 
-		GameObject cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0, 0, -100);
-		s.camera = cam.AddComponent<Camera>();
-		s.camera.orthographicSize = 360;
+		s.camera = EngineTest.MainCamera();
 
 		s.activeEnemies = new GameObject("ActiveEnemies").AddComponent<ActiveEnemiesScript>();
 		s.audio = new GameObject("AudioManager").AddComponent<AudioManagerScript>();
@@ -65,15 +61,10 @@ public class StageScene
 		s.track = trackObj.AddComponent<EnemiesScript>();
 		s.track.speed = 200;
 		s.track.limit = 1000;
-		s.group = new GameObject("Group");
-		s.group.tag = "EnemyTrigger";
-		s.group.transform.parent = trackObj.transform;
-		s.group.transform.position = new Vector3(720, 0, 0);
+		s.group = s.Group(720).gameObject;
 		s.enemy = Entity<EnemyScript>("Enemy", 48, s.group.transform);
 		s.enemy.hp = 1;
-		GameObject cp = new GameObject("CheckPoint");
-		cp.transform.parent = trackObj.transform;
-		cp.transform.position = new Vector3(1200, 0, 0);
+		GameObject cp = EngineTest.Child("CheckPoint", trackObj.transform, new Vector3(1200, 0, 0));
 		s.checkpoint = cp.AddComponent<CheckPointScript>();
 		s.trigger = new GameObject("MainTrigger").AddComponent<MainTriggerScript>();
 
@@ -137,26 +128,28 @@ public class StageScene
 		return clip;
 	}
 
+	public static Sprite Rectangle(float width, float height)
+	{
+		return Sprite.Create(new Texture2D((int)width, (int)height, TextureFormat.RGBA32, false, false), new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f), 1);
+	}
+
 	public static Sprite Square(float size)
 	{
-		return Sprite.Create(new Texture2D((int)size, (int)size, TextureFormat.RGBA32, false, false), new Rect(0, 0, size, size), new Vector2(0.5f, 0.5f), 1);
+		return Rectangle(size, size);
+	}
+
+	/// <summary>An object under the parent (if any) with a square sprite.</summary>
+	public static GameObject SpriteObject(string name, float size, Transform parent = null)
+	{
+		GameObject go = parent == null ? new GameObject(name) : EngineTest.Child(name, parent);
+		go.AddComponent<SpriteRenderer>().sprite = Square(size);
+		return go;
 	}
 
 	/// <summary>An entity with a sprite and a box collider (solid until it is woken, as the game sets it).</summary>
 	public static T Entity<T>(string name, float size, Transform parent = null) where T : EntityScript
 	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-		{
-			go.transform.parent = parent;
-			go.transform.localPosition = Vector3.zero;
-		}
-		go.AddComponent<SpriteRenderer>().sprite = Square(size);
-		go.AddComponent<BoxCollider>().size = new Vector3(size, size, 100);
-		T entity = go.AddComponent<T>();
-		EnemyScript enemy = entity as EnemyScript;
-		if (enemy != null) enemy.entryName = string.Empty;
-		return entity;
+		return AddColliderAndEntity<T>(SpriteObject(name, size, parent), size);
 	}
 
 	/// <summary>The same as Entity, kept out of the scene as a prefab.</summary>
@@ -164,11 +157,149 @@ public class StageScene
 	{
 		GameObject go = EngineHost.NewPrefab(name);
 		go.AddComponent<SpriteRenderer>().sprite = Square(size);
+		return AddColliderAndEntity<T>(go, size).gameObject;
+	}
+
+	/// <summary>Gives the object the entity's box collider and the entity.</summary>
+	static T AddColliderAndEntity<T>(GameObject go, float size) where T : EntityScript
+	{
 		go.AddComponent<BoxCollider>().size = new Vector3(size, size, 100);
 		T entity = go.AddComponent<T>();
 		EnemyScript enemy = entity as EnemyScript;
 		if (enemy != null) enemy.entryName = string.Empty;
-		return go;
+		return entity;
+	}
+
+	/// <summary>A boss prefab of the enemies' team, awake, with its hp.</summary>
+	public static GameObject BossPrefab<T>(string name, float size, int hp) where T : EnemyScript
+	{
+		GameObject boss = EnginePrefab<T>(name, size);
+		T script = boss.GetComponent<T>();
+		script.hp = hp;
+		script.isActive = true;
+		script.team = EntityScript.TeamType.ENEMIES;
+		return boss;
+	}
+
+	/// <summary>A group on the track at (x, y) that the MainTriggerScript wakes.</summary>
+	public Transform Group(float x, float y = 0)
+	{
+		GameObject group = new GameObject("Group");
+		group.tag = "EnemyTrigger";
+		group.transform.parent = track.transform;
+		group.transform.position = new Vector3(x, y, 0);
+		return group.transform;
+	}
+
+	/// <summary>How many shots of T the enemies have in play.</summary>
+	public static int EnemyShots<T>() where T : BaseShotScript
+	{
+		return Array.FindAll(UnityEngine.Object.FindObjectsOfType<T>(), b => b.gameObject.activeInHierarchy && b.team == EntityScript.TeamType.ENEMIES).Length;
+	}
+
+	/// <summary>An enemy's cannon under the owner holding the shots, the first one loaded.</summary>
+	public static CannonScript EnemyCannon(Transform owner, params GameObject[] shots)
+	{
+		CannonScript cannon = EngineTest.Child("Cannon", owner).AddComponent<CannonScript>();
+		cannon.projeteis = shots;
+		cannon.projetilAtivo = shots[0];
+		cannon.color = Color.red;
+		return cannon;
+	}
+
+	/// <summary>A boss life bar prefab: its bar sprite clipped to the hp left.</summary>
+	public static GameObject LifeBar()
+	{
+		GameObject bar = EngineHost.NewPrefab("LifeBar");
+		GameObject hpBar = SpriteObject("HpBar", 100, bar.transform);
+		LifeBarScript script = bar.AddComponent<LifeBarScript>();
+		script.hpBar = hpBar;
+		script.clipper = hpBar.AddComponent<SpriteClipperScript>();
+		script.fillRate = 5;
+		return bar;
+	}
+
+	/// <summary>A boss explosion prefab that sets off three looping bursts.</summary>
+	public static GameObject BossExplosion()
+	{
+		GameObject mega = EngineHost.NewPrefab("MegaExplosion");
+		mega.AddComponent<SpriteRenderer>().sprite = Square(32);
+		MegaExplosion burst = mega.AddComponent<MegaExplosion>();
+		burst.shouldLoop = true;
+		burst.speed = 80;
+		burst.duration = 0.5f;
+		burst.gravity = 200;
+		GameObject boom = EngineHost.NewPrefab("BossExplosion");
+		BossExplosionScript script = boom.AddComponent<BossExplosionScript>();
+		script.explosionPrefab = mega;
+		script.numberOfExplosion = 3;
+		script.frequency = 0.2f;
+		return boom;
+	}
+
+	/// <summary>Widescreen borders on the object, the two borders its children.</summary>
+	public static WidescreenBordersScript Borders(GameObject go)
+	{
+		GameObject up = EngineTest.Child("Up", go.transform);
+		GameObject down = EngineTest.Child("Down", go.transform);
+		WidescreenBordersScript borders = go.AddComponent<WidescreenBordersScript>();
+		borders.upperBorder = up;
+		borders.bottomBorder = down;
+		return borders;
+	}
+
+	/// <summary>Widescreen borders kept out of the scene as a prefab.</summary>
+	public static GameObject BordersPrefab()
+	{
+		return Borders(EngineHost.NewPrefab("Widescreen")).gameObject;
+	}
+
+	/// <summary>A two-point bezier curve on the object (kept inactive while it is made: its start reads the points).</summary>
+	public static BezierMultiCurveScript Curve(GameObject curve, Vector3 from, Vector3 to)
+	{
+		curve.SetActive(false);
+		BezierMultiCurveScript bezier = curve.AddComponent<BezierMultiCurveScript>();
+		bezier.points = new[] { EngineTest.Child("P0", curve.transform, from), EngineTest.Child("P1", curve.transform, to) };
+		bezier.handles = new[] { EngineTest.Child("H0", curve.transform, from), EngineTest.Child("H1", curve.transform, to) };
+		curve.SetActive(true);
+		return bezier;
+	}
+
+	/// <summary>An alert manager with a pool of count alerts that sound, grow and last a second.</summary>
+	public static AlertManagerScript Alerts(int count)
+	{
+		GameObject alert = EngineHost.NewPrefab("Alert");
+		alert.AddComponent<SpriteRenderer>().sprite = Square(64);
+		AlertScript script = alert.AddComponent<AlertScript>();
+		script.alertSound = Clip(1);
+		script.lifeTime = 1;
+		script.speedGrowth = 3;
+		AlertManagerScript manager = new GameObject("AlertManager").AddComponent<AlertManagerScript>();
+		manager.alertPrefab = alert;
+		manager.maxAlerts = count;
+		return manager;
+	}
+
+	/// <summary>A power-up of the type, a trigger the hero takes, with its frame.</summary>
+	public static T PowerUp<T>(string name, PowerUpScript.PowerUpType type, Transform parent = null) where T : PowerUpScript
+	{
+		T powerUp = Entity<T>(name, 32, parent);
+		powerUp.GetComponent<BoxCollider>().isTrigger = true;
+		powerUp.powerUpFrame = EngineTest.Child("PowerUp Frame", powerUp.transform);
+		powerUp.powerUpType = type;
+		return powerUp;
+	}
+
+	/// <summary>A roulette power-up that offers only the type (its frame is the roulette's frame).</summary>
+	public static T Roulette<T>(string name, PowerUpScript.PowerUpType type, Transform parent = null) where T : PowerUpRouletteScript
+	{
+		T roulette = PowerUp<T>(name, type, parent);
+		roulette.frameObject = roulette.powerUpFrame;
+		roulette.frameObject.AddComponent<SpriteRenderer>();
+		roulette.powerupList = new[] { type };
+		roulette.powerupSprites = new[] { EngineTest.Child(type.ToString(), roulette.transform) };
+		roulette.changeTime = 100;
+		return roulette;
 	}
 
 	/// <summary>A shot prefab for the pool: a trigger collider, its speed, damage and delay.</summary>
@@ -194,12 +325,9 @@ public class StageScene
 		go.AddComponent<TParent>().delay = delay;
 		for (int i = 1; i >= -1; i--)
 		{
-			GameObject child = new GameObject(name + "Child" + i);
-			child.transform.parent = go.transform;
+			GameObject child = EngineTest.Child(name + "Child" + i, go.transform);
 			child.transform.rotation = Quaternion.Euler(0, 0, 15 * i);
-			GameObject sprite = new GameObject("Sprite");
-			sprite.transform.parent = child.transform;
-			sprite.AddComponent<SpriteRenderer>().sprite = Square(16);
+			SpriteObject("Sprite", 16, child.transform);
 			child.AddComponent<BoxCollider>().size = new Vector3(16, 16, 100);
 			child.GetComponent<BoxCollider>().isTrigger = true;
 			TChild shot = child.AddComponent<TChild>();
@@ -212,9 +340,8 @@ public class StageScene
 
 	static HeroScript Hero(GameObject[] shots)
 	{
-		GameObject go = new GameObject("Hero");
+		GameObject go = SpriteObject("Hero", 64);
 		go.transform.position = new Vector3(-400, 0, 0);
-		go.AddComponent<SpriteRenderer>().sprite = Square(64);
 		go.AddComponent<BoxCollider>().size = new Vector3(64, 64, 100);
 		go.GetComponent<BoxCollider>().isTrigger = true;
 		go.AddComponent<AudioSource>();
@@ -233,8 +360,7 @@ public class StageScene
 		hero.chargedAudioSound = EngineTest.Child("ChargedSound", go.transform).AddComponent<AudioSource>();
 		hero.gotPowerUpObj = EngineTest.Child("GotPowerUp", go.transform);
 		hero.gotPowerUpObj.AddComponent<GotPowerUpScript>();
-		GameObject shield = EngineTest.Child("Shield", go.transform);
-		shield.AddComponent<SpriteRenderer>().sprite = Square(80);
+		GameObject shield = SpriteObject("Shield", 80, go.transform);
 		hero.gotComboShield = shield.AddComponent<HeroShieldScript>();
 		shield.SetActive(false);
 		return hero;

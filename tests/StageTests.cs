@@ -69,14 +69,30 @@ public class StageTests : EngineTest
 		RunUntil(() => card == null && guiCard == null, 2.5f);
 	}
 
-	/// <summary>Job 24: the hero's shot reaches the enemy through the trigger overlap, the kill counts and the HUD shows it.</summary>
+	/// <summary>
+	/// Jobs 24 and 28 (the generic path): MainTriggerScript wakes the group's enemy into the active list; the hero's shot
+	/// reaches it through the trigger overlap and flashes it, the next kills it: it leaves the list and the scene, and the
+	/// kill counts and reaches the HUD.
+	/// </summary>
 	[Fact]
-	public void AShotKillsTheEnemyAndTheScoreReachesTheHud()
+	public void AnEnemyWokenByTheTriggerIsHitThenKilledAndTheKillReachesTheHud()
 	{
 		StageScene s = StageScene.Build();
+		s.enemy.hp = 2;
+		EngineHost.RunFrame();
+		Assert.False(s.group.activeSelf);
 		RunUntil(() => s.enemy.isActive);
+		Assert.Contains(s.enemy, s.activeEnemies.arrayActEnemies);
+		EngineHost.RunFrame();
+		Assert.True(s.enemy.GetComponent<Collider>().isTrigger);
+
 		s.Fire();
-		RunUntil(() => s.enemy.entityState == EntityScript.EntityState.DEAD, 2);
+		RunUntil(() => s.enemy.hp == 1, 1);
+		Assert.Equal(EntityScript.EntityState.NONE, s.enemy.entityState);
+		EngineHost.RunSeconds(0.3f);
+		s.Fire();
+		RunUntil(() => s.enemy.entityState == EntityScript.EntityState.DEAD, 1);
+		Assert.DoesNotContain(s.enemy, s.activeEnemies.arrayActEnemies);
 		EngineHost.RunSeconds(0.2f);
 		Assert.Equal(1, s.main.getTotalScore());
 		Assert.Equal("001", s.hud.score.GetComponent<exSpriteFont>().text);
@@ -85,29 +101,37 @@ public class StageTests : EngineTest
 		RunUntil(() => s.enemy == null, 3);
 	}
 
-	/// <summary>Job 24, the combo: a solid shot through four enemies shows the bonus, raises the combo shield, and its bonus counts as one combo.</summary>
-	[Fact]
-	public void ASolidShotThroughFourEnemiesShowsTheBonusRaisesTheShieldAndCountsTheCombo()
+	/// <summary>
+	/// Lines the group up to count one-hp enemies, 60 apart, and makes the simple shot solid, counting a combo shown
+	/// with the bonus.
+	/// </summary>
+	static void SolidShotThrough(StageScene s, int count, GameObject bonus)
 	{
-		StageScene s = StageScene.Build();
-		for (int i = 1; i < 4; i++)
+		for (int i = 1; i < count; i++)
 		{
 			EnemyScript more = StageScene.Entity<EnemyScript>("Enemy" + i, 48, s.group.transform);
 			more.transform.localPosition = new Vector3(60 * i, 0, 0);
 			more.hp = 1;
 		}
-		GameObject bonus = EngineHost.NewPrefab("Bonus");
-		bonus.AddComponent<GUIText>();
-		GameObject shadow = new GameObject("BonusShadow");
-		shadow.transform.parent = bonus.transform;
-		shadow.AddComponent<GUIText>();
-		BonusScript bonusScript = bonus.AddComponent<BonusScript>();
-		bonusScript.shadowGuiText = shadow;
-		bonusScript.speed = 2;
 		SimpleShotScript shot = s.simpleShot.GetComponent<SimpleShotScript>();
 		shot.isSolid = true;
 		shot.shouldCombo = true;
 		shot.bonusEffect = bonus;
+	}
+
+	/// <summary>Job 24, the combo: a solid shot through four enemies shows the bonus, raises the combo shield, and its bonus counts as one combo.</summary>
+	[Fact]
+	public void ASolidShotThroughFourEnemiesShowsTheBonusRaisesTheShieldAndCountsTheCombo()
+	{
+		StageScene s = StageScene.Build();
+		GameObject bonus = EngineHost.NewPrefab("Bonus");
+		bonus.AddComponent<GUIText>();
+		GameObject shadow = Child("BonusShadow", bonus.transform);
+		shadow.AddComponent<GUIText>();
+		BonusScript bonusScript = bonus.AddComponent<BonusScript>();
+		bonusScript.shadowGuiText = shadow;
+		bonusScript.speed = 2;
+		SolidShotThrough(s, 4, bonus);
 
 		RunUntil(() => s.enemy.isActive);
 		s.Fire();
@@ -125,17 +149,11 @@ public class StageTests : EngineTest
 	public void TheSpriteBonusRisesAsItFadesInThenFadesOutAndRemovesItself()
 	{
 		StageScene s = StageScene.Build();
-		EnemyScript second = StageScene.Entity<EnemyScript>("Enemy1", 48, s.group.transform);
-		second.transform.localPosition = new Vector3(60, 0, 0);
-		second.hp = 1;
 		GameObject bonus = EngineHost.NewPrefab("BonusSprite");
 		bonus.AddComponent<exSpriteFont>();
 		bonus.AddComponent<exViewportPosition>();
 		bonus.AddComponent<BonusSpriteScript>().speed = 2;
-		SimpleShotScript shot = s.simpleShot.GetComponent<SimpleShotScript>();
-		shot.isSolid = true;
-		shot.shouldCombo = true;
-		shot.bonusEffect = bonus;
+		SolidShotThrough(s, 2, bonus);
 
 		RunUntil(() => s.enemy.isActive);
 		s.Fire();
@@ -308,15 +326,6 @@ public class StageTests : EngineTest
 		RunUntil(() => middle.currentState == MasterShurikenScript.ShurikenState.DIE, 1);
 	}
 
-	static T PowerUp<T>(string name, float x) where T : PowerUpScript
-	{
-		T powerUp = StageScene.Entity<T>(name, 32);
-		powerUp.transform.position = new Vector3(x, 0, 0);
-		powerUp.GetComponent<BoxCollider>().isTrigger = true;
-		powerUp.powerUpFrame = Child("PowerUp Frame", powerUp.transform);
-		return powerUp;
-	}
-
 	/// <summary>
 	/// Job 23: power-ups the hero flies into give a weapon set and a life (the shuriken pickup spins as it waits); once the
 	/// game is finished, the achievement roulette taken makes its power-up the achievement's target.
@@ -326,10 +335,10 @@ public class StageTests : EngineTest
 	{
 		GamePersistenceScript.setHasFinishedGame();
 		StageScene s = StageScene.Build<StageScript>(null, Shurikens());
-		PowerUpScript weapon = PowerUp<ShurikenPowerUpScript>("ShurikenPowerUp", -250);
-		weapon.powerUpType = PowerUpScript.PowerUpType.SHURIKEN;
-		PowerUpScript life = PowerUp<PowerUpScript>("LifePowerUp", -150);
-		life.powerUpType = PowerUpScript.PowerUpType.LIFE;
+		PowerUpScript weapon = StageScene.PowerUp<ShurikenPowerUpScript>("ShurikenPowerUp", PowerUpScript.PowerUpType.SHURIKEN);
+		weapon.transform.position = new Vector3(-250, 0, 0);
+		PowerUpScript life = StageScene.PowerUp<PowerUpScript>("LifePowerUp", PowerUpScript.PowerUpType.LIFE);
+		life.transform.position = new Vector3(-150, 0, 0);
 
 		EngineHost.SetAxis("Horizontal", 1);
 		EngineHost.RunSeconds(0.2f);
@@ -344,12 +353,8 @@ public class StageTests : EngineTest
 		Assert.Equal(4, s.hero.hp);
 		Assert.Equal(4, Array.FindAll(s.hud.hearts, h => h.activeSelf).Length);
 
-		PowerUpAchievementScript roulette = PowerUp<PowerUpAchievementScript>("AchievementPowerUp", 200);
-		roulette.frameObject = roulette.powerUpFrame;
-		roulette.frameObject.AddComponent<SpriteRenderer>();
-		roulette.powerupList = new[] { PowerUpScript.PowerUpType.SHURIKEN };
-		roulette.powerupSprites = new[] { Child("Shuriken", roulette.transform) };
-		roulette.changeTime = 100;
+		PowerUpAchievementScript roulette = StageScene.Roulette<PowerUpAchievementScript>("AchievementPowerUp", PowerUpScript.PowerUpType.SHURIKEN);
+		roulette.transform.position = new Vector3(200, 0, 0);
 		roulette.speed = new Vector3(800, 0, 0);
 		RunUntil(() => roulette == null, 1);
 		Assert.Equal((int)PowerUpScript.PowerUpType.SHURIKEN - 1, GamePersistenceScript.getCurrentPowerUpAchievement());
@@ -357,9 +362,8 @@ public class StageTests : EngineTest
 
 	static ClicklableSpriteScript Button(string name, GameObject menu)
 	{
-		GameObject go = new GameObject(name);
+		GameObject go = StageScene.SpriteObject(name, 32);
 		go.transform.position = new Vector3(5000, 5000, 0);
-		go.AddComponent<SpriteRenderer>().sprite = StageScene.Square(32);
 		go.AddComponent<Animator>();
 		go.AddComponent<exSpriteFont>();
 		ClicklableSpriteScript button = go.AddComponent<ClicklableSpriteScript>();
@@ -400,12 +404,6 @@ public class StageTests : EngineTest
 		return pause;
 	}
 
-	static void Tap(KeyCode key)
-	{
-		Press(key);
-		EngineHost.RunFrame();
-	}
-
 	/// <summary>Job 26: Start pauses the stage (time and sounds stop), Start again resumes it, and the menu's restart reloads the stage.</summary>
 	[Fact]
 	public void StartPausesAndResumesTheStageAndTheMenuRestartsIt()
@@ -431,11 +429,9 @@ public class StageTests : EngineTest
 		// a menu item scales up under the mouse and back down when it leaves
 		ClicklableSpriteScript item = Button("Item", new GameObject("PauseMenu").AddComponent<PauseMenuScript>().gameObject);
 		item.transform.position = new Vector3(0, 300, 0);
-		EngineHost.SetMouse(new Vector3(640, 660, 0));
-		EngineHost.RunFrame();
+		Point(item.transform.position);
 		Assert.True(item.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("ScaleUp"));
-		EngineHost.SetMouse(Vector3.zero);
-		EngineHost.RunFrame();
+		Point(new Vector3(-640, -360, 0));
 		Assert.True(item.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("ScaleDown"));
 
 		EngineHost.SetButton("Start", true);
@@ -489,39 +485,13 @@ public class StageTests : EngineTest
 		Assert.Empty(Array.FindAll(s.audio.GetComponents<AudioSource>(), a => a.clip == buzz));
 	}
 
-	/// <summary>Job 28 (the generic path): MainTriggerScript wakes the group's enemy into the active list; a hit flashes it, the next kills it and it leaves the list and the scene.</summary>
-	[Fact]
-	public void AnEnemyWokenByTheTriggerIsHitThenKilledAndLeaves()
-	{
-		StageScene s = StageScene.Build();
-		s.enemy.hp = 2;
-		EngineHost.RunFrame();
-		Assert.False(s.group.activeSelf);
-		RunUntil(() => s.enemy.isActive);
-		Assert.Contains(s.enemy, s.activeEnemies.arrayActEnemies);
-		EngineHost.RunFrame();
-		Assert.True(s.enemy.GetComponent<Collider>().isTrigger);
-
-		s.Fire();
-		RunUntil(() => s.enemy.hp == 1, 1);
-		Assert.Equal(EntityScript.EntityState.NONE, s.enemy.entityState);
-		EngineHost.RunSeconds(0.3f);
-		s.Fire();
-		RunUntil(() => s.enemy.entityState == EntityScript.EntityState.DEAD, 1);
-		Assert.DoesNotContain(s.enemy, s.activeEnemies.arrayActEnemies);
-		RunUntil(() => s.enemy == null, 3);
-	}
-
 	/// <summary>A looping strip of four tiles 400 wide from x -600 to 600 (at height -200), scrolling left at 300.</summary>
 	static T Tiles<T>(string name) where T : TilesSpritesMoverScript
 	{
 		GameObject strip = new GameObject(name);
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject tile = new GameObject(name + i);
-			tile.transform.parent = strip.transform;
-			tile.transform.localPosition = new Vector3(-600 + 400 * i, -200, 0);
-			tile.AddComponent<SpriteRenderer>().sprite = StageScene.Square(400);
+			StageScene.SpriteObject(name + i, 400, strip.transform).transform.localPosition = new Vector3(-600 + 400 * i, -200, 0);
 		}
 		T mover = strip.AddComponent<T>();
 		mover.isLoop = true;
@@ -573,15 +543,12 @@ public class StageTests : EngineTest
 			sun.move = true;
 		});
 		MountainsStageScript stage = (MountainsStageScript)s.stage;
-		SpriteMoveTexByOffsetScript sky = new GameObject("Sky").AddComponent<SpriteMoveTexByOffsetScript>();
-		sky.gameObject.AddComponent<SpriteRenderer>().sprite = StageScene.Square(400);
+		SpriteMoveTexByOffsetScript sky = StageScene.SpriteObject("Sky", 400).AddComponent<SpriteMoveTexByOffsetScript>();
 		sky.textureSpeed = new Vector2(100, 0);
 		GameObject background = new GameObject("Background");
 		background.AddComponent<exSprite>().width = 400;
 		background.AddComponent<BackgroundBaseScript>().speed = 100;
-		WidescreenBordersScript borders = new GameObject("Widescreen").AddComponent<WidescreenBordersScript>();
-		borders.upperBorder = new GameObject("Up");
-		borders.bottomBorder = new GameObject("Down");
+		WidescreenBordersScript borders = StageScene.Borders(new GameObject("Widescreen"));
 		borders.willHideAutomatic = true;
 		borders.timeToHide = 3;
 
@@ -629,26 +596,6 @@ public class StageTests : EngineTest
 		Assert.True(save.isOnBossCheckpoint());
 		Assert.False(save.isOnCheckpoint());
 		Assert.Equal(1, save.getLastStageIndex());
-	}
-
-	/// <summary>The boss's defeat unlocks the achievements of the medals earned: here master and pacifist, not score or combo.</summary>
-	[Fact]
-	public void TheBossDefeatUnlocksTheAchievementsOfTheMedalsEarned()
-	{
-		StageScene s = StageScene.Build<MountainsStageScript>();
-		new GameObject("Steam").AddComponent<SteamAchievementsScript>();
-		EngineHost.RunFrame();
-		s.stage.onEnemyDefeated(null);
-		bool master, pacifist, score, combo;
-		Steamworks.SteamUserStats.GetAchievement("achievement_02", out master);
-		Steamworks.SteamUserStats.GetAchievement("achievement_21", out pacifist);
-		Steamworks.SteamUserStats.GetAchievement("achievement_00", out score);
-		Steamworks.SteamUserStats.GetAchievement("achievement_01", out combo);
-		Steamworks.SteamUserStats.ClearAchievement("achievement_02");
-		Steamworks.SteamUserStats.ClearAchievement("achievement_21");
-		Assert.True(master && pacifist);
-		Assert.False(score || combo);
-		Assert.Equal(StageScript.StageState.ON_ENDING, s.stage.state);
 	}
 
 	/// <summary>A stage with no boss prefab goes straight to its ending when its enemies are over.</summary>
@@ -704,36 +651,6 @@ public class StageTests : EngineTest
 		Assert.True(shown == null);
 	}
 
-	/// <summary>The light manager gathers the shadow casting lights first, so an entity's dynamic shadow is made for them.</summary>
-	[Fact]
-	public void TheLightManagerPutsTheShadowCastingLightsFirst()
-	{
-		GameObject cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>().orthographicSize = 360;
-		LightCasterScript dim = new GameObject("Dim").AddComponent<LightCasterScript>();
-		LightCasterScript caster = new GameObject("Caster").AddComponent<LightCasterScript>();
-		foreach (LightCasterScript light in new[] { dim, caster })
-		{
-			light.flareSprites = new SpriteRenderer[0];
-			light.lightRadius = 100;
-			light.lightIntensity = 1;
-			light.shadeIntesity = 0.5f;
-			light.transform.position = new Vector3(0, 0, -50);
-		}
-		caster.castShadows = true;
-		LightManagerScript lights = new GameObject("Lights").AddComponent<LightManagerScript>();
-		EntityScript thing = StageScene.Entity<EntityScript>("Thing", 32);
-		thing.transform.position = new Vector3(200, 0, 0);
-		thing.willInitDynamicShadow = true;
-		EngineHost.RunFrames(2);
-		Assert.Equal(new[] { caster, dim }, lights.lightCasters);
-		EntityShadowScript shadow = thing.GetComponent<EntityShadowScript>();
-		Assert.Single(shadow.shadowSprites);
-		Assert.NotNull(shadow.shadowSprites[0]);
-		Assert.Equal(0.5f, shadow.shadowSprites[0].color.a, 3);
-	}
-
 	/// <summary>
 	/// Job 9, the tutorial stage: the tsuru talks through its lines with the hero's cannon locked; on its sixth line it hands
 	/// out its power-ups, last first, each once the one before is taken (the first frees the cannon, and a kill counts
@@ -755,8 +672,7 @@ public class StageTests : EngineTest
 		fadeText.scriptFade = new[] { FadeInOutScript.FadeType.FADE_IN, FadeInOutScript.FadeType.FADE_OUT };
 		fadeText.waitTimeBetweenFades = new[] { 0.1f };
 		fadeText.speed = 5;
-		GameObject body = new GameObject("Body");
-		body.transform.parent = tsuruObj.transform;
+		GameObject body = Child("Body", tsuruObj.transform);
 		exSprite bodySprite = body.AddComponent<exSprite>();
 		FadeSpriteScript breath = body.AddComponent<FadeSpriteScript>();
 		breath.loop = true;
@@ -771,11 +687,8 @@ public class StageTests : EngineTest
 		tsuru.powerUps = new GameObject[2];
 		for (int i = 0; i < 2; i++)
 		{
-			PowerUpScript powerUp = StageScene.Entity<PowerUpScript>("PowerUp" + i, 32);
+			PowerUpScript powerUp = StageScene.PowerUp<PowerUpScript>("PowerUp" + i, types[i]);
 			powerUp.transform.position = s.hero.transform.position;
-			powerUp.GetComponent<BoxCollider>().isTrigger = true;
-			powerUp.powerUpFrame = new GameObject("Frame");
-			powerUp.powerUpType = types[i];
 			powerUp.gameObject.SetActive(false);
 			tsuru.powerUps[i] = powerUp.gameObject;
 		}

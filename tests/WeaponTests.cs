@@ -58,9 +58,8 @@ public class WeaponTests : EngineTest
 
 	static GameObject Part(GameObject parent, string name, float width, float height)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D((int)width, (int)height, TextureFormat.RGBA32, false, false), new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f), 1);
+		GameObject go = Child(name, parent.transform);
+		go.AddComponent<SpriteRenderer>().sprite = StageScene.Rectangle(width, height);
 		return go;
 	}
 
@@ -102,8 +101,7 @@ public class WeaponTests : EngineTest
 		bomb.isSolid = true;
 		bomb.willInitShadow = true;
 		bomb.timeExplosion = 1;
-		bomb.bombExplosionObject = new GameObject("Explosion");
-		bomb.bombExplosionObject.transform.parent = go.transform;
+		bomb.bombExplosionObject = Child("Explosion", go.transform);
 		bomb.bombExplosionObject.AddComponent<Animator>();
 		bomb.bombExplosionObject.AddComponent<BoxCollider>().size = new Vector3(2000, 2000, 100);
 		bomb.bombExplosionObject.GetComponent<BoxCollider>().isTrigger = true;
@@ -121,8 +119,7 @@ public class WeaponTests : EngineTest
 		blower.delay = 0.5f;
 		blower.unfoldingSpeed = 1200;
 		blower.attackDuration = 2;
-		blower.spiralObject = new GameObject("Spiral");
-		blower.spiralObject.transform.parent = go.transform;
+		blower.spiralObject = Child("Spiral", go.transform);
 		blower.spiralSprite = Part(go, "SpiralSprite", 40, 48);
 		blower.bodyObject = Part(go, "Body", 1000, 48);
 		blower.bodyObject.transform.localPosition = new Vector3(456, 0, 0);
@@ -144,8 +141,7 @@ public class WeaponTests : EngineTest
 
 	static BumerangueShotScript Piece(GameObject parent, int i)
 	{
-		GameObject go = new GameObject("Bumerangue" + i);
-		go.transform.parent = parent.transform;
+		GameObject go = Child("Bumerangue" + i, parent.transform);
 		go.AddComponent<BoxCollider>().size = new Vector3(16, 16, 100);
 		go.GetComponent<BoxCollider>().isTrigger = true;
 		BumerangueShotScript piece = go.AddComponent<BumerangueShotScript>();

@@ -94,8 +94,6 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Shader shader;
 		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		Dictionary<string, float> floats = new Dictionary<string, float>();
-		Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 
 		internal Material() { }
 
@@ -105,8 +103,6 @@ namespace UnityEngine
 			color = source.color;
 			shader = source.shader;
 			offsets = new Dictionary<string, Vector2>(source.offsets);
-			floats = new Dictionary<string, float>(source.floats);
-			vectors = new Dictionary<string, Vector4>(source.vectors);
 		}
 
 		public Vector2 mainTextureOffset
@@ -116,8 +112,10 @@ namespace UnityEngine
 		}
 
 		public void SetTextureOffset(string name, Vector2 offset) { offsets[name] = offset; }
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public void SetVector(string name, Vector4 value) { vectors[name] = value; }
+
+		// Shader parameters only matter to drawing, so they are not kept.
+		public void SetFloat(string name, float value) { }
+		public void SetVector(string name, Vector4 value) { }
 	}
 
 	// vertices and uv hand out and take copies, as in the engine.
@@ -154,11 +152,6 @@ namespace UnityEngine
 					_mesh = m;
 				}
 				return _mesh;
-			}
-			set
-			{
-				_mesh = value;
-				if (value != null) value.owner = this;
 			}
 		}
 	}

@@ -22,11 +22,6 @@ namespace UnityEngine
 				}
 				return _material;
 			}
-			set
-			{
-				_material = value;
-				if (value != null) value.owner = this;
-			}
 		}
 	}
 

@@ -54,11 +54,9 @@ namespace UnityEngine
 			EngineHost.LiveChanged(this, was);
 		}
 
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-		public Component AddComponent(Type componentType)
+		public T AddComponent<T>() where T : Component
 		{
-			Component c = (Component)Activator.CreateInstance(componentType, true);
+			T c = (T)Activator.CreateInstance(typeof(T), true);
 			c.go = this;
 			components.Add(c);
 			if (Live) EngineHost.Wake(c);

@@ -38,26 +38,6 @@ namespace UnityEngine
 			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)System.Math.Cos(h));
 		}
 
-		// The shortest turn from one direction to another (Transform.right's setter uses it).
-		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
-		{
-			Vector3 f = fromDirection.normalized, t = toDirection.normalized;
-			float d = Vector3.Dot(f, t);
-			if (d < -0.999999f)
-			{
-				// Opposite directions: half a turn about the axis across f and the world axis
-				// along f's smallest component.
-				float ax = System.Math.Abs(f.x), ay = System.Math.Abs(f.y), az = System.Math.Abs(f.z);
-				Vector3 p = ax < ay ? (ax < az ? Vector3.right : Vector3.forward) : (ay < az ? Vector3.up : Vector3.forward);
-				Vector3 axis = Vector3.Cross(p, f).normalized;
-				return new Quaternion(axis.x, axis.y, axis.z, 0f);
-			}
-			Vector3 c = Vector3.Cross(f, t);
-			float w = 1f + d;
-			float n = (float)System.Math.Sqrt(c.x * c.x + c.y * c.y + c.z * c.z + w * w);
-			return new Quaternion(c.x / n, c.y / n, c.z / n, w / n);
-		}
-
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
 		public Vector3 eulerAngles

@@ -1,13 +1,9 @@
-// Stand-in for the Unity engine (headless, no drawing, no sound): the 4D vector.
+// Stand-in for the Unity engine (headless, no drawing, no sound): the 4D vector. It is only handed to
+// Material.SetVector, which keeps nothing, so it holds no values.
 namespace UnityEngine
 {
 	public struct Vector4
 	{
-		public float x;
-		public float y;
-		public float z;
-		public float w;
-
-		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		public Vector4(float x, float y, float z, float w) { }
 	}
 }

@@ -14,8 +14,6 @@ public class exSpriteAnimClip : ScriptableObject
 	public List<FrameInfo> frameInfos = new List<FrameInfo>();
 	public float frameRate = 10f;
 	public bool loop;
-
-	public float length { get { return frameInfos.Count / frameRate; } }
 }
 
 // Plays one clip at a time in Update (scaled time). A clip that does not loop stops at its end:
@@ -29,8 +27,6 @@ public class exSpriteAnimation : MonoBehaviour
 	exSpriteAnimClip curClip;
 	float time;
 	bool playing;
-	exAtlas defaultAtlas;
-	int defaultIndex;
 
 	void Start()
 	{
@@ -104,11 +100,9 @@ public class exSpriteAnimation : MonoBehaviour
 		animations.Add(clip);
 	}
 
-	// The sprite the object shows when no clip sets one; kept only.
+	// The sprite the object shows when no clip sets one; nothing is drawn here.
 	public void UpdateDefaultSprite(exAtlas atlas, int index)
 	{
-		defaultAtlas = atlas;
-		defaultIndex = index;
 	}
 
 	void ShowFrame()
