@@ -23,6 +23,7 @@ namespace UnityEngine
 		public bool fireEvents = true;
 		string state = "";
 		Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		// Bound once it has a controller and is active and enabled.
 		public bool isInitialized { get { return runtimeAnimatorController != null && isActiveAndEnabled; } }
@@ -34,8 +35,7 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { bool value; bools.TryGetValue(name, out value); return value; }
-		// Nothing reads a float parameter back, so it is not kept.
-		public void SetFloat(string name, float value) { }
+		public void SetFloat(string name, float value) { floats[name] = value; }
 		public void SetTrigger(string name) { bools[name] = true; }
 		public void ResetTrigger(string name) { bools[name] = false; }
 
