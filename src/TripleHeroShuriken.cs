@@ -2,16 +2,17 @@ using UnityEngine;
 
 /// <summary>
 /// Holds three shuriken children fired together, each flying along its own rotation like the
-/// single shuriken. It is recycled when its last child ends.
+/// single shuriken (or, in TripleMasterShurikenScript, stopping and spinning on its first hit like
+/// the master shuriken). It is recycled when its last child ends.
 /// </summary>
 public class TripleHeroShuriken : BaseShotScript {
-	public HeroShurikenScript[] filhos;
+	public TiroFilhoScript[] filhos;
 
 	public override void init()
 	{
 		base.init();
-		filhos = GetComponentsInChildren<HeroShurikenScript>();
-		foreach (HeroShurikenScript filho in filhos)
+		filhos = GetComponentsInChildren<TiroFilhoScript>();
+		foreach (TiroFilhoScript filho in filhos)
 		{
 			filho.init();
 		}
@@ -20,7 +21,7 @@ public class TripleHeroShuriken : BaseShotScript {
 	public override void onPrepareShot()
 	{
 		base.onPrepareShot();
-		foreach (HeroShurikenScript filho in filhos)
+		foreach (TiroFilhoScript filho in filhos)
 		{
 			filho.onPrepareShot();
 		}
@@ -28,7 +29,7 @@ public class TripleHeroShuriken : BaseShotScript {
 
 	public override void resetShot()
 	{
-		foreach (HeroShurikenScript filho in filhos)
+		foreach (TiroFilhoScript filho in filhos)
 		{
 			filho.resetShot();
 		}

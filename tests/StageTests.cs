@@ -320,7 +320,7 @@ public class StageTests : EngineTest
 		EngineHost.SetButton("Atirar", false);
 		EngineHost.RunFrame();
 		Assert.True(s.hero.isHeroCoolingDown());
-		MasterShurikenScript middle = UnityEngine.Object.FindObjectOfType<TripleMasterShurikenScript>().filhos[1];
+		MasterShurikenScript middle = (MasterShurikenScript)UnityEngine.Object.FindObjectOfType<TripleMasterShurikenScript>().filhos[1];
 		RunUntil(() => middle.currentState == MasterShurikenScript.ShurikenState.STOP, 2);
 		Assert.True(s.enemy.hp < 20);
 		RunUntil(() => middle.currentState == MasterShurikenScript.ShurikenState.DIE, 1);
