@@ -34,13 +34,14 @@ public class LightManagerScript : MonoBehaviour {
 	/// make one shadow for each of the first lights.
 	/// </summary>
 	public void reinit () {
+		LightCasterScript[] sceneLights = FindObjectsOfType<LightCasterScript> ();
 		List<LightCasterScript> lights = new List<LightCasterScript> ();
-		foreach (LightCasterScript light in FindObjectsOfType<LightCasterScript> ()) {
+		foreach (LightCasterScript light in sceneLights) {
 			if (light.castShadows) {
 				lights.Add (light);
 			}
 		}
-		foreach (LightCasterScript light in FindObjectsOfType<LightCasterScript> ()) {
+		foreach (LightCasterScript light in sceneLights) {
 			if (!light.castShadows) {
 				lights.Add (light);
 			}

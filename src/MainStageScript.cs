@@ -167,7 +167,14 @@ public class MainStageScript : MonoBehaviour
 		{
 			persistence.saveBossCheckpoint(stage.stageIndex, heroCredits);
 		}
-		// The session also saves the pacifism and the weapon the restart begins with.
+		saveSession();
+	}
+
+	/// <summary>
+	/// The session also saves the pacifism and the weapon a restart begins with.
+	/// </summary>
+	void saveSession()
+	{
 		session.currentPacifism = pacifism;
 		session.currentPowerUp = (int)HeroScript.player.lastPowerUp;
 		persistence.saveGameSession(session);
@@ -236,10 +243,8 @@ public class MainStageScript : MonoBehaviour
 	/// </summary>
 	public void setBossDefeated()
 	{
-		session.currentPacifism = pacifism;
-		session.currentPowerUp = (int)HeroScript.player.lastPowerUp;
 		persistence.saveStageProgress(stage.stageIndex, heroCredits);
-		persistence.saveGameSession(session);
+		saveSession();
 
 		if (session.hasScoreMedal)
 		{
@@ -277,12 +282,7 @@ public class MainStageScript : MonoBehaviour
 	/// </summary>
 	public void playIntroandTheme(AudioClip intro, AudioClip theme)
 	{
-		if (musicCoroutine != null)
-		{
-			StopCoroutine(musicCoroutine);
-		}
-		musicCoroutine = introAndThemeCoroutine(intro, theme);
-		StartCoroutine(musicCoroutine);
+		playMusic(introAndThemeCoroutine(intro, theme));
 	}
 
 	/// <summary>
@@ -290,11 +290,19 @@ public class MainStageScript : MonoBehaviour
 	/// </summary>
 	public void fadeCurrentAndPlayNewSong(AudioClip intro, AudioClip theme)
 	{
+		playMusic(fadeAndPlayCoroutine(intro, theme));
+	}
+
+	/// <summary>
+	/// The new music takes the place of whatever was playing or fading.
+	/// </summary>
+	void playMusic(IEnumerator coroutine)
+	{
 		if (musicCoroutine != null)
 		{
 			StopCoroutine(musicCoroutine);
 		}
-		musicCoroutine = fadeAndPlayCoroutine(intro, theme);
+		musicCoroutine = coroutine;
 		StartCoroutine(musicCoroutine);
 	}
 
