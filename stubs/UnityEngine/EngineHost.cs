@@ -312,8 +312,9 @@ namespace UnityEngine
 						Send(b.go, "OnCollisionEnter", new Collision(a));
 					}
 				}
+			HashSet<Collider> stillLive = new HashSet<Collider>(live);
 			foreach ((Collider a, Collider b) in contacts)
-				if (!touching.Contains((a, b)) && live.Contains(a) && live.Contains(b) && (a.isTrigger || b.isTrigger))
+				if (!touching.Contains((a, b)) && stillLive.Contains(a) && stillLive.Contains(b) && (a.isTrigger || b.isTrigger))
 				{
 					Send(a.go, "OnTriggerExit", b);
 					Send(b.go, "OnTriggerExit", a);
