@@ -98,7 +98,7 @@ public class DarkTsuruScript : EnemyScript {
     protected override void onEnemyUpdate(float deltaTime)
     {
         
-        // Levels 0 and 1 float and check hp only near the spawn point, level 2 rides
+        // Levels 0 and 1 float and check hp only near where the entry ended, level 2 rides
         // lineTransporter and checks hp, level 3 does neither.
         switch(challengeLevel)
         {
@@ -133,6 +133,8 @@ public class DarkTsuruScript : EnemyScript {
                 // boss leftward here.
                 if(transform.position.x < 340f)
                 {
+                    // The float bobs around where the entry ends.
+                    initialPosition = transform.position;
                     changeState(EStates.evShotSiege);
                 }
                 break;

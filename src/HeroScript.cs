@@ -130,6 +130,12 @@ public class HeroScript : EntityScript
 
 		float horizontal = Input.GetAxis ("Horizontal");
 		float vertical = Input.GetAxis ("Vertical");
+		// The pad's axis points from the finger back to where it first touched.
+		if( leftTouchPad != null && leftTouchPad.onAction )
+		{
+			horizontal = -leftTouchPad.axis.x;
+			vertical = -leftTouchPad.axis.y;
+		}
 		
 		if( vertical > 0 )
 		{
@@ -220,6 +226,8 @@ public class HeroScript : EntityScript
 	{
 
 		if( isGamePause ) return;
+
+		if( fireTouchButton != null ) handleTouch();
 		
 		// Controls and cannon pauses both drop the stored charge so it cannot fire when they lift.
 		if( isPausedControls ) {

@@ -93,14 +93,24 @@ public class MainStageScript : MonoBehaviour
 			case StageScript.StageStartType.BOSS_CHECKPOINT:
 				// The stage plays the boss song itself.
 				stage.goToBossCheckpoint();
+				HeroScript.player.isPausedControls = false;
 				StartCoroutine(setStartPowerUp(persistence.currentStartPowerup));
 				break;
 			default:
-				persistence.saveStageProgress(stage.stageIndex, heroCredits);
+				// The tutorial is not an actual stage: it leaves the save as it was.
+				if (!stage.notAnActualStage)
+				{
+					persistence.saveStageProgress(stage.stageIndex, heroCredits);
+					saveSession();
+				}
 				stage.setOnStage();
 				playIntroandTheme(stage.introMusic, stage.loopMusic);
 				break;
 		}
+
+		IntroStageScript introStage = FindObjectOfType<IntroStageScript>();
+		if (introStage != null)
+			introStage.setCreditsCount(heroCredits);
 	}
 
 	/// <summary>

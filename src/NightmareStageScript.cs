@@ -49,8 +49,8 @@ public class NightmareStageScript : StageScript {
   void GetAllBackgroundSpriteRenderers() {
     
     if(backgroundSpriteRenderers.Length == 0){
-      backgroundSpriteRenderers = new SpriteRenderer[backgroundSpriteRenderers.Length + 1];
       backgroundSpriteRenderers =  nightmareBackgroundPrefab.GetComponentsInChildren<SpriteRenderer>(true);
+      System.Array.Resize(ref backgroundSpriteRenderers, backgroundSpriteRenderers.Length + 1);
       backgroundSpriteRenderers[backgroundSpriteRenderers.Length - 1] = greenboard.GetComponent<SpriteRenderer>();
     }
   }

@@ -36,7 +36,7 @@ public class SpaceBossBackgroundScript : MonoBehaviour
         {
             if (nevoaEspacial.transform.localPosition.y > 77)
             {
-                nevoaEspacial.transform.Translate(Vector3.up * Time.deltaTime * speed);
+                nevoaEspacial.transform.Translate(Vector3.down * Time.deltaTime * speed);
             }
             else
             {

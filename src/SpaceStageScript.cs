@@ -18,6 +18,8 @@ public class SpaceStageScript : StageScript {
       WidescreenBordersScript wideScreen = wideObj.GetComponent<WidescreenBordersScript>();
       wideScreen.willHideAutomatic = true;
       wideScreen.timeToHide = 4;
+      spaceBossBackgroundPrefab.SetActive(true);
+      spaceBossBackgroundPrefab.GetComponent<SpaceBossBackgroundScript>().presentation();
   }
 
   /// <summary>

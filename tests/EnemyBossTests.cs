@@ -194,7 +194,7 @@ public class EnemyBossTests : EngineTest
 		Assert.Equal(1, new GamePersistenceScript().getLastStageIndex());
 	}
 
-	static GameObject EaglePrefab(GameObject shot, GameObject triple)
+	internal static GameObject EaglePrefab(GameObject shot, GameObject triple)
 	{
 		GameObject eagle = StageScene.BossPrefab<AguiaBossScript>("Aguia", 96, 2);
 		AguiaBossScript script = eagle.GetComponent<AguiaBossScript>();
@@ -217,7 +217,7 @@ public class EnemyBossTests : EngineTest
 		return eagle;
 	}
 
-	static GameObject BossOneBackground()
+	internal static GameObject BossOneBackground()
 	{
 		GameObject bg = EngineHost.NewPrefab("BossOneBg");
 		GameObject[] parts = new GameObject[5];

@@ -11,12 +11,17 @@ public class LaterBossTests : EngineTest
 	/// <summary>Fires the hero's shots until the boss is dead.</summary>
 	static void ShootUntilDead(StageScene s, EnemyScript boss, float seconds = 10)
 	{
-		for (int i = 0; i < seconds * 6 && boss.entityState != EntityScript.EntityState.DEAD; i++)
+		ShootUntil(s, () => boss.entityState == EntityScript.EntityState.DEAD, seconds);
+	}
+
+	static void ShootUntil(StageScene s, Func<bool> done, float seconds = 10)
+	{
+		for (int i = 0; i < seconds * 6 && !done(); i++)
 		{
 			s.Fire();
 			EngineHost.RunSeconds(0.15f);
 		}
-		Assert.Equal(EntityScript.EntityState.DEAD, boss.entityState);
+		Assert.True(done(), "not reached in " + seconds + " s");
 	}
 
 	/// <summary>A light caster with no flares, the hero's light in the cave.</summary>
@@ -432,6 +437,7 @@ public class LaterBossTests : EngineTest
 			layers.nevoaEspacial = Child("Nevoa", layers.transform);
 			layers.buracoNegro = Child("BuracoNegro", layers.transform);
 			layers.galaxia = Child("Galaxia", layers.transform);
+			layers.speed = 600;
 			space.spaceBossBackgroundPrefab.SetActive(false);
 			space.bossGameObject = darkPrefab;
 			space.bossSpawnPosition = new Vector3(800, 0, 0);
@@ -490,12 +496,15 @@ public class LaterBossTests : EngineTest
 		RunUntil(() => stage.bossEnemy != null, 10);
 		DarkHeroScript boss = (DarkHeroScript)stage.bossEnemy;
 		Assert.True(boss.isOnPresentation());
+		// the layers slide in from their start spots and come to rest
+		SpaceBossBackgroundScript background = stage.spaceBossBackgroundPrefab.GetComponent<SpaceBossBackgroundScript>();
+		Assert.True(Layers(background)[0].y > 77);
 		RunUntil(() => stage.state == StageScript.StageState.ON_BOSS, 10);
 		Assert.True(stage.spaceBossBackgroundPrefab.activeSelf);
-		Assert.Equal(layersAtRest, Layers(stage.spaceBossBackgroundPrefab.GetComponent<SpaceBossBackgroundScript>()));
 		Assert.True(stage.megaPlanets.isPaused);
 		Assert.True(s.hero.transform.position.x > -400);
 		RunUntil(() => StageScene.EnemyShots<SimpleShotScript>() > 0, 3);
+		RunUntil(() => Layers(background)[0].y == 77 && Layers(background)[1].y == -70 && Layers(background)[2].x == 376, 2);
 
 		ShootUntilDead(s, boss, 5);
 		Assert.Equal(StageScript.StageState.ON_ENDING, stage.state);
@@ -533,6 +542,11 @@ public class LaterBossTests : EngineTest
 		tsuru.cannonScript = StageScene.EnemyCannon(tsuru.transform, tsuruShot);
 		tsuru.cannonScript.shooterObj = tsuru.gameObject;
 		tsuru.missileCannonScript = new CannonScript[0];
+		tsuru.lineTransporter = tsuru.gameObject.AddComponent<BezierTransporterScript>();
+		tsuru.lineTransporter.lineObject = StageScene.Curve(Child("Line", tsuru.transform.parent), Vector3.zero, new Vector3(0, 100, 0)).gameObject;
+		tsuru.lineTransporter.discretePointsSource = new TextAsset("0 0 0\n0 10 0\n0 20 0\n0 30 0\n");
+		tsuru.lineTransporter.mode = BezierTransporterScript.EModes.evRepeat;
+		tsuru.lineTransporter.speed = 100;
 
 		GameObject shield = EngineHost.NewPrefab("DarkTsuruShield");
 		GameObject segment = Child("Segment", shield.transform, new Vector3(-150, 0, 0));
@@ -575,9 +589,10 @@ public class LaterBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 37: the dark tsuru woken on the nightmare track stops it and the scenery, lays siege with
-	/// its pool shots and sends them at the hero, raises its shield and sweeps the screen with its
-	/// wipe, dies to the hero's shots, and its fall lets the track and the scenery go on.
+	/// Job 37: the nightmare stage turns its background grey; the dark tsuru woken on its track stops it
+	/// and the scenery, lays siege with its pool shots and sends them at the hero, raises its shield
+	/// and sweeps the screen with its wipe, raises its challenge under fire, dies to the hero's shots,
+	/// and its fall lets the track and the scenery go on.
 	/// </summary>
 	[Fact]
 	public void TheDarkTsuruBesiegesShieldsAndWipesThenItsFallLetsTheTrackGoOn()
@@ -590,12 +605,18 @@ public class LaterBossTests : EngineTest
 		s.hero.entityState = EntityScript.EntityState.INVULNERABLE;
 		s.enemy.transform.position = new Vector3(720, 300, 0);
 		DarkTsuruScript tsuru = DarkTsuru(s, tsuruShot);
+		tsuru.hp = 100;
 		DarkTsuruDelegateScript tsuruDelegate = new GameObject("DarkTsuruDelegate").AddComponent<DarkTsuruDelegateScript>();
 		tsuruDelegate.enemies = s.track;
 		tsuruDelegate.stageScript = stage;
 		tsuru.enemyDelegate = tsuruDelegate;
 		TilesSpritesMoverScript clouds = stage.middleClouds.GetComponent<TilesSpritesMoverScript>();
 
+		// the stage turns every sprite of its background, and the greenboard, grey
+		SpriteRenderer[] greyed = stage.nightmareBackgroundPrefab.GetComponentsInChildren<SpriteRenderer>(true);
+		EngineHost.RunFrame();
+		Assert.All(greyed, r => Assert.Equal("Sprites/GrayScale", r.material.shader.name));
+		Assert.Equal("Sprites/GrayScale", stage.greenboard.GetComponent<SpriteRenderer>().material.shader.name);
 		RunUntil(() => tsuru.currentState == DarkTsuruScript.EStates.evShotSiege, 5);
 		Assert.True(s.track.isPaused);
 		Assert.Equal(60, clouds.speed);
@@ -611,6 +632,13 @@ public class LaterBossTests : EngineTest
 		Assert.False(tsuru.wipeAttackScript.gameObject.activeSelf);
 		Assert.True(tsuru.wipeAttackScript.transform.position.x < -640);
 
+		// under fire its challenge rises at two thirds and at one third of its hp, as its float passes where its entry ended
+		ShootUntil(s, () => tsuru.hp <= 60);
+		RunUntil(() => tsuru.challengeLevel == 1, 5);
+		Assert.Equal(5, tsuru.numShots);
+		ShootUntil(s, () => tsuru.hp <= 30);
+		RunUntil(() => tsuru.challengeLevel == 2, 5);
+		Assert.Equal(7, tsuru.numShots);
 		ShootUntilDead(s, tsuru);
 		RunUntil(() => tsuru == null, 10);
 		Assert.False(s.track.isPaused);
@@ -1163,11 +1191,6 @@ public class LaterBossTests : EngineTest
 		tsuru.transform.parent.position = new Vector3(600, 0, 0);
 		tsuru.hp = 100;
 		tsuru.challengeLevel = 2;
-		tsuru.lineTransporter = tsuru.gameObject.AddComponent<BezierTransporterScript>();
-		tsuru.lineTransporter.lineObject = StageScene.Curve(Child("Line", tsuru.transform.parent), Vector3.zero, new Vector3(0, 100, 0)).gameObject;
-		tsuru.lineTransporter.discretePointsSource = new TextAsset("0 0 0\n0 10 0\n0 20 0\n0 30 0\n");
-		tsuru.lineTransporter.mode = BezierTransporterScript.EModes.evRepeat;
-		tsuru.lineTransporter.speed = 100;
 
 		RunUntil(() => tsuru.isActive, 1);
 		s.Fire();

@@ -191,15 +191,18 @@ public class OtherJobsTests : EngineTest
 		return pad;
 	}
 
-	// In a stage: MainStageScript gives the screen's aspect, so the pads are 0.9 of their width wide.
+	// In a stage: MainStageScript gives the screen's aspect, so the pads are 0.9 of their width wide. The hero holds
+	// the pad and the fire button, as the stage's scene links them.
 	[Fact]
-	public void TheMobilePadTurnsADragIntoADirectionAndFiresUnderTheFinger()
+	public void TheMobilePadMovesTheHeroAndItsFireButtonChargesAndFires()
 	{
-		StageScene.Build();
+		StageScene s = StageScene.Build();
 		MobilePadScript mobile = new GameObject("MobilePad").AddComponent<MobilePadScript>();
 		mobile.circlePad = Pad<CustomTouchPadScritpt>("CirclePad", -448, -180);
 		mobile.noTouchPad = Pad<NoTouchPadScript>("NoTouchPad", -448, -180);
 		mobile.fireButton = Sprite<exSprite>("FireButton", 500, -200, 80).gameObject.AddComponent<TouchableSpriteScript>();
+		s.hero.leftTouchPad = mobile.circlePad;
+		s.hero.fireTouchButton = mobile.fireButton;
 		CustomTouchPadScritpt pad = mobile.circlePad;
 		exViewportPosition viewport = pad.GetComponent<exViewportPosition>();
 		EngineHost.RunFrame();
@@ -213,6 +216,12 @@ public class OtherJobsTests : EngineTest
 		Assert.Equal(222f / 1280 + 0.1f, viewport.x, 4);
 		Assert.Equal(-1f, pad.axis.x, 4);
 		Assert.Equal(0f, pad.axis.y);
+		// dragged up, the pad points down and the hero goes up
+		Vector3 hero = s.hero.transform.position;
+		Touch(3, TouchPhase.Moved, new Vector3(-418, 100, 0));
+		EngineHost.RunSeconds(0.3f);
+		Assert.Equal(-1f, pad.axis.y, 4);
+		Assert.True(s.hero.transform.position.y > hero.y + 50);
 		Touch(3, TouchPhase.Ended, new Vector3(-118, -180, 0));
 		Assert.Equal(Vector2.zero, pad.axis);
 		Assert.Equal(0.15f, viewport.x, 4);
@@ -221,13 +230,19 @@ public class OtherJobsTests : EngineTest
 		EngineHost.Touches.Clear();
 		EngineHost.SetMouse(ScreenPoint(new Vector3(530, -180, 0)));
 		EngineHost.SetMouseButton(0, true);
-		EngineHost.RunFrame();
+		EngineHost.RunSeconds(0.5f);
 		Assert.True(mobile.fireButton.hasTouch());
 		Assert.False(mobile.fireButton.isTouched);
+		Assert.Equal(0.54f, mobile.fireButton.GetComponent<exSprite>().color.a);
+		Assert.True(s.hero.chargingEffect.isPlaying);
+		Assert.False(ProjectileManagerScript.instance.isAnyProjectileOfTypeActive("SimpleShotScript"));
 		EngineHost.SetMouseButton(0, false);
 		EngineHost.RunFrame();
 		Assert.True(mobile.fireButton.isTouched);
 		Assert.False(mobile.fireButton.hasTouch());
+		EngineHost.RunFrame();
+		Assert.True(ProjectileManagerScript.instance.isAnyProjectileOfTypeActive("SimpleShotScript"));
+		Assert.Equal(0.27f, mobile.fireButton.GetComponent<exSprite>().color.a);
 	}
 
 	[Fact]

@@ -106,16 +106,23 @@ public class ScreenTests : EngineTest
 
 	// ---- job 3: intro movie ----
 
-	[Fact]
-	public void AKeyFadesTheIntroMovieOutAndLoadsTheMainScreen()
+	static MovieTexture IntroMovie(float duration)
 	{
 		GameObject video = Go("Intro");
 		GUITexture screen = video.AddComponent<GUITexture>();
 		MovieTexture movie = new MovieTexture();
+		movie.duration = duration;
 		screen.texture = movie;
-		AudioSource sound = video.AddComponent<AudioSource>();
-		sound.clip = new AudioClip();
+		video.AddComponent<AudioSource>().clip = new AudioClip();
 		video.AddComponent<IntroVideoScript>();
+		return movie;
+	}
+
+	[Fact]
+	public void AKeyOrTheMoviesEndFadesTheIntroMovieOutAndLoadsTheMainScreen()
+	{
+		MovieTexture movie = IntroMovie(60);
+		AudioSource sound = Object.FindObjectOfType<AudioSource>();
 		EngineHost.RunSeconds(1);
 		Assert.True(movie.isPlaying && sound.isPlaying);
 
@@ -125,6 +132,17 @@ public class ScreenTests : EngineTest
 		Assert.InRange(sound.volume, 0.4f, 0.6f);
 		EngineHost.RunSeconds(1.1f);
 
+		Assert.Equal(new[] { "MainScreen" }, EngineHost.LoadedScenes);
+
+		// a three-second film left to play ends, fades out and loads the main screen
+		EngineHost.Reset();
+		movie = IntroMovie(3);
+		EngineHost.RunSeconds(2.9f);
+		Assert.True(movie.isPlaying);
+		EngineHost.RunSeconds(0.2f);
+		Assert.False(movie.isPlaying);
+		Assert.Empty(EngineHost.LoadedScenes);
+		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 2.5f);
 		Assert.Equal(new[] { "MainScreen" }, EngineHost.LoadedScenes);
 	}
 
@@ -290,7 +308,12 @@ public class ScreenTests : EngineTest
 	[Fact]
 	public void DeclaringToContinueOffersToEraseTheSaveAndYesStartsOver()
 	{
-		new GamePersistenceScript().saveCheckpoint(3, 2);
+		GamePersistenceScript save = new GamePersistenceScript();
+		save.saveCheckpoint(3, 2);
+		GameSessionScript session = new GameSessionScript(3, 100, 5);
+		session.enemyCounts = 1;
+		session.bonusCounts = 6;
+		save.saveGameSession(session);
 		MainMenu menu = BuildMainMenu();
 		ContinueScreenScript cont = menu.continueScreen;
 		Confirm();
@@ -306,6 +329,19 @@ public class ScreenTests : EngineTest
 
 		Assert.Equal(new[] { "IntroTutorialScene_2" }, EngineHost.LoadedScenes);
 		Assert.False(new GamePersistenceScript().hasSavedGame());
+
+		// the new game's first stage saves its beginning with its own session
+		EngineHost.Reset();
+		StageScene.Build();
+		EngineHost.RunFrame();
+		EngineHost.Reset();
+		menu = BuildMainMenu();
+		Confirm();
+		Assert.Equal("Beginning", menu.continueScreen.stagePart.text);
+		Assert.Equal("000", menu.continueScreen.scoreNumber.text);
+		// the erased game's combo medal is gone; a session with no death holds the master medal
+		Assert.False(menu.continueScreen.scoreMedal.activeSelf || menu.continueScreen.comboMedal.activeSelf);
+		Assert.True(menu.continueScreen.masterMedal.activeSelf);
 	}
 
 	[Fact]

@@ -5,17 +5,22 @@ using Xunit;
 /// <summary>Jobs 19 to 29: a stage scene as the game joins it (see StageScene).</summary>
 public class StageTests : EngineTest
 {
-	/// <summary>Job 19: the track scrolls, wakes the group, its end brings the boss, the boss's defeat saves the stage and loads the next scene.</summary>
+	/// <summary>Job 19: the title card shows the credits; the track scrolls, wakes the group, its end brings the boss, the boss's defeat saves the stage and loads the next scene.</summary>
 	[Fact]
 	public void TheTrackEndBringsTheBossWhoseDefeatSavesAndLoadsTheNextScene()
 	{
+		GamePersistenceScript saved = new GamePersistenceScript();
+		saved.currentCreditsCount = 2;
+		saved.saveAll();
 		StageScene s = StageScene.Build();
 		IntroStageScript intro = new GameObject("StageIntro").AddComponent<IntroStageScript>();
 		intro.stageTitleText = "Montanhas";
 		intro.titleSpriteFont = Child("Title", intro.transform).AddComponent<exSpriteFont>();
 		intro.subTitleSpriteFont = Child("Subtitle", intro.transform).AddComponent<exSpriteFont>();
+		intro.creditsCountSpriteFont = Child("Credits", intro.transform).AddComponent<exSpriteFont>();
 		RunUntil(() => s.enemy.isActive);
 		Assert.Equal("Montanhas", intro.titleSpriteFont.text);
+		Assert.Equal("02", intro.creditsCountSpriteFont.text);
 		Assert.Equal(StageScript.StageState.ON_STAGE, s.stage.state);
 		Assert.Equal(1280f / 720f, MainStageScript.OLD_ASPECT, 3);
 		s.Fire();
@@ -195,18 +200,37 @@ public class StageTests : EngineTest
 		Assert.Equal("TripleHeroShurikenPrefab", s.hero.cannonObj.projetilAtivo.name);
 	}
 
-	/// <summary>A save at the boss checkpoint starts the stage at the boss: the track is gone and the boss song plays.</summary>
+	/// <summary>
+	/// A save at the boss checkpoint starts the mountains stage at the eagle: the track is gone, the boss song plays, and
+	/// the hero, whose controls the stage paused, moves and fires.
+	/// </summary>
 	[Fact]
-	public void ABossCheckpointStartsAtTheBoss()
+	public void ABossCheckpointStartsAtTheBossWithTheHeroInControl()
 	{
 		new GamePersistenceScript().saveBossCheckpoint(1, 2);
-		StageScene s = StageScene.Build();
+		GameObject eagleShot = StageScene.Shot<AguiaSimpleShotScript>("SimpleShotAguiaPrefab", new Vector3(550, 0, 0), 1, 0.1f);
+		StageScene s = StageScene.Build<MountainsStageScript>((m, sc) =>
+		{
+			m.mountains = Tiles<TilesSpritesMoverScript>("Mountains");
+			m.rainbow = Tiles<TilesSpritesMoverScript>("Rainbow");
+			m.bossBackground = EnemyBossTests.BossOneBackground();
+			m.bossGameObject = EnemyBossTests.EaglePrefab(eagleShot, eagleShot);
+		}, eagleShot);
+		s.hero.entityState = EntityScript.EntityState.INVULNERABLE;
 		EngineHost.RunFrame();
 		Assert.Equal(StageScript.StageState.ON_BOSS, s.stage.state);
 		Assert.True(s.track == null);
 		Assert.Equal(new Vector3(300, 0, 0), s.stage.bossEnemy.transform.position);
 		Assert.Equal(2, s.main.getHeroCredits());
 		Assert.Same(s.bossTheme, s.main.GetComponent<AudioSource>().clip);
+
+		float y = s.hero.transform.position.y;
+		EngineHost.SetAxis("Vertical", 1);
+		EngineHost.RunSeconds(0.5f);
+		EngineHost.SetAxis("Vertical", 0);
+		Assert.True(s.hero.transform.position.y > y + 50);
+		s.Fire();
+		Assert.True(ProjectileManagerScript.instance.isAnyProjectileOfTypeActive("SimpleShotScript"));
 	}
 
 	/// <summary>Job 25: the last heart lost takes a credit; with credits left the stage restarts at the checkpoint, with none the game ends.</summary>
@@ -654,11 +678,13 @@ public class StageTests : EngineTest
 	/// <summary>
 	/// Job 9, the tutorial stage: the tsuru talks through its lines with the hero's cannon locked; on its sixth line it hands
 	/// out its power-ups, last first, each once the one before is taken (the first frees the cannon, and a kill counts
-	/// nothing); on its last line it fades away once all are taken, and its going ends the tutorial with the next scene.
+	/// nothing); on its last line it fades away once all are taken, and its going ends the tutorial with the next scene,
+	/// leaving the saved game as it was.
 	/// </summary>
 	[Fact]
 	public void TheTutorialTsuruTalksHandsOutThePowerUpsAndItsLeavingEndsTheTutorial()
 	{
+		new GamePersistenceScript().saveCheckpoint(2, 1);
 		GameObject tsuruObj = new GameObject("Tsuru");
 		StageScene s = StageScene.Build<TutorialStageScript>((tutorial, sc) =>
 		{
@@ -666,6 +692,8 @@ public class StageTests : EngineTest
 			tutorial.notAnActualStage = true;
 			tutorial.nextScene = "Stage_01";
 			sc.track.limit = 4000;
+			// the tutorial's track has no checkpoint
+			UnityEngine.Object.Destroy(sc.checkpoint.gameObject);
 		}, Shurikens());
 		exSpriteFont text = new GameObject("TsuruText").AddComponent<exSpriteFont>();
 		FadeTextScript fadeText = text.gameObject.AddComponent<FadeTextScript>();
@@ -711,5 +739,8 @@ public class StageTests : EngineTest
 		Assert.True(bodySprite.color.a < 0.6f);
 		RunUntil(() => EngineHost.LoadedScenes.Count > 0, 1);
 		Assert.Equal(new[] { "Stage_01" }, EngineHost.LoadedScenes);
+		GamePersistenceScript save = new GamePersistenceScript();
+		Assert.True(save.isOnCheckpoint());
+		Assert.Equal(2, save.getCheckPointStage());
 	}
 }

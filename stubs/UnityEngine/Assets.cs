@@ -46,11 +46,15 @@ namespace UnityEngine
 	public class MovieTexture : Texture
 	{
 		bool playing;
+		float startTime;
 
-		// No film is decoded, so once started it plays on until the scene goes.
-		public bool isPlaying { get { return playing; } }
+		// No film is decoded: the host sets the film's length in seconds, and it stops playing
+		// that long after Play.
+		public float duration = float.PositiveInfinity;
 
-		public void Play() { playing = true; }
+		public bool isPlaying { get { return playing && Time.time - startTime < duration; } }
+
+		public void Play() { playing = true; startTime = Time.time; }
 	}
 
 	public class Sprite : Object
