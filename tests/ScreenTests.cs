@@ -277,15 +277,21 @@ public class ScreenTests : EngineTest
 		Assert.False(new GamePersistenceScript().hasSavedGame());
 	}
 
+	/// <summary>Saves a checkpoint of the stage with a session of its kills and one bonus of bonusCounts (a combo of that size).</summary>
+	static void SaveCheckpoint(int stage, int credits, int enemyCounts, int bonusCounts)
+	{
+		GamePersistenceScript save = new GamePersistenceScript();
+		save.saveCheckpoint(stage, credits);
+		GameSessionScript session = new GameSessionScript(stage, 100, 5);
+		session.enemyCounts = enemyCounts;
+		session.bonusCounts = bonusCounts;
+		save.saveGameSession(session);
+	}
+
 	[Fact]
 	public void ASavedCheckpointIsOfferedAndContinued()
 	{
-		GamePersistenceScript save = new GamePersistenceScript();
-		save.saveCheckpoint(2, 1);
-		GameSessionScript session = new GameSessionScript(2, 100, 5);
-		session.enemyCounts = 25;
-		session.bonusCounts = 7;
-		save.saveGameSession(session);
+		SaveCheckpoint(2, 1, 25, 7);
 		MainMenu menu = BuildMainMenu();
 		ContinueScreenScript cont = menu.continueScreen;
 
@@ -308,12 +314,7 @@ public class ScreenTests : EngineTest
 	[Fact]
 	public void DeclaringToContinueOffersToEraseTheSaveAndYesStartsOver()
 	{
-		GamePersistenceScript save = new GamePersistenceScript();
-		save.saveCheckpoint(3, 2);
-		GameSessionScript session = new GameSessionScript(3, 100, 5);
-		session.enemyCounts = 1;
-		session.bonusCounts = 6;
-		save.saveGameSession(session);
+		SaveCheckpoint(3, 2, 1, 6);
 		MainMenu menu = BuildMainMenu();
 		ContinueScreenScript cont = menu.continueScreen;
 		Confirm();
