@@ -66,7 +66,7 @@ public class AbelhaScript : EnemyScript
                     deadCondition = DeadCondition.OUT_CAMERA;
                     // Moves the sprite's visible tilt onto the root and clears the child, so later
                     // rotations start from what is on screen.
-                    transform.Rotate(Vector3.forward, objSprite.transform.eulerAngles.z);
+                    transform.Rotate(Vector3.forward, objSprite.transform.localEulerAngles.z);
                     objSprite.transform.localRotation = Quaternion.identity;
                     // Flattens depth to zero for the rest of the attack.
                     transform.position = new Vector3(transform.position.x, transform.position.y, 0.0f);
