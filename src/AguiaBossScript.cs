@@ -328,8 +328,8 @@ public class AguiaBossScript : EnemyScript
 
                 if(timer < timeOfTripleShot)
                 {
-                    // Converts the rotation's z component to degrees for the sweep limits.
-                    float eulerAngle = eulerAnglestoOriAngles(transform.rotation.z) * Mathf.Rad2Deg;
+                    // Reads the rotation's z angle as a signed value in degrees for the sweep limits.
+                    float eulerAngle = eulerAnglestoOriAngles(transform.eulerAngles.z);
 
                     // Flips the sweep direction at either limit, which makes the shots fan back
                     // and forth.
