@@ -54,7 +54,8 @@ public class BackgroundBaseScript : MonoBehaviour {
     public float GetPercentSpeed(GameObject gameObj, float speed)
     {
         exSprite sprite = gameObj.GetComponent<exSprite>();
-        float percentSpeed = speed / (float)sprite.width;
+        float width = (null != sprite) ? (float)sprite.width : gameObj.GetComponent<Renderer>().bounds.size.x;
+        float percentSpeed = speed / width;
         
         return percentSpeed;
     }
