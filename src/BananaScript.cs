@@ -21,12 +21,12 @@ public class BananaScript : TiroFilhoScript {
 	}
 
 	/// <summary>
-	/// Returns to the parent's origin with no rotation, speed or bonus, and reactivates.
+	/// Returns to the position and rotation captured in init, with no speed or bonus, and reactivates.
 	/// </summary>
 	public override void resetShot() {
 
-		transform.localPosition = Vector3.zero;
-		transform.rotation = Quaternion.identity;
+		transform.localPosition = originalLocalPosition;
+		transform.rotation = originalRotation;
 
 		bonusCount = 0;
 		speed = Vector3.zero;
