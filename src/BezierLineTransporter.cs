@@ -264,8 +264,8 @@ public class BezierLineTransporter : MonoBehaviour {
 
 		switch (translationMode) {
 	case ETranslationMode.evPercent:
-		// Uses step, not speed, as the h increment in percent mode, unlike forwardMovement.
-		h += step;
+		// Uses speed as the h increment in percent mode, like forwardMovement.
+		h += speed;
 		nextPointPosition = bezierCurve.CalculateBezierPoint(h, bezierCurve.points[currentMovePoint].transform.position, 
 		bezierCurve.handles[nextMovePoint*2+1].transform.position, bezierCurve.handles[nextMovePoint*2].transform.position, 
 		bezierCurve.points[nextMovePoint].transform.position);
