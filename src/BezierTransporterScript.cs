@@ -132,26 +132,26 @@ public class BezierTransporterScript : MonoBehaviour {
 				
 				if(pingPongBack == false)
 				{			
-				if (nextMovePoint < discretePoints.Count-1) {
+				if (nextMovePoint < discretePoints.Count) {
 					forwardMovement();
 					nextMovePoint = currentMovePoint + 1;
 				}
 				else {
-					// At the end, jumps back two indices because currentMovePoint already sits on
+					// At the end, steps back one index because currentMovePoint already sits on
 					// the last point.
-					nextMovePoint = currentMovePoint - 2;
+					nextMovePoint = currentMovePoint - 1;
 					forwardMovement();
 					pingPongBack = true;
 				}
 				}
 				else{
 				
-				if (nextMovePoint > 0) {
+				if (nextMovePoint >= 0) {
 					forwardMovement();
 					nextMovePoint = currentMovePoint - 1;
 				}
 				else {
-					nextMovePoint = currentMovePoint + 2;
+					nextMovePoint = currentMovePoint + 1;
 					forwardMovement();
 					pingPongBack = false;
 				}
@@ -231,7 +231,7 @@ public class BezierTransporterScript : MonoBehaviour {
 				float covered = 0; 
 				
 				bool firstTime = true;
-				while(Mathf.Abs(totalDistance - covered) > 0.01f){
+				while(firstTime || Mathf.Abs(totalDistance - covered) > 0.01f){
 					
 					if (covered > totalDistance) {
 						break;

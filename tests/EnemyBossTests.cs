@@ -136,10 +136,13 @@ public class EnemyBossTests : EngineTest
 
 	/// <summary>
 	/// Job 28, path movers: a crab steps along the points of its transporter's text asset, one a
-	/// fixed step, starting again before the last one, and shoots from the pool on the way.
+	/// fixed step, and shoots from the pool on the way. Repeating, it starts again before the last
+	/// point; in ping-pong it reaches the last point and walks back to the first.
 	/// </summary>
-	[Fact]
-	public void ACrabWalksThePointsOfItsTextAssetAndShoots()
+	[Theory]
+	[InlineData(BezierTransporterScript.EModes.evRepeat)]
+	[InlineData(BezierTransporterScript.EModes.evPingPong)]
+	public void ACrabWalksThePointsOfItsTextAssetAndShoots(BezierTransporterScript.EModes mode)
 	{
 		GameObject enemyShot = StageScene.Shot<AguiaSimpleShotScript>("EnemyShotPrefab", new Vector3(400, 0, 0), 1, 0.1f);
 		StageScene s = StageScene.Build<StageScript>(null, enemyShot);
@@ -154,7 +157,7 @@ public class EnemyBossTests : EngineTest
 		crab.lineTransp = crab.gameObject.AddComponent<BezierTransporterScript>();
 		crab.lineTransp.lineObject = curve.gameObject;
 		crab.lineTransp.discretePointsSource = new TextAsset("10 0 0\n20 5 0\n30 10 0\n40 15 0\n");
-		crab.lineTransp.mode = BezierTransporterScript.EModes.evRepeat;
+		crab.lineTransp.mode = mode;
 
 		RunUntil(() => crab.isActive, 1);
 		EngineHost.RunFrame();
@@ -168,7 +171,8 @@ public class EnemyBossTests : EngineTest
 		}
 		Assert.Contains(20f, xs);
 		Assert.Contains(30f, xs);
-		Assert.DoesNotContain(40f, xs);
+		Assert.Contains(10f, xs);
+		Assert.Equal(mode == BezierTransporterScript.EModes.evPingPong, xs.Contains(40f));
 		Assert.True(StageScene.EnemyShots<BaseShotScript>() > 0);
 	}
 
