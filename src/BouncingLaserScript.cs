@@ -219,10 +219,9 @@ public class BouncingLaserScript : BaseShotScript
                         changeState(EStates.evDoubleBouncing);
                     }
 
-                    // The bounce is over once the new head reaches full laserSize.x. The old
-                    // segment may still be shrinking at that point, and evMoving does not keep
-                    // shrinking it.
-                    if (laserClippers[index.First.Value].rectBounds.width == laserSize.x)
+                    // The bounce is over once the new head reaches full laserSize.x and the old
+                    // segment has been removed, since evMoving does not keep shrinking it.
+                    if (laserClippers[index.First.Value].rectBounds.width == laserSize.x && index.Count == 1)
                     {
                         changeState(EStates.evMoving);
                     }
@@ -357,13 +356,13 @@ public class BouncingLaserScript : BaseShotScript
                         // reuse a segment that is still visible.
                         index.AddFirst((index.First.Value + 1) % lasers.Length);
 
-                        lasers[index.Last.Value].GetComponent<SpriteMoveTexByOffsetScript>().isPaused = true;
+                        lasers[index.First.Next.Value].GetComponent<SpriteMoveTexByOffsetScript>().isPaused = true;
 
                         lasers[index.First.Value].SetActive(true);
                         flares[index.First.Value].SetActive(true);
 
-                        lasers[index.First.Value].transform.position = lasers[index.Last.Value].transform.position;
-                        lasers[index.First.Value].transform.rotation = lasers[index.Last.Value].transform.rotation;
+                        lasers[index.First.Value].transform.position = lasers[index.First.Next.Value].transform.position;
+                        lasers[index.First.Value].transform.rotation = lasers[index.First.Next.Value].transform.rotation;
 
                         intersectionPoint = findIntersectionPoint(index.First.Value);
 
