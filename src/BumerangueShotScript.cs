@@ -212,7 +212,7 @@ public class BumerangueShotScript : TiroFilhoScript {
 			}
 			else
 			{
-				realSpeed = getRealSpeed(deltaTime);
+				realSpeed = getRealSpeed(0f);
 				transform.Translate(realSpeed*deltaTime);
 			}
 			break;
