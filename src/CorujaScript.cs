@@ -51,8 +51,8 @@ public class CorujaScript : EnemyScript {
 								float time = Mathf.Abs(rato.transform.position.x - HeroScript.player.transform.position.x) / thrownSpeed.x;
 								// Picks the vertical speed that reaches the hero's height after
 								// time under gravity; for example dy -4, gravity 2 and time 2 give
-								// (-4-4)/2 = -4.
-								float speedy = (HeroScript.player.transform.position.y - rato.transform.position.y - factorGravity*time*time*0.5f)/time;
+								// (-4+4)/2 = 0.
+								float speedy = (HeroScript.player.transform.position.y - rato.transform.position.y + factorGravity*time*time*0.5f)/time;
 								thrownSpeed = new Vector3(thrownSpeed.x, speedy, 0);
 
 								rato.GetComponent<EnemyScript> ().throwGrabbed (thrownSpeed);
