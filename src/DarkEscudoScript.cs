@@ -17,6 +17,7 @@ public class DarkEscudoScript : EscudoScript {
 				transform.position = alien.transform.position;
 			} else {
 				onDestroyShot ();
+				return;
 			}
 		}
 
