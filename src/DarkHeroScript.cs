@@ -203,8 +203,8 @@ public class DarkHeroScript : EnemyScript {
                 if(timer > 2.0f)
                 {
                     numcopycatAttacks += 1;
-                    // The check happens before the next attack is picked, so this frame still
-                    // rolls and fires one more copycat attack even after the state has switched.
+                    // The check happens before the next attack is picked. Once the state has
+                    // switched, this frame picks no further copycat attack.
                     if(numcopycatAttacks > maxcopycatAttacks)
                     {
                         float den_rand = UnityEngine.Random.Range(0.0f, 1.0f);
@@ -221,7 +221,7 @@ public class DarkHeroScript : EnemyScript {
                         {
                             changeState(EStates.evBackToShuriken);
                         }
-                        
+                        break;
                     }
                     // The value 4 (shield plus boomerangs) is rerolled until a DarkEscudoScript
                     // projectile is already active. Copycat only repeats that attack while a
@@ -489,9 +489,9 @@ public class DarkHeroScript : EnemyScript {
                 timer2 += deltaTime;
                 if(timer2 > delayBoomerang) {
                     canhao.shot();
-                    // This resets timer, not timer2, so once delayBoomerang has passed the cannon
-                    // fires every frame while the tackle lasts.
-                    timer = 0;
+                    // This resets timer2, so the cannon fires once every delayBoomerang while the
+                    // tackle lasts.
+                    timer2 = 0;
                 }
 
                 break;
