@@ -106,7 +106,7 @@ public class EnemyScript : EntityScript
     public void Update()
     {
         // When dead or inactive, base.Update is skipped.
-        if (!this.proccessEnemy())
+        if (this.entityState == EntityState.DEAD || !this.proccessEnemy())
         {
             return;
         }
