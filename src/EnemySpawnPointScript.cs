@@ -107,11 +107,15 @@ public class EnemySpawnPointScript : MonoBehaviour {
 
 			} else if (reload.Length > 0 && reload [0]) {
 
-				// A null slot rebuilds the whole pool, overwriting every slot including live ones,
+				// A null slot refills only the empty slots of the pool, leaving live ones in place,
 				// while the loop keeps iterating the same array.
 				int activeCount = 0;
 				for (int i = 0; i < count.Length; ++i) {
 					for (int j = 0; j < count [i]; ++j) {
+						if (instantiatedGameObjects [activeCount] != null) {
+							activeCount++;
+							continue;
+						}
 
 						instantiatedGameObjects [activeCount] = Object.Instantiate (availableGameObjects [i]);
 						instantiatedGameObjects [activeCount].transform.parent = transform;
@@ -163,6 +167,10 @@ public class EnemySpawnPointScript : MonoBehaviour {
 				int activeCount = 0;
 				for (int i = 0; i < count.Length; ++i) {
 					for (int j = 0; j < count [i]; ++j) {
+						if (instantiatedGameObjects [activeCount] != null) {
+							activeCount++;
+							continue;
+						}
 
 						instantiatedGameObjects [activeCount] = Object.Instantiate (availableGameObjects [i]);
 						instantiatedGameObjects [activeCount].transform.parent = transform;
@@ -216,6 +224,10 @@ public class EnemySpawnPointScript : MonoBehaviour {
 				int activeCount = 0;
 				for (int i = 0; i < count.Length; ++i) {
 					for (int j = 0; j < count [i]; ++j) {
+						if (instantiatedGameObjects [activeCount] != null) {
+							activeCount++;
+							continue;
+						}
 
 						instantiatedGameObjects [activeCount] = Object.Instantiate (availableGameObjects [i]);
 						instantiatedGameObjects [activeCount].transform.parent = transform;

@@ -754,7 +754,7 @@ public class EnemyBossTests : EngineTest
 
 	/// <summary>
 	/// A spawn point hands out only enemies of the asked type that are not in play, and a call that
-	/// meets a destroyed one builds the pool again for the next call.
+	/// meets a destroyed one refills its slot for the next call, keeping the one still in play.
 	/// </summary>
 	[Fact]
 	public void ASpawnPointHandsOutFreeEnemiesAndRebuildsAfterALoss()
@@ -764,10 +764,11 @@ public class EnemyBossTests : EngineTest
 		EnemySpawnPointScript point = new GameObject("SpawnPoint").AddComponent<EnemySpawnPointScript>();
 		point.transform.position = new Vector3(300, 100, 0);
 		point.availableGameObjects = new[] { wave };
-		point.count = new[] { 1 };
+		point.count = new[] { 2 };
 		EngineHost.RunFrame();
 
 		GameObject first = point.provideEnemy(typeof(WaveEnemyScript), new Vector3(200, 0, 0));
+		Assert.NotNull(point.provideEnemy(typeof(WaveEnemyScript)));
 		Assert.Equal(new Vector3(200, 0, 0), first.transform.position);
 		Assert.True(first.GetComponent<WaveEnemyScript>().isActive);
 		Assert.Contains(first.GetComponent<WaveEnemyScript>(), s.activeEnemies.arrayActEnemies);
@@ -780,6 +781,7 @@ public class EnemyBossTests : EngineTest
 		GameObject second = point.provideEnemy("WaveEnemyScript");
 		Assert.NotNull(second);
 		Assert.Equal(new Vector3(300, 100, 0), second.transform.position);
+		Assert.Null(point.provideEnemy("WaveEnemyScript"));
 	}
 
 	/// <summary>Once told to end, a boss explosion stops following and colouring its entity and its bursts go out.</summary>
