@@ -242,7 +242,7 @@ public class EntityScript : MonoBehaviour
     {
         get
         {
-            return Camera.main.WorldToViewportPoint(Vector3.one * width).x;
+            return Camera.main.WorldToViewportPoint(Vector3.right * width).x - Camera.main.WorldToViewportPoint(Vector3.zero).x;
         }
     }
 
@@ -250,7 +250,7 @@ public class EntityScript : MonoBehaviour
     {
         get
         {
-            return Camera.main.WorldToViewportPoint(Vector3.one * height).y;
+            return Camera.main.WorldToViewportPoint(Vector3.up * height).y - Camera.main.WorldToViewportPoint(Vector3.zero).y;
         }
     }
 
