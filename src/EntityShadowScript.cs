@@ -27,7 +27,7 @@ public class EntityShadowScript : MonoBehaviour {
 		// Without a light manager lightCount stays 0, so no shadows are built and the animation
 		// helpers below loop over null arrays.
 		if (LightManagerScript.instance) {
-			shadowCasters = LightManagerScript.instance.lightCasters;
+			shadowCasters = System.Array.FindAll (LightManagerScript.instance.lightCasters, c => c.castShadows);
 
 			foreach (LightCasterScript target in shadowCasters) {
 				if (target.castShadows)
@@ -35,8 +35,8 @@ public class EntityShadowScript : MonoBehaviour {
 			}
 
 			entitySprite = GetComponent<SpriteRenderer> ();
-			// Arrays are sized by casters with castShadows, but the loop below indexes casters
-			// from 0, so this assumes the shadow-casting lights come first in lightCasters.
+			// Arrays are sized by casters with castShadows; shadowCasters holds only those
+			// casters, so the loop below indexes them from 0.
 			shadowSprites = new SpriteRenderer[lightCount];
 			shadowAnimations = new Animator[lightCount];
 		}
@@ -106,7 +106,7 @@ public class EntityShadowScript : MonoBehaviour {
 
 	public void reinitShadow() {
 		// Unlike Start this finds every caster in the scene, not just the manager's list.
-		shadowCasters = FindObjectsOfType<LightCasterScript> ();
+		shadowCasters = System.Array.FindAll (FindObjectsOfType<LightCasterScript> (), c => c.castShadows);
 
 		int lightCount = 0;
 
@@ -125,6 +125,9 @@ public class EntityShadowScript : MonoBehaviour {
 			if (shadowObject != null) {
 				shadowSprites [i] = shadowObject.GetComponent<SpriteRenderer> ();
 				shadowAnimations [i] = shadowObject.GetComponent<Animator> ();
+				if (shadowAnimations [i] != null) {
+					shadowAnimations [i].fireEvents = false;
+				}
 			}
 		}
 	}
