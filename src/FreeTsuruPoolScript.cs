@@ -57,6 +57,7 @@ public class FreeTsuruPoolScript : MonoBehaviour
 	{
 		tsuru.gameObject.SetActive(false);
 		tsuru.isFree = false;
+		tsuru.canBeDestroyed = false;
 		this.isProjectilAvailable[tsuru.gameObject] = true;
 	}
 
