@@ -71,7 +71,7 @@ public class FreeTsuruScript : EntityScript
 	protected override void postSyncShadow()
 	{
 		Vector3 eulerAngles = base.transform.rotation.eulerAngles;
-		if (eulerAngles.y == -180f)
+		if (Mathf.Approximately(eulerAngles.y, 180f))
 		{
 			this.shadowObject.transform.position *= -1f;
 		}
