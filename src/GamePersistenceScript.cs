@@ -299,6 +299,7 @@ public class GamePersistenceScript {
 	public void clearCampaign() {
 		CampaignScript newCampaign = new CampaignScript ();
 		saveCampaign (newCampaign);
+		_currentCampaign = getCurrentCampaign ();
 	}
 
 	public void saveGameSession(GameSessionScript session) {
