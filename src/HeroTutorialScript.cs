@@ -48,6 +48,7 @@ public class HeroTutorialScript : EntityScript {
 	public void Charge(){
 		bustingEffect.GetComponent<ParticleSystem>().Play();	
 		chargingAudioSound.Play();
+		timer = 0f;
 		isCharging = true;
 	}
 
