@@ -20,11 +20,11 @@ public class Kamikaze : EnemyScript
 	public Sprite attackSprite;
 
 	protected override void onEnemyInit() {
-        // Compares a world position with screen pixel coordinates; an enemy between both bounds
-        // keeps its serialized state.
-        if (transform.position.y > Camera.main.ViewportToScreenPoint(new Vector3(0f, 1f, 0f)).y){
+        // Compares a world position with the camera's top and bottom edges in world units; an
+        // enemy between both bounds keeps its serialized state.
+        if (transform.position.y > Camera.main.ViewportToWorldPoint(new Vector3(0f, 1f, 0f)).y){
 			atualMoveState = moveStates.DiagonalpBaixo;
-		} else if (transform.position.y < Camera.main.ViewportToScreenPoint(new Vector3(0f, 0f, 0f)).y){
+		} else if (transform.position.y < Camera.main.ViewportToWorldPoint(new Vector3(0f, 0f, 0f)).y){
 			atualMoveState = moveStates.DiagonalpCima;
 		}
 		// Needs a child named "centerLimit"; its height is where diving turns into straight
