@@ -279,6 +279,7 @@ public class LightCasterScript : MonoBehaviour {
                 mat.shader = shader;
                 currentShadowSprite.GetComponent<Renderer> ().sharedMaterial = mat;
                 materialDic[key] = mat;
+                materialDic[mat.GetInstanceID ()] = mat;
             }
 		}
 
