@@ -64,6 +64,7 @@ public class MulaFireScript : FireScript {
 		 	currentState = newState;
 			switch (currentState) {
 			case MulaState.BIGFLAME:
+				timer = 0;
 				break;
 			case MulaState.SMALLFLAME:
 				timer = 0;
