@@ -52,15 +52,14 @@ public class NumberTextScript : MonoBehaviour {
 		{
 			if (this.valor > this.currentValue )
 			{
-				this.continuosValue+= Time.deltaTime*speed;
+				this.continuosValue = Mathf.Min(this.continuosValue + Time.deltaTime*speed, this.valor);
 			}
 			else if ( this.valor < this.currentValue )
 			{
-				this.continuosValue-=Time.deltaTime*speed;
+				this.continuosValue = Mathf.Max(this.continuosValue - Time.deltaTime*speed, this.valor);
 			}
 
-			// Floor rounds a descending count down, so it can land below valor; the next step then
-			// counts back up.
+			// The step is clamped at valor, so floor never passes it in either direction.
 			this.currentValue = Mathf.FloorToInt(this.continuosValue);
 			this.setNewText (this.currentValue);
 		}

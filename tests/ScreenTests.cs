@@ -561,6 +561,8 @@ public class ScreenTests : EngineTest
 		NumberTextScript enemies = Counter("Enemies", screen);
 		NumberTextScript bonus = Counter("Bonus", screen);
 		NumberTextScript total = Counter("Total", screen);
+		// more than one a step: the count still stops on its value
+		total.speed = 600;
 		results.enemiesCountTitle = enemies.gameObject;
 		results.bonusTitle = bonus.gameObject;
 		results.totalTitle = total.gameObject;
