@@ -234,7 +234,7 @@ public class PauseScript : ClickDelegateScript
                     else if (confirmButton && buttonTimer <= 0)
                         cancelQuit();
                     else if(InputMenuScript.backMenuButton() && buttonTimer <= 0)
-                        setQuitSelected();
+                        cancelQuit();
                     break;
                 case PauseState.OK_QUIT_SELECTED:
                     if (sideArrow)
@@ -242,7 +242,7 @@ public class PauseScript : ClickDelegateScript
                     else if (confirmButton && buttonTimer <= 0)
                         quitGame();
                     else if (InputMenuScript.backMenuButton() && buttonTimer <= 0)
-                        setQuitSelected();
+                        cancelQuit();
                     break;
 
             }

@@ -467,6 +467,14 @@ public class StageTests : EngineTest
 		Assert.False(s.hero.isGamePause);
 
 		pause.showPause();
+		// going back from the quit dialog closes it and selects quit again
+		Tap(KeyCode.UpArrow);
+		Tap(KeyCode.Z);
+		Assert.True(pause.quitDialog.activeSelf);
+		Tap(KeyCode.Escape);
+		Assert.False(pause.quitDialog.activeSelf);
+		Assert.Equal(PauseScript.PauseState.QUIT_SELECTED, pause.state);
+		Tap(KeyCode.DownArrow);
 		Tap(KeyCode.DownArrow);
 		Tap(KeyCode.Z);
 		Assert.Equal(PauseScript.PauseState.CANCEL_RESTART_SELECTED, pause.state);
