@@ -83,13 +83,15 @@ public class PoweredBarScript : MonoBehaviour {
 	}
 
     public void updateBar() {
-        // Requires a parent carrying EntityScript and exSprite. An owner in the DEAD state forces
+        // A parent, when present, must carry EntityScript and exSprite. An owner in the DEAD state forces
         // WAITING.
-        if (transform.parent.GetComponent<EntityScript>().entityState.Equals(EntityScript.EntityState.DEAD)) {
-            changeState(evStates.WAITING);
-        }
+        if (transform.parent != null) {
+            if (transform.parent.GetComponent<EntityScript>().entityState.Equals(EntityScript.EntityState.DEAD)) {
+                changeState(evStates.WAITING);
+            }
 
-        leftLimit = transform.parent.transform.position.x - transform.parent.GetComponent<exSprite>().width / 2 + correcaoPosicaoX;
+            leftLimit = transform.parent.transform.position.x - transform.parent.GetComponent<exSprite>().width / 2 + correcaoPosicaoX;
+        }
         switch (currentState) {
             case evStates.WAITING:
                 break;
