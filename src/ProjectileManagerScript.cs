@@ -99,12 +99,12 @@ public class ProjectileManagerScript : MonoBehaviour {
   }
 
   public GameObject provideProjectile(string name) {
-    // The name is used both as a type name and as the GameObject name, so only objects whose name
-    // matches it exactly are found.
+    // The name is used as a type name, so only pooled objects whose shot is exactly of that type
+    // are found.
     Type type = Type.GetType(name);
     GameObject[] projectiles = projectsMap[type];
     foreach (GameObject go in projectiles) {
-      if (go != null && go.name.Equals(name) && isProjectilAvailable[go]) {
+      if (go != null && go.GetComponent<BaseShotScript>().GetType() == type && isProjectilAvailable[go]) {
         isProjectilAvailable[go] = false;
         go.GetComponent<BaseShotScript>().onPrepareShot();
         return go;
