@@ -132,9 +132,9 @@ public class RaposaFifthFormScript : RaposaFormScript {
 				{
 					if(clockWiseAttackRotation)
 					{
-						// The tolerance uses rotationPrepareSpeed while the sweep turns at
-						// rotationAttackSpeed, so a fast sweep can step past finalAngle.
-						if( Mathf.Abs( (head.transform.localRotation.eulerAngles.z % 360) - (finalAngle % 360)) > (rotationPrepareSpeed*deltaTime*2))
+						// The tolerance uses rotationAttackSpeed, the same speed the sweep turns
+						// at, so the sweep cannot step past finalAngle.
+						if( Mathf.Abs( (head.transform.localRotation.eulerAngles.z % 360) - (finalAngle % 360)) > (rotationAttackSpeed*deltaTime*2))
 						{
 							head.transform.Rotate(Vector3.forward*deltaTime*rotationAttackSpeed);
 						}
@@ -145,7 +145,7 @@ public class RaposaFifthFormScript : RaposaFormScript {
 					}
 					else
 					{
-						if( Mathf.Abs( (head.transform.localRotation.eulerAngles.z % 360) - (finalAngle % 360)) > (rotationPrepareSpeed*deltaTime*2))
+						if( Mathf.Abs( (head.transform.localRotation.eulerAngles.z % 360) - (finalAngle % 360)) > (rotationAttackSpeed*deltaTime*2))
 						{
 							head.transform.Rotate(Vector3.back*deltaTime*rotationAttackSpeed);
 						}
@@ -177,7 +177,7 @@ public class RaposaFifthFormScript : RaposaFormScript {
 				timer += deltaTime;
 				if(timer>focusTime)
 				{
-					changeState(EStates.evBodySlam);
+					changeState(HeroScript.player != null ? EStates.evBodySlam : EStates.evBlinking);
 				}
 			break;
 
