@@ -205,7 +205,7 @@ public class SmartLocalizationScript : MonoBehaviour
 					  // or digit, and such values are skipped below.
 					  bool hasLetterOrDigit = true;
 					  
-					  for(int j = 0; j < originalValue.Length; j++) {
+					  for(int j = 0; originalValue != null && j < originalValue.Length; j++) {
 					    if (Char.IsLetterOrDigit(originalValue[j])) {
 					      hasLetterOrDigit = false;
 					      break;
