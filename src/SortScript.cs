@@ -5,8 +5,8 @@ using UnityEngine;
 public class SortScript : MonoBehaviour
 {
     /// <summary>
-    /// Objects are ordered by world x. The difference is rounded, so objects less than half a unit
-    /// apart compare as equal.
+    /// Objects are ordered by world x. The exact x values are compared, so only objects at the same
+    /// x compare as equal.
     /// </summary>
     public class MonobehaviourHorizontalComparer : IComparer
     {
@@ -16,7 +16,7 @@ public class SortScript : MonoBehaviour
             MonoBehaviour _behaviourB = b as MonoBehaviour;
 
             // Both arguments must be MonoBehaviours. Any other type becomes null and throws here.
-            return Mathf.RoundToInt((_behaviourA as MonoBehaviour).gameObject.transform.position.x - (_behaviourB as MonoBehaviour).gameObject.transform.position.x);
+            return (_behaviourA as MonoBehaviour).gameObject.transform.position.x.CompareTo((_behaviourB as MonoBehaviour).gameObject.transform.position.x);
 
         }
     }
@@ -44,9 +44,9 @@ public class SortScript : MonoBehaviour
             SpriteRenderer _behaviourA = a as SpriteRenderer;
             SpriteRenderer _behaviourB = b as SpriteRenderer;
 
-            // This has the same rounding rule as the MonoBehaviour comparer: x gaps under 0.5
-            // count as ties.
-            return Mathf.RoundToInt((_behaviourA as SpriteRenderer).transform.position.x - (_behaviourB as SpriteRenderer).transform.position.x);
+            // This has the same rule as the MonoBehaviour comparer: exact x values are compared,
+            // so only equal x positions count as ties.
+            return (_behaviourA as SpriteRenderer).transform.position.x.CompareTo((_behaviourB as SpriteRenderer).transform.position.x);
 
         }
     }
@@ -58,7 +58,7 @@ public class SortScript : MonoBehaviour
             GameObject goA = a as GameObject;
             GameObject goB = b as GameObject;
 
-            return Mathf.RoundToInt(goA.transform.position.x - goB.transform.position.x);
+            return goA.transform.position.x.CompareTo(goB.transform.position.x);
 
         }
     }
@@ -73,7 +73,7 @@ public class SortScript : MonoBehaviour
             MonoBehaviour _behaviourA = a as MonoBehaviour;
             MonoBehaviour _behaviourB = b as MonoBehaviour;
 
-            return Mathf.RoundToInt((_behaviourA as MonoBehaviour).gameObject.transform.position.x - (_behaviourB as MonoBehaviour).gameObject.transform.position.x);
+            return (_behaviourA as MonoBehaviour).gameObject.transform.position.x.CompareTo((_behaviourB as MonoBehaviour).gameObject.transform.position.x);
 
         }
     }
