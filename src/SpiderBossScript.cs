@@ -628,8 +628,8 @@ public class SpiderBossScript : BaseSpiderScript
         Vector2 spiderClosestPoint = getClosestPoint(this.transform.position);
         int heroPos = (int)pointMap[heroClosestPoint];
         int bossPos = (int)pointMap[spiderClosestPoint];
-        // The computed path is discarded, so nextStep follows the existing path field.
-        dijkstra.perform(bossPos, heroPos);
+        // The computed path replaces the path field, so nextStep follows the route to the hero.
+        path = dijkstra.perform(bossPos, heroPos);
         if (path.Count > 0)
         {
             nextStep = points[(int)path[0]];
