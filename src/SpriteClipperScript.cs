@@ -78,6 +78,7 @@ public class SpriteClipperScript : MonoBehaviour {
 		if(customMaterial) {
 			Renderer renderer = this.GetComponent<Renderer>();
 			Material material = new Material(customMaterial);
+			renderer.material = material;
 		}
 		else { 	
 			Renderer renderer = this.GetComponent<Renderer>();
