@@ -42,9 +42,9 @@ public class TRexFlameAnimScript: MonoBehaviour
         while (transform.localScale.y < targetScaleHeight)
         {
             transform.localScale += Vector3.up * Time.deltaTime;
-            // Shifting the centre up by half the scaled height times the sprite's pixel height
+            // Shifting the centre up by half the scaled height times the sprite's world-unit height
             // keeps the bottom edge in place as it grows.
-            transform.localPosition = new Vector3(transform.localPosition.x, (transform.localScale.y  / 2) * GetComponent<SpriteRenderer>().sprite.rect.height, transform.localPosition.z);
+            transform.localPosition = new Vector3(transform.localPosition.x, (transform.localScale.y  / 2) * sprite.size.y, transform.localPosition.z);
             yield return null;
         }
         // Snaps to the exact target because the last frame's step usually overshoots it.
@@ -64,7 +64,7 @@ public class TRexFlameAnimScript: MonoBehaviour
         while (transform.localScale.y > 0)
         {
             transform.localScale -= Vector3.up * Time.deltaTime;
-            transform.localPosition = new Vector3(transform.localPosition.x, (transform.localScale.y / 2) * GetComponent<SpriteRenderer>().sprite.rect.height, transform.localPosition.z);
+            transform.localPosition = new Vector3(transform.localPosition.x, (transform.localScale.y / 2) * sprite.size.y, transform.localPosition.z);
             // Breaking before the yield lets the snap to zero below run in the same frame the
             // height crosses zero.
             if (transform.localScale.y <= 0)
