@@ -27,6 +27,8 @@ public class TriggerAlertaScript : TriggerBaseScript
     /// <see cref="TriggerBaseScript.onTriggered"/>
     protected override void onTriggered()
     {
+        AlertScript[] placed = new AlertScript[pos_alertas.Length];
+
         for (int i = 0; i < pos_alertas.Length; i++)
         {
             AlertScript alert = AlertManagerScript.instance.provideAlert();
@@ -55,6 +57,15 @@ public class TriggerAlertaScript : TriggerBaseScript
 
             alert.transform.position = this.transform.position + pos_alertas[i] + offset;
             alert.setAlerted(i == 0);
+            placed[i] = alert;
+        }
+
+        for (int i = 0; i < placed.Length; i++)
+        {
+            if (placed[i] != null)
+            {
+                placed[i].transform.position = this.transform.position + pos_alertas[i] + offset;
+            }
         }
     }
 }
