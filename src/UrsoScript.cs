@@ -132,7 +132,7 @@ public class UrsoScript : EnemyScript
 			if(!hasAttacked)
 			{
 				// One bee per attack; null from the spawn point is tolerated.
-				GameObject bee = enemySpawnPoint.provideEnemy("AbelhaScript");
+				GameObject bee = enemySpawnPoint != null ? enemySpawnPoint.provideEnemy("AbelhaScript") : null;
 				if(bee != null)
 					{
 						bee.GetComponent<AbelhaScript>().becomeBulletBee();
