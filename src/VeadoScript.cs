@@ -62,7 +62,7 @@ public class VeadoScript : EnemyScript
 					}
 					// g0 is flight time to cover the horizontal gap. Example: gap 300, speed 150
 					// gives 2 s.
-					float g0 = Mathf.Abs(HeroScript.player.transform.position.x - transform.position.x)/curSpeed.x;
+					float g0 = Mathf.Abs(HeroScript.player.transform.position.x - transform.position.x)/Mathf.Abs(curSpeed.x);
 					// Vertical launch speed so that after g0 seconds under gravity the deer rises
 					// by the height gap: vy = (dy + g*t*t/2)/t. With dy 0, g 100, t 2 this gives
 					// 100.
