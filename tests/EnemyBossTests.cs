@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 28 and 30 to 33: enemies and the first four bosses in a stage scene (see StageScene).</summary>
+/// <summary>Enemies and the first four bosses in a stage scene (see StageScene).</summary>
 public class EnemyBossTests : EngineTest
 {
 	/// <summary>An enemy cannon shooting the given shot to the left.</summary>
@@ -14,7 +14,7 @@ public class EnemyBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 28: a ship that shoots through its cannon dies to the hero's shots, a meteor that only
+	/// A ship that shoots through its cannon dies to the hero's shots, a meteor that only
 	/// moves leaves the screen and is removed, a grave (lined up under the meteor by the group)
 	/// spawns enemies from its spawn point, and a mimic the hero comes near opens to spawn from its own.
 	/// </summary>
@@ -108,7 +108,7 @@ public class EnemyBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 28, alerts: a trigger on the track hands out the pooled alerts when it comes on screen,
+	/// Alerts: a trigger on the track hands out the pooled alerts when it comes on screen,
 	/// logs when the pool runs dry, and the alerts go back to the pool after their lifetime.
 	/// </summary>
 	[Fact]
@@ -135,7 +135,7 @@ public class EnemyBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 28, path movers: a crab steps along the points of its transporter's text asset, one a
+	/// Path movers: a crab steps along the points of its transporter's text asset, one a
 	/// fixed step, and shoots from the pool on the way. Repeating, it starts again before the last
 	/// point; in ping-pong it reaches the last point and walks back to the first.
 	/// </summary>
@@ -238,7 +238,7 @@ public class EnemyBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 30: at the end of the mountains track the eagle comes in, fills its life bar, dives
+	/// At the end of the mountains track the eagle comes in, fills its life bar, dives
 	/// shooting from the pool, falls to the hero's shots and explodes, and the stage ends.
 	/// </summary>
 	[Fact]
@@ -343,7 +343,7 @@ public class EnemyBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 32: at the end of the ocean track the sea horse comes in through its bubbles and an
+	/// At the end of the ocean track the sea horse comes in through its bubbles and an
 	/// alert, hops the grid opening bubble spawners, sends fish from its spawner along the lines,
 	/// falls to the hero's shots and explodes, and the stage ends.
 	/// </summary>
@@ -440,7 +440,7 @@ public class EnemyBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 31: at the end of the forest track the spider lets itself down on its thread, spins its
+	/// At the end of the forest track the spider lets itself down on its thread, spins its
 	/// web, runs it after the hero on the al/ graph, sends its troops at the health thresholds,
 	/// falls to the hero's shots and explodes, and the stage ends.
 	/// </summary>
@@ -520,7 +520,7 @@ public class EnemyBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 31, the witch: her delegate stops the forest track while she flies through, turns back
+	/// The witch: her delegate stops the forest track while she flies through, turns back
 	/// and floats firing her magic shots as her health drops; her defeat starts the track again,
 	/// her shots shrink away and the forest goes down.
 	/// </summary>
@@ -578,7 +578,7 @@ public class EnemyBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 33: the whale on the ocean track holds it through its delegate, swims in, feeds crabs
+	/// The whale on the ocean track holds it through its delegate, swims in, feeds crabs
 	/// from its spawner along its curve (they shoot from the pool), dives with three alerts, falls
 	/// to the hero's shots taking its crabs with it, and once gone lets the track move on.
 	/// </summary>

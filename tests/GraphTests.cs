@@ -2,7 +2,7 @@ using System.Collections;
 using al;
 using Xunit;
 
-/// <summary>Job 47: shortest paths on an al.Graph with al.Dijsktra.</summary>
+/// <summary>Shortest paths on an al.Graph with al.Dijsktra.</summary>
 public class GraphTests
 {
 	static Graph Square()

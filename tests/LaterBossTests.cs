@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 10, 17, 34 to 38 and 40: the prologue, the ending, the later bosses in their stage scenes
+/// The prologue, the ending, the later bosses in their stage scenes
 /// (see StageScene), and the cave's lights and shadows.
 /// </summary>
 public class LaterBossTests : EngineTest
@@ -106,7 +106,7 @@ public class LaterBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 34: at the cave track's end the screen goes dark and the boss background takes the
+	/// At the cave track's end the screen goes dark and the boss background takes the
 	/// stage's place; the dragon wakes, enters, fires its rail gun and shotguns from the pool while
 	/// the magma and the walls rise, shakes the cave below 70 hp, falls to the hero's shots and
 	/// its fall ends the stage.
@@ -213,7 +213,7 @@ public class LaterBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 35: the robot T-rex's trigger on the cave track stops the track and fires the intro
+	/// The robot T-rex's trigger on the cave track stops the track and fires the intro
 	/// laser, which rolls back and goes; the robot enters, sweeps its laser, dies to the hero's
 	/// shots and retreats; Moises enters, his shield (as his animation calls it) throws the robot
 	/// off the screen and he leaves, giving the hero and the track back.
@@ -330,7 +330,7 @@ public class LaterBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 35, the T-rex: woken on the cave track it comes in and leaps at the hero, its bite
+	/// The T-rex: woken on the cave track it comes in and leaps at the hero, its bite
 	/// colliders taking over when its mouth is near him; shot dead on this first pass it gives its
 	/// achievement and drips, and once the drip's animation ends it sinks off the screen and is gone.
 	/// A scenery T-rex woken further on flies through, its drip hidden.
@@ -456,7 +456,7 @@ public class LaterBossTests : EngineTest
 	static readonly Vector3[] layersAtRest = { new Vector3(0, 77, 0), new Vector3(0, -70, 0), new Vector3(376, 0, 0) };
 
 	/// <summary>
-	/// Job 36: on the space track the alien's group wakes it, which stops the track and the planets;
+	/// On the space track the alien's group wakes it, which stops the track and the planets;
 	/// it fires from the pool and its death to the hero's shot lets them go on. At the track's end
 	/// the dark hero comes in behind his life bar while the hero is led to his place and the boss
 	/// background's layers come to rest, shoots the pool's shots at the hero, and his fall to the
@@ -589,7 +589,7 @@ public class LaterBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 37: the nightmare stage turns its background grey; the dark tsuru woken on its track stops it
+	/// The nightmare stage turns its background grey; the dark tsuru woken on its track stops it
 	/// and the scenery, lays siege with its pool shots and sends them at the hero, raises its shield
 	/// and sweeps the screen with its wipe, raises its challenge under fire, dies to the hero's shots,
 	/// and its fall lets the track and the scenery go on.
@@ -791,7 +791,7 @@ public class LaterBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 38: at the nightmare track's end the fox's roulette comes out; once the hero has taken
+	/// At the nightmare track's end the fox's roulette comes out; once the hero has taken
 	/// it the fox comes in behind its life bar, and every few points of damage from the hero's
 	/// shots show the next of its forms, which attack with the pool's shots and the laser, then
 	/// forms picked at random, then the final form; its defeat starts the ending.
@@ -840,7 +840,7 @@ public class LaterBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 17: the fox's defeat takes the boss background apart, the hero goes to the centre, the
+	/// The fox's defeat takes the boss background apart, the hero goes to the centre, the
 	/// widescreen borders close in, a hundred cranes fly free from the fox while it fades, and the
 	/// end of the ending lets the fox go and the stage load the next scene.
 	/// </summary>
@@ -876,7 +876,7 @@ public class LaterBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 40: a shadow-casting light gathered by the light manager gives a dynamic-shadow entity a
+	/// A shadow-casting light gathered by the light manager gives a dynamic-shadow entity a
 	/// shadow projected away from it, twice as big on a plane twice as far, fading with distance,
 	/// and hides the entity's plain shadow; the scene's darkness tints the entities; the hero's
 	/// lights turned off take the light's shadow away, and a light left behind the screen goes off.
@@ -1093,7 +1093,7 @@ public class LaterBossTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 10: in the prologue the hero flies on unseen past the cranes; the run brings the great
+	/// In the prologue the hero flies on unseen past the cranes; the run brings the great
 	/// barrier, Moises' roulette gives the surviving crane its power and the friend it becomes
 	/// shoots through the turning barrier; the hero gets his own roulette and passes the barrier,
 	/// then the friend breaks the triple barrier, the fox's alerts come, the friend is caught, the

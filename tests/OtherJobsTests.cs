@@ -4,7 +4,7 @@ using Steamworks;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 41 to 46: Steam achievements, the cheat, survival, the spider test panel, touch controls, the planet.</summary>
+/// <summary>Steam achievements, the cheat, survival, the spider test panel, touch controls, the planet.</summary>
 public class OtherJobsTests : EngineTest
 {
 	static T Sprite<T>(string name, float x, float y, float size) where T : exSpriteBase
@@ -24,7 +24,7 @@ public class OtherJobsTests : EngineTest
 		EngineHost.RunFrame();
 	}
 
-	// ---- job 41: Steam achievements ----
+	// ---- Steam achievements ----
 
 	/// <summary>
 	/// The boss's defeat unlocks the achievements of the medals earned by a hero never hit who killed nothing: master
@@ -53,7 +53,7 @@ public class OtherJobsTests : EngineTest
 		Assert.Equal(50, points);
 	}
 
-	// ---- job 42: cheat ----
+	// ---- cheat ----
 
 	static CheatScript Cheat()
 	{
@@ -99,7 +99,7 @@ public class OtherJobsTests : EngineTest
 		Assert.True(cheat == null);
 	}
 
-	// ---- job 43: survival mode ----
+	// ---- survival mode ----
 
 	[Fact]
 	public void SurvivalSendsOneRandomGroupFromTheRightEachInterval()
@@ -132,7 +132,7 @@ public class OtherJobsTests : EngineTest
 		Assert.InRange(enemies.transform.position.x, -1031, -1029);
 	}
 
-	// ---- job 44: spider boss test panel ----
+	// ---- spider boss test panel ----
 
 	static BossSpiderTestScript Panel()
 	{
@@ -178,7 +178,7 @@ public class OtherJobsTests : EngineTest
 		Assert.Equal(0, UnityEngine.Object.FindObjectOfType<SpiderBossScript>().POLYGON_SIZE);
 	}
 
-	// ---- job 45: touch controls ----
+	// ---- touch controls ----
 
 	static CustomTouchPadScritpt Pad<T>(string name, float x, float y) where T : CustomTouchPadScritpt
 	{
@@ -288,7 +288,7 @@ public class OtherJobsTests : EngineTest
 		Assert.True(EngineHost.QuitRequested);
 	}
 
-	// ---- job 46: procedural planet ----
+	// ---- procedural planet ----
 
 	[Fact]
 	public void ThePlanetPaintsItsTextureFromNoiseWithinItsRadius()

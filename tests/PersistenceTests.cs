@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 39: progress saved through DataGatewayScript and PlayerPrefsScript survives a restart.</summary>
+/// <summary>Progress saved through DataGatewayScript and PlayerPrefsScript survives a restart.</summary>
 public class PersistenceTests : EngineTest
 {
 	[Fact]

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using Xunit;
 
-/// <summary>Jobs 2-9, 11-16 and 18: the menus and screens, driven through keys, axes and the mouse.</summary>
+/// <summary>The menus and screens, driven through keys, axes and the mouse.</summary>
 public class ScreenTests : EngineTest
 {
 	// ---- building a scene ----
@@ -90,7 +90,7 @@ public class ScreenTests : EngineTest
 		EngineHost.RunSeconds(0.25f);
 	}
 
-	// ---- job 2: press-any-key loader ----
+	// ---- press-any-key loader ----
 
 	[Fact]
 	public void TheLoaderSwitchesToThePreloadedMainScreenOnAKey()
@@ -104,7 +104,7 @@ public class ScreenTests : EngineTest
 		Assert.Equal(new[] { "MainScreen" }, EngineHost.LoadedScenes);
 	}
 
-	// ---- job 3: intro movie ----
+	// ---- intro movie ----
 
 	static MovieTexture IntroMovie(float duration)
 	{
@@ -146,7 +146,7 @@ public class ScreenTests : EngineTest
 		Assert.Equal(new[] { "MainScreen" }, EngineHost.LoadedScenes);
 	}
 
-	// ---- jobs 4, 5, 6: the main menu, its continue screen and its exit dialog ----
+	// ---- the main menu, its continue screen and its exit dialog ----
 
 	class MainMenu
 	{
@@ -368,7 +368,7 @@ public class ScreenTests : EngineTest
 		Assert.Empty(EngineHost.LoadedScenes);
 	}
 
-	// ---- job 7: audio settings ----
+	// ---- audio settings ----
 
 	static SliderScript Slider(string name, GameObject parent, float y)
 	{
@@ -429,7 +429,7 @@ public class ScreenTests : EngineTest
 		Assert.Equal(-30f, db, 2);
 	}
 
-	// ---- job 8: route map ----
+	// ---- route map ----
 
 	[Fact]
 	public void TheRouteMapPlaysTheMoveToTheNextStageAndThenLoadsIt()
@@ -452,7 +452,7 @@ public class ScreenTests : EngineTest
 		Assert.Equal(new[] { "Stage_02" }, EngineHost.LoadedScenes);
 	}
 
-	// ---- job 9: tutorial ----
+	// ---- tutorial ----
 
 	[Fact]
 	public void TheTutorialDemoRunsItsLinesAndAKeySkipsToTheFirstStage()
@@ -485,7 +485,7 @@ public class ScreenTests : EngineTest
 		Assert.Equal(new[] { "Stage_01" }, EngineHost.LoadedScenes);
 	}
 
-	// ---- job 11: power-up teaser ----
+	// ---- power-up teaser ----
 
 	[Fact]
 	public void WhenAPowerUpIsTakenTheOthersDropAndItsNameComesToTheCentre()
@@ -517,7 +517,7 @@ public class ScreenTests : EngineTest
 		Assert.True(Vector2.Distance(Vector2.one, chosen.scale) < 0.1f);
 	}
 
-	// ---- job 12: results and game over ----
+	// ---- results and game over ----
 
 	static void SaveFinishedStage(int origamiCount)
 	{
@@ -631,7 +631,7 @@ public class ScreenTests : EngineTest
 		Assert.Equal(272, new GamePersistenceScript().origamiCount);
 	}
 
-	// ---- job 13: wish ----
+	// ---- wish ----
 
 	static WishScreenScript BuildWishScreen()
 	{
@@ -684,7 +684,7 @@ public class ScreenTests : EngineTest
 		Assert.True(wish.musicAudio.volume <= 0);
 	}
 
-	// ---- job 14: high scores ----
+	// ---- high scores ----
 
 	static GameObject[] TopScores(GameObject root)
 	{
@@ -774,7 +774,7 @@ public class ScreenTests : EngineTest
 		Assert.Equal(new[] { "WAL", "SID", "JOE", "SAM", "NNS" }, GamePersistenceScript.getTopCampaigns().Select(c => c.nickname));
 	}
 
-	// ---- job 15: score screen with sharing ----
+	// ---- score screen with sharing ----
 
 	// The score screen: friends and general tabs, and continue, share and repeat each as a label and a button.
 	static ClickFBScoreScript ScoreScreen()
@@ -843,7 +843,7 @@ public class ScreenTests : EngineTest
 		Assert.Equal(new[] { "Stage_01" }, EngineHost.LoadedScenes);
 	}
 
-	// ---- job 16: origami book ----
+	// ---- origami book ----
 
 	// The book's text assets, shipped with the game's code, as the scene hands them in.
 	static TextAsset BookText(string name, [CallerFilePath] string here = "")
@@ -956,7 +956,7 @@ public class ScreenTests : EngineTest
 		Assert.Equal(new[] { "http://tsuru.example" }, EngineHost.OpenedUrls);
 	}
 
-	// ---- job 18: localization ----
+	// ---- localization ----
 
 	[Fact]
 	public void TheSceneTextsTakeThePortugueseOfThePortugueseSystem()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 1: the splash screen that the start builds.</summary>
+/// <summary>The splash screen that the start builds.</summary>
 public class SplashTests : EngineTest
 {
 	static LogoScreen Hold()

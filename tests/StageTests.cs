@@ -2,10 +2,10 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 19 to 29: a stage scene as the game joins it (see StageScene).</summary>
+/// <summary>A stage scene as the game joins it (see StageScene).</summary>
 public class StageTests : EngineTest
 {
-	/// <summary>Job 19: the title card shows the credits; the track scrolls, wakes the group, its end brings the boss, the boss's defeat saves the stage and loads the next scene.</summary>
+	/// <summary>The title card shows the credits; the track scrolls, wakes the group, its end brings the boss, the boss's defeat saves the stage and loads the next scene.</summary>
 	[Fact]
 	public void TheTrackEndBringsTheBossWhoseDefeatSavesAndLoadsTheNextScene()
 	{
@@ -41,7 +41,7 @@ public class StageTests : EngineTest
 		Assert.Equal(2, save.restoreGameSession().enemyCounts);
 	}
 
-	/// <summary>Job 19, the title card: the stage title (sprite font or GUI text with its shadow) waits, fades in, holds and fades out, then removes itself.</summary>
+	/// <summary>The title card: the stage title (sprite font or GUI text with its shadow) waits, fades in, holds and fades out, then removes itself.</summary>
 	[Fact]
 	public void TheStageTitleCardFadesInHoldsAndFadesOut()
 	{
@@ -75,7 +75,7 @@ public class StageTests : EngineTest
 	}
 
 	/// <summary>
-	/// Jobs 24 and 28 (the generic path): MainTriggerScript wakes the group's enemy into the active list; the hero's shot
+	/// The generic path: MainTriggerScript wakes the group's enemy into the active list; the hero's shot
 	/// reaches it through the trigger overlap and flashes it, the next kills it: it leaves the list and the scene, and the
 	/// kill counts and reaches the HUD.
 	/// </summary>
@@ -124,7 +124,7 @@ public class StageTests : EngineTest
 		shot.bonusEffect = bonus;
 	}
 
-	/// <summary>Job 24, the combo: a solid shot through four enemies shows the bonus, raises the combo shield, and its bonus counts as one combo.</summary>
+	/// <summary>The combo: a solid shot through four enemies shows the bonus, raises the combo shield, and its bonus counts as one combo.</summary>
 	[Fact]
 	public void ASolidShotThroughFourEnemiesShowsTheBonusRaisesTheShieldAndCountsTheCombo()
 	{
@@ -149,7 +149,7 @@ public class StageTests : EngineTest
 		Assert.Equal(3, new GamePersistenceScript().restoreGameSession().maxCombo);
 	}
 
-	/// <summary>Job 24, the sprite bonus: a solid shot through two enemies shows "+1" in a sprite font that rises from below the hit as it fades in, holds, fades out and removes itself.</summary>
+	/// <summary>The sprite bonus: a solid shot through two enemies shows "+1" in a sprite font that rises from below the hit as it fades in, holds, fades out and removes itself.</summary>
 	[Fact]
 	public void TheSpriteBonusRisesAsItFadesInThenFadesOutAndRemovesItself()
 	{
@@ -171,7 +171,7 @@ public class StageTests : EngineTest
 		RunUntil(() => shown == null, 3);
 	}
 
-	/// <summary>Job 20: CheckPointScript saves the checkpoint with the session; the stage started again resumes there.</summary>
+	/// <summary>CheckPointScript saves the checkpoint with the session; the stage started again resumes there.</summary>
 	[Fact]
 	public void TheCheckpointIsSavedAndTheStageStartedAgainResumesThere()
 	{
@@ -233,7 +233,7 @@ public class StageTests : EngineTest
 		Assert.True(ProjectileManagerScript.instance.isAnyProjectileOfTypeActive("SimpleShotScript"));
 	}
 
-	/// <summary>Job 25: the last heart lost takes a credit; with credits left the stage restarts at the checkpoint, with none the game ends.</summary>
+	/// <summary>The last heart lost takes a credit; with credits left the stage restarts at the checkpoint, with none the game ends.</summary>
 	[Fact]
 	public void ALastHeartLostRestartsWhileCreditsRemainAndEndsTheGameWhenNoneRemain()
 	{
@@ -265,7 +265,7 @@ public class StageTests : EngineTest
 		Assert.False(new GamePersistenceScript().hasSavedGame());
 	}
 
-	/// <summary>Job 21: the hero moves within the screen, a tap fires the cannon, a held button charges the burst cannon that the release fires; the shot HUD follows.</summary>
+	/// <summary>The hero moves within the screen, a tap fires the cannon, a held button charges the burst cannon that the release fires; the shot HUD follows.</summary>
 	[Fact]
 	public void TheHeroMovesWithinTheScreenTapsToFireAndHoldsToCharge()
 	{
@@ -312,7 +312,7 @@ public class StageTests : EngineTest
 		return new GameObject[] { triple, master };
 	}
 
-	/// <summary>Job 22: the triple shuriken fires its three shurikens apart, the middle one kills the enemy, and the shot goes back to the pool once the last one ends.</summary>
+	/// <summary>The triple shuriken fires its three shurikens apart, the middle one kills the enemy, and the shot goes back to the pool once the last one ends.</summary>
 	[Fact]
 	public void TheTripleShurikenFiresThreeShurikensThatHitAndThenReturnToThePool()
 	{
@@ -351,7 +351,7 @@ public class StageTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 23: power-ups the hero flies into give a weapon set and a life (the shuriken pickup spins as it waits); once the
+	/// Power-ups the hero flies into give a weapon set and a life (the shuriken pickup spins as it waits); once the
 	/// game is finished, the achievement roulette taken makes its power-up the achievement's target.
 	/// </summary>
 	[Fact]
@@ -428,7 +428,7 @@ public class StageTests : EngineTest
 		return pause;
 	}
 
-	/// <summary>Job 26: Start pauses the stage (time and sounds stop), Start again resumes it, and the menu's restart reloads the stage.</summary>
+	/// <summary>Start pauses the stage (time and sounds stop), Start again resumes it, and the menu's restart reloads the stage.</summary>
 	[Fact]
 	public void StartPausesAndResumesTheStageAndTheMenuRestartsIt()
 	{
@@ -485,7 +485,7 @@ public class StageTests : EngineTest
 		Assert.Equal(1, Time.timeScale);
 	}
 
-	/// <summary>Job 27: the stage music plays its intro and then loops the theme; the boss song fades the theme out first. Effects play on their own sources.</summary>
+	/// <summary>The stage music plays its intro and then loops the theme; the boss song fades the theme out first. Effects play on their own sources.</summary>
 	[Fact]
 	public void TheMusicPlaysIntroThenThemeAndTheEffectsPlayRepeatAndStop()
 	{
@@ -531,7 +531,7 @@ public class StageTests : EngineTest
 		return mover;
 	}
 
-	/// <summary>Job 29: the wave tiles scroll left and wrap round, and an enemy group riding them keeps to the wave's height.</summary>
+	/// <summary>The wave tiles scroll left and wrap round, and an enemy group riding them keeps to the wave's height.</summary>
 	[Fact]
 	public void TheWaveTilesScrollAndWrapAndTheEnemiesRideTheWave()
 	{
@@ -555,7 +555,7 @@ public class StageTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 29, the rest of the scenery: the mountains stage started again at its checkpoint brings its tiles and sun as far
+	/// The rest of the scenery: the mountains stage started again at its checkpoint brings its tiles and sun as far
 	/// on as the track; then the tiles scroll and wrap, the sun sinks, the sky's texture and the background's UVs scroll
 	/// (wrapping round) and the widescreen borders open, then close by themselves.
 	/// </summary>
@@ -684,7 +684,7 @@ public class StageTests : EngineTest
 	}
 
 	/// <summary>
-	/// Job 9, the tutorial stage: the tsuru talks through its lines with the hero's cannon locked; on its sixth line it hands
+	/// The tutorial stage: the tsuru talks through its lines with the hero's cannon locked; on its sixth line it hands
 	/// out its power-ups, last first, each once the one before is taken (the first frees the cannon, and a kill counts
 	/// nothing); on its last line it fades away once all are taken, and its going ends the tutorial with the next scene,
 	/// leaving the saved game as it was.

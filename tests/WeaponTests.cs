@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 22: each weapon family the hero is given fires from its cannon through the pool and hits the
+/// Each weapon family the hero is given fires from its cannon through the pool and hits the
 /// enemy in its path (the simple shot, the bolota and the shurikens are in StageTests).
 /// </summary>
 public class WeaponTests : EngineTest
