@@ -199,7 +199,6 @@ public class SmartLocalizationScript : MonoBehaviour
             int number;
 					  // Pure integer values such as scores are skipped.
 					  if (int.TryParse(originalValue, out number)) { continue; }
-					  if (int.TryParse(originalValue, out number)) { continue; }
 
 					  // Despite the name, this flag stays true only when the value has no letter
 					  // or digit, and such values are skipped below.
