@@ -126,8 +126,8 @@ public class BruxaSafadaScript : EnemyScript
 				if(this.transform.position.y > xFloatLimit.y || this.transform.position.y < xFloatLimit.x)
 					speed.y *= -1;
 
-				// One projectile per drop of health: with 3 projectiles and 90 hp they fire at 60,
-				// 30 and 0 hp. If hp is still under the next threshold, the next step fires again.
+				// One projectile per drop of health: with 3 projectiles and 90 hp they fire at 90,
+				// 60 and 30 hp. If hp is still under the next threshold, the next step fires again.
 				if(hp <= totalHP * (numProjectiles - curProjectiles)/numProjectiles)
 				{
 					shootMagicShot();
