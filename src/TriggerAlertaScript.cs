@@ -55,7 +55,6 @@ public class TriggerAlertaScript : TriggerBaseScript
                 }
             }
 
-            alert.transform.position = this.transform.position + pos_alertas[i] + offset;
             alert.setAlerted(i == 0);
             placed[i] = alert;
         }
