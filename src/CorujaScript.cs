@@ -44,11 +44,11 @@ public class CorujaScript : EnemyScript {
 		    (transform.position.x > HeroScript.player.transform.position.x && 
 		 	 transform.position.x < HeroScript.player.transform.position.x + offset2AttackFromSky)) {
 						if (rato != null) {
-								Vector3 thrownSpeed = (rato.transform.position - HeroScript.player.transform.position).normalized * impulseRato;
+								Vector3 thrownSpeed = (HeroScript.player.transform.position - rato.transform.position).normalized * impulseRato;
 								// Flight time comes from horizontal distance over horizontal
 								// speed; if the rodent sits level with the hero, x speed and time
 								// are zero.
-								float time = Mathf.Abs(rato.transform.position.x - HeroScript.player.transform.position.x) / thrownSpeed.x;
+								float time = Mathf.Abs(rato.transform.position.x - HeroScript.player.transform.position.x) / Mathf.Abs(thrownSpeed.x);
 								// Picks the vertical speed that reaches the hero's height after
 								// time under gravity; for example dy -4, gravity 2 and time 2 give
 								// (-4+4)/2 = 0.

@@ -706,6 +706,30 @@ public class EnemyBossTests : EngineTest
 		}
 	}
 
+	/// <summary>An owl ahead of the hero throws its rat in an arc that comes down on the hero.</summary>
+	[Fact]
+	public void AnOwlThrowsItsRatAtTheHero()
+	{
+		StageScene s = StageScene.Build();
+		s.track.speed = 0;
+		s.enemy.transform.position = new Vector3(720, 300, 0);
+		CorujaScript owl = StageScene.Entity<CorujaScript>("Coruja", 48, s.Group(400, 200));
+		owl.team = EntityScript.TeamType.ENEMIES;
+		owl.audioClip = StageScene.Clip(1);
+		owl.impulseRato = 600;
+		owl.factorGravity = 400;
+		owl.distance2Attack = 1000;
+		RatoScript rat = StageScene.Entity<RatoScript>("Rato", 24, owl.transform);
+		rat.team = EntityScript.TeamType.ENEMIES;
+		rat.gravityFactor = -400;
+		owl.rato = rat.gameObject;
+
+		RunUntil(() => rat.currentState == RatoScript.evStates.ATTACKING, 2);
+		RunUntil(() => rat.transform.position.x <= s.hero.transform.position.x, 3);
+
+		Assert.Equal(s.hero.transform.position.y, rat.transform.position.y, tolerance: 30);
+	}
+
 	/// <summary>A barrier part hurt by touch of shot or hero loses the shot's damage.</summary>
 	[Fact]
 	public void ABarrierPartHurtByShotOrHeroLosesTheShotsDamage()
