@@ -55,6 +55,7 @@ public class OrigamiBookManagerScript : MonoBehaviour
     public TextAsset info_en; 
 
     private GameObject lastOrigami;
+    private int shownIndex;
 
     public bool vAxisInUse;
     public bool hAxisInUse;
@@ -320,7 +321,7 @@ public class OrigamiBookManagerScript : MonoBehaviour
             case EStates.evActionButton:
                 if (hAxis < 0 || backedInput)
                 {
-                    ChangeState(EStates.evBrowsing);
+                    ChangeState(this.returnState);
                     return; //Avoid overlap from endPress while switch action
                 }
                 else if (confirmedInput)
@@ -579,6 +580,7 @@ public class OrigamiBookManagerScript : MonoBehaviour
         Origami.SetActive(true);
 
         lastOrigami = Origami;
+        shownIndex = index;
         Origami.transform.parent = origamiPanel.transform.parent;
         Origami.transform.localPosition = origamiPanel.transform.localPosition;
 
@@ -658,9 +660,8 @@ public class OrigamiBookManagerScript : MonoBehaviour
 
             SteamAchievementsScript.instance.UnlockSteamAchievement("achievement_42");
 
-        // The site used is the one at selectionIndex, so the selection must still point to the
-        // entry shown.
-        Application.OpenURL(siteLista[this.selectionIndex]);
+        // The arrows move selectionIndex off the entry, so the site is the shown entry's.
+        Application.OpenURL(siteLista[this.shownIndex]);
     }
 
     public void pressedEntry(int i)

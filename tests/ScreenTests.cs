@@ -952,8 +952,17 @@ public class ScreenTests : EngineTest
 		Tilt("Horizontal", 1);
 		Assert.Equal(OrigamiBookManagerScript.EStates.evActionButton, book.currentState);
 		Confirm();
-
 		Assert.Equal(new[] { "http://tsuru.example" }, EngineHost.OpenedUrls);
+
+		// From the back arrow the button still opens the shown entry's site, and leads back there.
+		Back();
+		Back();
+		Tilt("Horizontal", 1);
+		Confirm();
+		Tilt("Horizontal", -1);
+
+		Assert.Equal(new[] { "http://tsuru.example", "http://tsuru.example" }, EngineHost.OpenedUrls);
+		Assert.Equal(OrigamiBookManagerScript.EStates.evBack, book.currentState);
 	}
 
 	// ---- localization ----
